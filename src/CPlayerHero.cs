@@ -1,0 +1,94 @@
+using UnityEngine;
+
+// Token: 0x0200020F RID: 527
+public class CPlayerHero
+{
+	// Token: 0x06001A8A RID: 6794
+	public void Setting()
+	{
+		// Hero stats scale linearly with level like units, using hero base data.
+		this.unitData.maxHP = CDataBase.hero[this.unitData.index].hp * this.unitData.level;
+		this.unitData.armor = CDataBase.hero[this.unitData.index].armor * this.unitData.level;
+		this.unitData.power = CDataBase.hero[this.unitData.index].power * this.unitData.level;
+		this.unitData.moveSpeed = CDataBase.hero[this.unitData.index].moveSpeed;
+		this.unitData.power *= 1m + CCommon.GetPassiveSkillCodeValue("hero_power") / 100m;
+		this.unitData.armor *= 1m + CCommon.GetPassiveSkillCodeValue("hero_armor") / 100m;
+		this.unitData.maxHP *= 1m + CCommon.GetPassiveSkillCodeValue("hero_hp") / 100m;
+		this.unitData.moveSpeed *= 1f + (float)CCommon.GetPassiveSkillCodeValue("hero_speed") / 100f;
+		// Unlike the unit formula, the passive is not divided by 100 here, so a value of 1 adds a
+		// full 1.0 to the rate.
+		this.unitData.criticalRate = 0.05f + (float)CCommon.GetPassiveSkillCodeValue("hero_criticalrate");
+		this.unitData.criticalDamage = 1.5m + CCommon.GetPassiveSkillCodeValue("hero_criticaldamage");
+		decimal num = 0m;
+		decimal num2 = 100m;
+		// Exp needed is 100 plus 40 times each earlier level index, e.g. level 3 gives 100 + 0 +
+		// 40 + 80 = 220.
+		for (int i = 0; (decimal)i < this.unitData.level; i++)
+		{
+			num = (decimal)(i * 40);
+			num2 += num;
+		}
+		this.maxExp = num2;
+		decimal num3 = 5000m;
+		for (int i = 0; i < this.skillLevel.Length; i++)
+		{
+			this.skillPrice[i] = 5000m;
+			num3 = 5000m;
+			// Skill price doubles its step each level: level 2 costs 5000 + 5000 + 10000 = 20000
+			// before the discount.
+			for (int j = 0; j < this.skillLevel[i]; j++)
+			{
+				this.skillPrice[i] += num3;
+				num3 *= 2.0m;
+			}
+			this.skillPrice[i] *= 1m - CCommon.GetPassiveSkillCodeValue("hero_skillprice") / 100m;
+		}
+	}
+
+	// Token: 0x06001A8B RID: 6795
+	public void LevelUp()
+	{
+		// Leftover exp carries over; Setting must run before saving so maxExp matches the new
+		// level.
+		this.unitData.level += 1m;
+		this.curExp -= this.maxExp;
+		this.Setting();
+		CCommon.Save();
+	}
+
+	// Token: 0x04002077 RID: 8311
+	public decimal curExp;
+
+	// Token: 0x04002078 RID: 8312
+	public decimal maxExp;
+
+	// Token: 0x04002079 RID: 8313
+	public CPlayerUnit unitData = new CPlayerUnit();
+
+	// Token: 0x0400207B RID: 8315
+	public int[] skillLevel = new int[6];
+
+	// Token: 0x0400207C RID: 8316
+	public decimal[] skillPrice = new decimal[6];
+
+	// Token: 0x0400207D RID: 8317
+	public decimal[] skillCoolTime = new decimal[6];
+
+	// Token: 0x0400207E RID: 8318
+	public float[] skillActiveTime = new float[6];
+
+	// Token: 0x0400207F RID: 8319
+	public float[] skillCoolTimeMax = new float[6];
+
+	// Token: 0x04002080 RID: 8320
+	public float[] skillActiveTimeMax = new float[6];
+
+	// Token: 0x04002081 RID: 8321
+	public decimal curHp;
+
+	// Token: 0x04002082 RID: 8322
+	public decimal coolTime;
+
+	// Token: 0x04002083 RID: 8323
+	public decimal coolTimeMax;
+}

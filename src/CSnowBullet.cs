@@ -1,0 +1,38 @@
+using UnityEngine;
+
+// Token: 0x02000257 RID: 599
+public class CSnowBullet : CBullet
+{
+	// Token: 0x06001C32 RID: 7730
+	protected override void Update()
+	{
+		base.Update();
+		Vector3 localScale = base.transform.localScale;
+		// The shrinking scale overwrites the sign set by Init, so the sprite loses its mirroring.
+		localScale.x = this.scale;
+		localScale.y = this.scale;
+		base.transform.localScale = localScale;
+	}
+
+	// Token: 0x06001C33 RID: 7731
+	public override void OnTriggerEnter2D(Collider2D coll)
+	{
+		base.OnTriggerEnter2D(coll);
+		// Each hit shrinks the ball by 0.2, so it disappears after five hits.
+		this.scale -= 0.2f;
+		if (this.scale <= 0f)
+		{
+			base.gameObject.SetActive(false);
+		}
+	}
+
+	// Token: 0x06001C34 RID: 7732
+	public override void Init(GameObject _shooter, decimal _level, decimal _damage, float _direction, bool _isPlayer, float cr = 0f, decimal cd = 0m, bool autoMove = true)
+	{
+		base.Init(_shooter, _level, _damage, _direction, _isPlayer, cr, cd, autoMove);
+		// Reset so a pooled snowball starts at full size.
+		this.scale = 1f;
+	}
+
+	private float scale = 1f;
+}

@@ -1,0 +1,508 @@
+using System;
+using UnityEngine;
+
+// Token: 0x0200024C RID: 588
+public class CUnitBase : MonoBehaviour
+{
+	// Token: 0x06001BBE RID: 7102
+	public virtual void Start()
+	{
+	}
+
+	// Token: 0x06001BBF RID: 7103
+	public virtual void OnEnable()
+	{
+		// Death and reaction timers are reset because units are pooled and reused.
+		this.deadTime = 0f;
+		this.deadJumpValue = 0f;
+		this.deadOrgPosY = 0f;
+		this.colliderOffTime = 0f;
+		this.hitReaction = 0f;
+		this.pushBack = 0f;
+		BoxCollider2D boxCollider2D = base.gameObject.GetComponent<BoxCollider2D>();
+		boxCollider2D.enabled = true;
+		SpriteRenderer component = base.GetComponent<SpriteRenderer>();
+		component.color = Color.white;
+		this.position = base.transform.position;
+		// DOT ticks once per second for as long as the object stays enabled.
+		base.InvokeRepeating("DotDamage", 1f, 1f);
+	}
+
+	// Token: 0x06001BC0 RID: 7104
+	private void DotDamage()
+	{
+		if (this.dotDamageTime <= 0f)
+		{
+			return;
+		}
+		// Each tick spends one second of DOT time and applies the stored damage in full.
+		this.dotDamageTime -= 1f;
+		this.SetDamage(this.dotDamageData);
+	}
+
+	// Token: 0x06001BC1 RID: 7105
+	public virtual void OnDisable()
+	{
+		base.CancelInvoke();
+	}
+
+	// Token: 0x06001BC2 RID: 7106
+	public bool IsDead()
+	{
+		// deadTime positive means the death animation is playing, even after HP is gone.
+		return this.deadTime > 0f;
+	}
+
+	// Token: 0x06001BC3 RID: 7107
+	public float GetHPRate()
+	{
+		return this.hpRate;
+	}
+
+	// Token: 0x06001BC4 RID: 7108
+	public virtual void SetFloor(int _floor)
+	{
+		this.curFloor = _floor;
+	}
+
+	// Token: 0x06001BC5 RID: 7109
+	public virtual void SetLevel(decimal _level, decimal _power, decimal _armor, decimal _maxHP, float _moveSpeed, float _criticalRate, decimal _criticalDamage)
+	{
+		this.level = _level;
+		this.maxHP = (this.curHP = _maxHP);
+		this.hpRate = 1f;
+		this.armor = _armor;
+		this.power = _power;
+		this.moveSpeed = _moveSpeed;
+		this.criticalRate = _criticalRate;
+		this.criticalDamage = _criticalDamage;
+	}
+
+	// Token: 0x06001BC6 RID: 7110
+	public int GetFloor()
+	{
+		return this.curFloor;
+	}
+
+	// Token: 0x06001BC7 RID: 7111
+	public virtual void Update()
+	{
+		// While dying, the unit drifts backward and hops, then deactivates; pausing time scale
+		// freezes this.
+		if (this.deadTime > 0f && Time.timeScale > 0f)
+		{
+			if (this.colliderOffTime > 0f)
+			{
+				this.colliderOffTime -= Time.smoothDeltaTime;
+				if (this.colliderOffTime <= 0f)
+				{
+					BoxCollider2D boxCollider2D = base.gameObject.GetComponent<BoxCollider2D>();
+					// The collider stays on for one short delay after death, then turns off so no
+					// more hits land.
+					boxCollider2D.enabled = false;
+				}
+			}
+			// Slides backward at 2 units per second opposite its facing, with a vertical hop that
+			// decays by gravity.
+			this.position.x = this.position.x - 2f * Time.smoothDeltaTime * this.direction;
+			this.position.y = this.position.y + this.deadJumpValue / 30f;
+			if (this.position.y < this.deadOrgPosY)
+			{
+				this.position.y = this.deadOrgPosY;
+			}
+			this.deadJumpValue -= 4f * Time.smoothDeltaTime;
+			base.transform.position = this.position;
+			this.deadTime -= Time.smoothDeltaTime;
+			if (this.deadTime <= 0f)
+			{
+				base.gameObject.SetActive(false);
+				this.DoWhenDeactive();
+			}
+			return;
+		}
+		if (this.hitReaction > 0f)
+		{
+			this.hitReaction -= Time.smoothDeltaTime;
+		}
+		if (this.pushBack > 0f)
+		{
+			// Push back decays by 8 per second, so a push of 4 lasts half a second.
+			this.position.x = this.position.x - this.pushBack * Time.smoothDeltaTime * this.direction;
+			this.pushBack -= Time.smoothDeltaTime * 8f;
+		}
+		if (this.speedRateTime > 0f)
+		{
+			this.speedRateTime -= Time.smoothDeltaTime;
+			if (this.speedRateTime <= 0f)
+			{
+				this.speedRate = 1f;
+			}
+		}
+		if (this.pushRateTime > 0f)
+		{
+			this.pushRateTime -= Time.smoothDeltaTime;
+			if (this.pushRateTime <= 0f)
+			{
+				this.pushRate = 1f;
+			}
+		}
+		if (this.curseTime > 0f)
+		{
+			this.curseTime -= Time.smoothDeltaTime;
+		}
+	}
+
+	// Token: 0x06001BC8 RID: 7112
+	protected void ApplyPosToTransform()
+	{
+		Vector3 position = this.position;
+		if (this.hitReaction > 0f)
+		{
+			position.x += UnityEngine.Random.Range(-0.05f, 0.05f);
+		}
+		base.transform.position = position;
+	}
+
+	// Token: 0x06001BC9 RID: 7113
+	private decimal GetDefenseRate(CDamageData _damageData)
+	{
+		// Defense reduces damage by armor over ten times the attacker level, e.g. armor 5 against
+		// level 1 keeps 50%; clamped between 5% and 100%.
+		decimal num = this.armor * this.GetArmorValue();
+		decimal d = _damageData.level * 10m;
+		decimal num2 = 1m - num / d;
+		if (num2 < 0.05m)
+		{
+			num2 = 0.05m;
+		}
+		if (num2 > 1m)
+		{
+			num2 = 1m;
+		}
+		return num2;
+	}
+
+	// Token: 0x06001BCA RID: 7114
+	protected virtual void SetDamageByBullet(CDamageData _damageData)
+	{
+		// Bullet hits never push through this path; only direct SetDamage calls can.
+		_damageData.push = false;
+		this.SetDamage(_damageData);
+	}
+
+	// Token: 0x06001BCB RID: 7115
+	public virtual void SetPush(float push)
+	{
+		// The push rate from traps scales knockback strength.
+		this.pushBack = push * this.pushRate;
+	}
+
+	// Token: 0x06001BCC RID: 7116
+	public void SetSpeedRate(float _speedRate)
+	{
+		this.speedRate = _speedRate;
+		this.speedRateTime = 1f;
+	}
+
+	// Token: 0x06001BCD RID: 7117
+	public void SetPushRate(float _speedRate)
+	{
+		this.pushRate = _speedRate;
+		this.pushRateTime = 1f;
+	}
+
+	// Token: 0x06001BCE RID: 7118
+	public void FloorDown(int floor)
+	{
+		// Floor drops by the given count with no lower bound check.
+		int num = this.curFloor - floor;
+		CEffectManager.instance.Create(enumEffect.trapFloorDown, base.transform.position, Vector3.one, null);
+		this.SetFloor(num);
+	}
+
+	// Token: 0x06001BCF RID: 7119
+	public void Curse(float time)
+	{
+		this.curseTime = time;
+	}
+
+	// Token: 0x06001BD0 RID: 7120
+	public float GetCurseTime()
+	{
+		return this.curseTime;
+	}
+
+	// Token: 0x06001BD1 RID: 7121
+	public float GetDotDamageTime()
+	{
+		return this.dotDamageTime;
+	}
+
+	// Token: 0x06001BD2 RID: 7122
+	public void DotDamageTime(CDamageData _damageData, float time)
+	{
+		// Copied field by field so the caller's shared damage object can be reused without
+		// changing the DOT.
+		this.dotDamageData.criticalDamage = _damageData.criticalDamage;
+		this.dotDamageData.criticalRate = _damageData.criticalRate;
+		this.dotDamageData.damage = _damageData.damage;
+		this.dotDamageData.direction = _damageData.direction;
+		this.dotDamageData.from = _damageData.from;
+		this.dotDamageData.hero = _damageData.hero;
+		this.dotDamageData.level = _damageData.level;
+		this.dotDamageData.push = _damageData.push;
+		this.dotDamageTime = time;
+	}
+
+	// Token: 0x06001BD3 RID: 7123
+	protected virtual void SetDamage(CDamageData _damageData)
+	{
+		// Dead units ignore further damage.
+		if (this.curHP <= 0m)
+		{
+			return;
+		}
+		if (_damageData.push)
+		{
+			this.hitReaction = 0.1f;
+			this.SetPush(4f);
+		}
+		decimal num = this.GetDefenseRate(_damageData);
+		if (this.curseTime > 0f)
+		{
+			// Curse halves the damage kept after defense, so cursed units take less damage.
+			num /= 2m;
+		}
+		decimal damageRate = this.GetDamageRate();
+		decimal num2 = _damageData.damage * num * damageRate;
+		// Minimum damage is 1 before the crit roll.
+		if (num2 <= 1m)
+		{
+			num2 = 1m;
+		}
+		if (UnityEngine.Random.value <= _damageData.criticalRate)
+		{
+			num2 *= _damageData.criticalDamage;
+		}
+		this.lastDamage = num2;
+		// The reported last damage is capped at max HP, though HP still loses the full amount.
+		if (this.lastDamage > this.maxHP)
+		{
+			this.lastDamage = this.maxHP;
+		}
+		this.curHP -= num2;
+		if (this.maxHP > 0m)
+		{
+			this.hpRate = (float)(this.curHP / this.maxHP);
+		}
+		else
+		{
+			this.hpRate = 0f;
+		}
+		// Death sets a 0.8 second animation, greys the sprite and fires the die hook.
+		if (this.curHP <= 0m)
+		{
+			this.deadTime = 0.8f;
+			this.deadOrgPosY = this.position.y;
+			this.deadJumpValue = 1.5f;
+			this.colliderOffTime = 0.033f;
+			SpriteRenderer component = base.GetComponent<SpriteRenderer>();
+			component.color = Color.grey;
+			this.DoWhenDie();
+		}
+	}
+
+	// Token: 0x06001BD4 RID: 7124
+	protected virtual void DoWhenDie()
+	{
+	}
+
+	// Token: 0x06001BD5 RID: 7125
+	protected virtual void DoWhenDeactive()
+	{
+	}
+
+	// Token: 0x06001BD6 RID: 7126
+	public virtual decimal GetDamageRate()
+	{
+		return 1.0m;
+	}
+
+	// Token: 0x06001BD7 RID: 7127
+	public virtual decimal GetArmorValue()
+	{
+		return 1.0m;
+	}
+
+	// Token: 0x06001BD8 RID: 7128
+	public virtual decimal GetPowerValue()
+	{
+		return 1.0m;
+	}
+
+	// Token: 0x06001BD9 RID: 7129
+	public virtual decimal GetHPValue()
+	{
+		return 1.0m;
+	}
+
+	// Token: 0x06001BDA RID: 7130
+	public virtual float GetSpeedValue()
+	{
+		return 1f;
+	}
+
+	// Token: 0x06001BDB RID: 7131
+	public virtual decimal GetAtkSpeedValue()
+	{
+		return 1.0m;
+	}
+
+	// Token: 0x06001BDC RID: 7132
+	public void HealRate(decimal rate)
+	{
+		// Rate is a percent of max HP, e.g. 10 heals 10% of max HP.
+		if (this.curHP >= this.maxHP)
+		{
+			return;
+		}
+		decimal num = this.maxHP * (rate / 100m);
+		this.Heal(num);
+	}
+
+	// Token: 0x06001BDD RID: 7133
+	public virtual decimal GetLastDamage()
+	{
+		return this.lastDamage;
+	}
+
+	// Token: 0x06001BDE RID: 7134
+	public void Heal(decimal heal)
+	{
+		this.curHP += heal;
+		// HP is capped at max HP times the HP value modifier, but the shown number is the full
+		// heal requested.
+		if (this.curHP > this.maxHP * this.GetHPValue())
+		{
+			this.curHP = this.maxHP * this.GetHPValue();
+		}
+		Vector3 position = base.transform.position;
+		position.y += 0.1f;
+		CEffectManager.instance.Create(enumEffect.healTarget, position, Vector3.one / 2f, null);
+		if (this.maxHP > 0m)
+		{
+			this.hpRate = (float)(this.curHP / this.maxHP);
+		}
+		else
+		{
+			this.hpRate = 0f;
+		}
+		position.y += 0.3f;
+		CDamageNumberManager.instance.Create(heal, position, Color.green);
+	}
+
+	// Token: 0x06001BDF RID: 7135
+	public void SetPosition(Vector3 pos)
+	{
+		this.position = pos;
+	}
+
+	// Token: 0x04002206 RID: 8710
+	public GameObject bulletObj;
+
+	// Token: 0x04002207 RID: 8711
+	protected bool isHero;
+
+	// Token: 0x04002208 RID: 8712
+	protected float hitReaction;
+
+	// Token: 0x04002209 RID: 8713
+	protected decimal lastDamage;
+
+	// Token: 0x0400220F RID: 8719
+	protected decimal maxHP = 10m;
+
+	// Token: 0x04002210 RID: 8720
+	protected decimal curHP = 10m;
+
+	// Token: 0x04002211 RID: 8721
+	protected float hpRate = 1f;
+
+	// Token: 0x04002212 RID: 8722
+	protected decimal armor = 1m;
+
+	// Token: 0x04002213 RID: 8723
+	protected decimal power = 3m;
+
+	// Token: 0x04002214 RID: 8724
+	protected decimal level = 1m;
+
+	// Token: 0x04002215 RID: 8725
+	public float moveSpeed = 1f;
+
+	// Token: 0x04002216 RID: 8726
+	protected float criticalRate = 0.05f;
+
+	// Token: 0x04002217 RID: 8727
+	protected decimal criticalDamage = 1.5m;
+
+	// Token: 0x04002218 RID: 8728
+	public enumUnitType type;
+
+	// Token: 0x04002219 RID: 8729
+	protected float direction = 1f;
+
+	// Token: 0x0400221A RID: 8730
+	protected int curFloor = 1;
+
+	// Token: 0x0400221B RID: 8731
+	protected UnityEngine.Vector3 position;
+
+	// Token: 0x0400221C RID: 8732
+	protected float coolTime;
+
+	// Token: 0x0400221D RID: 8733
+	protected float dontMoveTIme;
+
+	// Token: 0x0400221E RID: 8734
+	protected float deadTime;
+
+	// Token: 0x0400221F RID: 8735
+	private float deadJumpValue;
+
+	// Token: 0x04002220 RID: 8736
+	private float deadOrgPosY;
+
+	// Token: 0x04002221 RID: 8737
+	private float colliderOffTime;
+
+	// Token: 0x04002222 RID: 8738
+	private float dotDamageTime;
+
+	// Token: 0x04002223 RID: 8739
+	protected float pushBack;
+
+	// Token: 0x04002224 RID: 8740
+	protected CDamageData damageData = new CDamageData();
+
+	// Token: 0x04002225 RID: 8741
+	private CDamageData dotDamageData = new CDamageData();
+
+	// Token: 0x04002226 RID: 8742
+	protected float scale = 2f;
+
+	// Token: 0x04002227 RID: 8743
+	private float speedRateTime;
+
+	// Token: 0x04002228 RID: 8744
+	protected float speedRate = 1f;
+
+	// Token: 0x04002229 RID: 8745
+	private float pushRateTime;
+
+	// Token: 0x0400222A RID: 8746
+	protected float pushRate = 1f;
+
+	// Token: 0x0400222B RID: 8747
+	protected float curseTime;
+}
