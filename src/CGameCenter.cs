@@ -154,8 +154,7 @@ public class CGameCenter
                 CGameCenterScore gamecenter = new CGameCenterScore();
                 gamecenter.rank = highscore.Rank;
                 gamecenter.score = highscore.LongScore;
-                // Stores the player's name, not an ID.
-                gamecenter.playerId = highscore.Player.Name;
+                gamecenter.playerId = highscore.Player.PlayerId;
                 gamecenter.leaderboardId = highscore.LeaderboardId;
                 leaderboardScores.Add(gamecenter);
             }
@@ -167,7 +166,7 @@ public class CGameCenter
                 myScore = new CGameCenterScore();
                 myScore.rank = myHighscore.Rank;
                 myScore.score = myHighscore.LongScore;
-                myScore.playerId = myHighscore.Player.Name;
+                myScore.playerId = myHighscore.Player.PlayerId;
                 myScore.leaderboardId = myHighscore.LeaderboardId;
             }
             UpdateScoresDisaplay();

@@ -164,9 +164,7 @@ public class CGamePopManager : MonoBehaviour
                 }
                 else if (CCommon.isActiveResultUI)
                 {
-                    // The result UI is looked up as a CBossTowerListPop. If that component is not
-                    // on the result UI, GetComponent returns null and this throws.
-                    transform.FindChild("resultUI(Clone)").GetComponent<CBossTowerListPop>().OnCloseBtn();
+                    transform.FindChild("resultUI(Clone)").GetComponent<CResultUI>().OnOkBtn();
                 }
                 else if (isActiveMenuPop)  OnPopCancelGoMapBtn();
                 else if (isActiveRevivePop) OnPopCancelReviveBtn();

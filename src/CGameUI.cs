@@ -442,8 +442,8 @@ public class CGameUI : MonoBehaviour {
 
 		decimal goldNeedSeal;
 		goldNeedSeal = CGameMode.instance.GetCoinDropByLevel( CGameMode.instance.GetMonsterLevelByFloor( CCommon.sealedFloor[ ( int )CCommon.difficulty, CCommon.curTowerIdx ] + 20 ) ) * 2000;
-		if( CCommon.difficulty == enumDifficulty.normal ) { goldNeedSeal = ( decimal )3 / ( decimal )10 * ( decimal )10; }
-		if( CCommon.difficulty == enumDifficulty.hard ) { goldNeedSeal = ( decimal )6 / ( decimal )10 * ( decimal )10; }
+		if( CCommon.difficulty == enumDifficulty.normal ) { goldNeedSeal *= 3; }
+		if( CCommon.difficulty == enumDifficulty.hard ) { goldNeedSeal *= 6; }
 		SetStateSealBtn( CCommon.sealedFloor[ ( int )CCommon.difficulty, CCommon.curTowerIdx ], goldNeedSeal );
 
 		for( int i = 0; i < soldierListItem.Count; i++ )
@@ -737,7 +737,7 @@ public class CGameUI : MonoBehaviour {
 
 		artifactListItem.Add( c );
 
-		soldierListGrid.GetComponent< UIGrid >().Reposition();
+		artifactUiGrid.GetComponent< UIGrid >().Reposition();
 	}
 
 	public void DeleteUseSkill()

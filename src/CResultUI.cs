@@ -297,7 +297,7 @@ public class CResultUI : MonoBehaviour {
 				CCommon.unlockLevel[6] = 1;
 			}
 
-			if( nextTower < CCommon.maxFloor.Length-1 ) // 마지막탑에서 그랜드타워 언락은 안됨.
+			if( nextTower < CCommon.maxFloor.GetLength(1) ) // 마지막탑에서 그랜드타워 언락은 안됨.
 			{
 				if(CCommon.unlockLevel[nextTower] == 0)
 				{
