@@ -114,8 +114,8 @@ public class CGameHeroSkill : MonoBehaviour
 		// The tooltip values grow linearly from level 1. For example, value 10 with valueInc 2 at
 		// level 3 gives 14. At level 0 the level offset becomes -1, so the value shown is below
 		// the base value.
-		info = info.Replace("[ActiveTime]", Mathf.FloorToInt(sd.activeTime + (float)(_lv-1) * sd.activeTimeInc ).ToString());
-		info = info.Replace("[value]", Mathf.FloorToInt(sd.value + (float)(_lv-1) * sd.valueInc ).ToString());
+		info = info.Replace("[ActiveTime]", Mathf.FloorToInt((float)(sd.activeTime + (_lv-1) * sd.activeTimeInc) ).ToString());
+		info = info.Replace("[value]", Mathf.FloorToInt((float)(sd.value + (_lv-1) * sd.valueInc) ).ToString());
 	
 
 		

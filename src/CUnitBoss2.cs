@@ -80,7 +80,7 @@ public class CUnitBoss2 : CUnitMonster
 
 			if (_playerList.Length > 0)
 			{
-				CEffectManager.instance.Create("Prefabs/Eft/eftPrefab_stump", transform.position);
+				CEffectManager.instance.Create("Prefabs/Eft/eftPrefab_stump", transform.position, Vector3.one);
 
 				for (int i = 0; i < _playerList.Length; i++)
 				{

@@ -104,7 +104,7 @@ public class CUnitBoss4 : CUnitMonster
 					continue;
 
 				SetDamageToPlayer(_playerList[i]);
-				CEffectManager.instance.Create("Prefabs/Eft/eftPrefab_hitElectricBall", _playerList[i].transform.position);
+				CEffectManager.instance.Create("Prefabs/Eft/eftPrefab_hitElectricBall", _playerList[i].transform.position, Vector3.one);
 				// Only the first matching player in the tag list is hit.
 				break;
 			}
