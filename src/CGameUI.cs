@@ -413,7 +413,7 @@ public class CGameUI : MonoBehaviour {
 			reviveTime.gameObject.SetActive( true );
 
 			float curTime = CCommon.GetLeftTimeFromTick( CCommon.hero[ CCommon.curSelectedHeroIndex ].coolTime );
-			SetHeroReviveBtn( curTime, CCommon.hero[ CCommon.curSelectedHeroIndex ].coolTimeMax );
+			SetHeroReviveBtn( curTime, (float)CCommon.hero[ CCommon.curSelectedHeroIndex ].coolTimeMax );
 		}
 		else
 		{
