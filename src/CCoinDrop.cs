@@ -43,7 +43,7 @@ public class CCoinDrop : MonoBehaviour
 
         if (type == enumCoinType.gem)
         {
-            CSoundManager.instance.Create(enumSound.dropGem, transform.position, 0.5f);
+            CSoundManager.instance.Create(enumSound.drop_coin, transform.position, 0.5f);
         }
 
     }
@@ -67,13 +67,13 @@ public class CCoinDrop : MonoBehaviour
             CCommon.curGem += (int)gold;
             CCommon.Save();
 
-            CSoundManager.instance.Create(enumSound.getTicket, transform.position, 0.5f);
+            CSoundManager.instance.Create(enumSound.get_ticket, transform.position, 0.5f);
         }
         else
         {
             // Gold is not saved here, unlike gems.
             CCommon.curGold += gold;
-            CSoundManager.instance.Create(enumSound.getGold, transform.position, 0.5f);
+            CSoundManager.instance.Create(enumSound.get_gold, transform.position, 0.5f);
         }
         gameObject.SetActive(false);
 

@@ -160,7 +160,7 @@ public class CShopPop : MonoBehaviour
 	public void OnIap1Btn()
 	{
 		Debug.Log("Get Free Gem");
-		if( CCommon.language == (int)enumLanguage.ko )
+		if( CCommon.language == (int)enumLanguage.korean )
 		{
 			AppJJangManager.instance.ShowContent();
 		}

@@ -44,7 +44,7 @@ public class CTitleUI : MonoBehaviour {
 
     void SetLogo()
     {
-        if (CCommon.language == (int)LANGUAGE.LAN_KO)
+        if (CCommon.language == (int)enumLanguage.korean)
         {
             logo.spriteName = "logo_ko";
         }

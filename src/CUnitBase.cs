@@ -216,7 +216,7 @@ public class CUnitBase : MonoBehaviour
 	{
 		// Floor drops by the given count with no lower bound check.
 		int num = this.curFloor - floor;
-		CEffectManager.instance.Create(enumEffect.trapFloorDown, base.transform.position, Vector3.one, null);
+		CEffectManager.instance.Create(enumEffect.eftPrefab_trap_4_warp, base.transform.position, Vector3.one, null);
 		this.SetFloor(num);
 	}
 
@@ -388,7 +388,7 @@ public class CUnitBase : MonoBehaviour
 		}
 		Vector3 position = base.transform.position;
 		position.y += 0.1f;
-		CEffectManager.instance.Create(enumEffect.healTarget, position, Vector3.one / 2f, null);
+		CEffectManager.instance.Create(enumEffect.heal, position, Vector3.one / 2f, null);
 		if (this.maxHP > 0m)
 		{
 			this.hpRate = (float)(this.curHP / this.maxHP);

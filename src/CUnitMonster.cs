@@ -254,7 +254,7 @@ public class CUnitMonster : CUnitBase
             decimal coin = CGameMode.instance.GetCoinDropByLevel(level) * (decimal)powerMulti;
             CItemManager.instance.CreateGold(transform.position, coin);
         }
-        CSoundManager.instance.Create(enumSound.dieMonster, transform.position, 1);
+        CSoundManager.instance.Create(enumSound.die_monster, transform.position, 1);
 
         if(CCommon.curHeroClass != null)
         {
@@ -302,7 +302,7 @@ public class CUnitMonster : CUnitBase
                 // The on-field unit gets the new stats right away. Only the active hero gets this
                 // refresh and the effect.
                 CCommon.curHeroClass.SetLevel(CCommon.hero[CCommon.curHeroIdx].unitData.level, CCommon.hero[CCommon.curHeroIdx].unitData.power, CCommon.hero[CCommon.curHeroIdx].unitData.armor, CCommon.hero[CCommon.curHeroIdx].unitData.maxHP, CCommon.hero[CCommon.curHeroIdx].unitData.moveSpeed, CCommon.hero[CCommon.curHeroIdx].unitData.criticalRate, CCommon.hero[CCommon.curHeroIdx].unitData.criticalDamage);
-                CEffectManager.instance.Create(enumEffect.levelUp, CCommon.curHeroGameObject.transform.position, Vector3.one, CCommon.curHeroGameObject);
+                CEffectManager.instance.Create(enumEffect.lvupLight, CCommon.curHeroGameObject.transform.position, Vector3.one, CCommon.curHeroGameObject);
 
                 CGameUI.instance.ActiveLvUpEft();
             }

@@ -95,7 +95,7 @@ public class CUnitPlayer : CUnitBase
 	protected override void DoWhenDie()
 	{
 		base.DoWhenDie();
-        CSoundManager.instance.Create(enumSound.diePlayer, transform.position, 1);
+        CSoundManager.instance.Create(enumSound.die_unit, transform.position, 1);
 
 		// Undoes the count added in SetLevel, using the same unitIdx.
 		CCommon.unitCnt[unitIdx]--;
