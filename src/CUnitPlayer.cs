@@ -97,8 +97,8 @@ public class CUnitPlayer : CUnitBase
 		base.DoWhenDie();
         CSoundManager.instance.Create(enumSound.die_unit, transform.position, 1);
 
-		// Undoes the count added in SetLevel, using the same unitIdx.
-		CCommon.unitCnt[unitIdx]--;
+		// Undoes the count added in SetLevel, using the same unitIdx; a summon (-1) has no slot.
+		if( unitIdx >= 0 ) CCommon.unitCnt[unitIdx]--;
 	}
 
 	private void SetMoveDelay(float t)
@@ -190,8 +190,8 @@ public class CUnitPlayer : CUnitBase
 		Vector3 pos = new Vector3(999999, 9999999, 0);
 		GameObject go = CEffectManager.instance.Create(summonPrefabName, pos, Vector3.one, null);
         CUnitPlayer unit = go.GetComponent<CUnitPlayer>();
-		// A summon scales power, armor and HP by summonRate, keeps everything else, and is counted
-		// in unitCnt under index -1.
+		// A summon scales power, armor and HP by summonRate, keeps everything else, and is not
+		// counted in unitCnt (index -1).
 		unit.SetLevel(level, power * summonRate, armor * summonRate, maxHP * summonRate, moveSpeed, criticalRate, criticalDamage, -1);
 		unit.SetFloor(curFloor);
         go.transform.position = transform.position;
@@ -336,8 +336,8 @@ public class CUnitPlayer : CUnitBase
         criticalDamage = _criticalDamage;
         unitIdx = _unitIdx;
 
-		// unitCnt[-1] would be out of range, so a summon needs a valid index here.
-		CCommon.unitCnt[unitIdx]++;
+		// A summon passes -1 and has no slot in unitCnt.
+		if( unitIdx >= 0 ) CCommon.unitCnt[unitIdx]++;
 	}
 
     public override void Update()
