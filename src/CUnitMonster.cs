@@ -287,7 +287,7 @@ public class CUnitMonster : CUnitBase
                 {
                     if (i == CCommon.curHeroIdx) continue;
                     if (CCommon.hero[i].unitData.level == 0) continue;
-                    if (CCommon.hero[i].coolTime > 0) continue;
+                    if (!CCommon.CanUseByTicks(CCommon.hero[i].coolTime)) continue;
 
                     CCommon.hero[i].curExp += dist;
                     if (CCommon.hero[i].curExp >= CCommon.hero[i].maxExp)
