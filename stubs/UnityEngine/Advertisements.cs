@@ -1,0 +1,23 @@
+// Stand-in for Unity Ads (UnityEngine.Advertisements): a rewarded video is always ready and reports that it was watched to the end.
+using System;
+
+namespace UnityEngine.Advertisements
+{
+	public enum ShowResult { Failed, Skipped, Finished }
+
+	public class ShowOptions
+	{
+		public Action<ShowResult> resultCallback;
+		public string gamerSid;
+	}
+
+	public static class Advertisement
+	{
+		public static bool isInitialized => true;
+		public static bool IsReady() => true;
+		public static bool IsReady(string placementId) => true;
+		public static void Show() { }
+		public static void Show(string placementId) { }
+		public static void Show(string placementId, ShowOptions options) { options?.resultCallback?.Invoke(ShowResult.Finished); }
+	}
+}

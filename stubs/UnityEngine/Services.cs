@@ -1,0 +1,259 @@
+// Stand-in for Unity's services the game calls: Time, Input, Application, Screen, PlayerPrefs (kept in a file), Resources, assets, renderers, Camera, audio, Debug, WWW.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+
+namespace UnityEngine
+{
+	public static class Time
+	{
+		public static float timeScale = 1f;
+		public static float deltaTime => StandIn.FrameTime * timeScale;
+		public static float smoothDeltaTime => deltaTime;
+		public static float unscaledDeltaTime => StandIn.FrameTime;
+		public static float fixedDeltaTime => StandIn.FrameTime * timeScale;
+		public static float time => (float)StandIn.time;
+		public static float unscaledTime => (float)StandIn.unscaledTime;
+		public static float realtimeSinceStartup => (float)StandIn.unscaledTime;
+		public static int frameCount => StandIn.frame;
+	}
+
+	public enum KeyCode
+	{
+		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
+		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+		UpArrow = 273, DownArrow, RightArrow, LeftArrow, Home = 278, Menu = 319, Mouse0 = 323, Mouse1, Mouse2
+	}
+
+	public static class Input
+	{
+		internal static HashSet<KeyCode> pending = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+		public static bool GetKeyUp(KeyCode key) => up.Contains(key);
+		public static bool GetKeyDown(KeyCode key) => false;
+		public static bool GetKey(KeyCode key) => false;
+	}
+
+	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+
+	public enum SystemLanguage
+	{
+		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese,
+		Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian,
+		Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish,
+		Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
+	}
+
+	public static class Application
+	{
+		public static RuntimePlatform platform => RuntimePlatform.Android;
+		public static SystemLanguage systemLanguage = SystemLanguage.English;
+		public static bool isEditor => false;
+		public static int targetFrameRate = -1;
+		public static bool runInBackground;
+		/// <summary>Stand-in only: set when the game calls Quit.</summary>
+		public static bool quitRequested;
+		public static void Quit() { quitRequested = true; }
+	}
+
+	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+
+	public static class Screen
+	{
+		public static int width => 1920;
+		public static int height => 1080;
+		public static int sleepTimeout = SleepTimeout.SystemSetting;
+	}
+
+	public static class PlayerPrefs
+	{
+		static string path = Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.prefs");
+		static Dictionary<string, object> prefs;
+
+		/// <summary>Stand-in only: the file the prefs are kept in (read again when changed).</summary>
+		public static string FilePath { get { return path; } set { path = value; prefs = null; } }
+
+		static Dictionary<string, object> Prefs { get { if (prefs == null) Reload(); return prefs; } }
+
+		// One line a key: type letter, tab, key, tab, value; tabs, newlines and backslashes escaped.
+		internal static void Reload()
+		{
+			prefs = new Dictionary<string, object>();
+			if (!File.Exists(path)) return;
+			foreach (string line in File.ReadAllLines(path))
+			{
+				string[] f = line.Split('\t');
+				if (f.Length != 3) continue;
+				string key = Unescape(f[1]), v = Unescape(f[2]);
+				prefs[key] = f[0] == "i" ? int.Parse(v) : f[0] == "f" ? float.Parse(v, System.Globalization.CultureInfo.InvariantCulture) : (object)v;
+			}
+		}
+
+		public static void Save()
+		{
+			var sb = new StringBuilder();
+			foreach (var p in Prefs)
+			{
+				string type = p.Value is int ? "i" : p.Value is float ? "f" : "s";
+				string v = p.Value is float fl ? fl.ToString("R", System.Globalization.CultureInfo.InvariantCulture) : p.Value.ToString();
+				sb.Append(type).Append('\t').Append(Escape(p.Key)).Append('\t').Append(Escape(v)).Append('\n');
+			}
+			File.WriteAllText(path, sb.ToString());
+		}
+
+		static string Escape(string s) => s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r");
+		static string Unescape(string s)
+		{
+			var sb = new StringBuilder();
+			for (int i = 0; i < s.Length; i++)
+			{
+				if (s[i] != '\\' || i + 1 == s.Length) { sb.Append(s[i]); continue; }
+				char c = s[++i];
+				sb.Append(c == 't' ? '\t' : c == 'n' ? '\n' : c == 'r' ? '\r' : c);
+			}
+			return sb.ToString();
+		}
+
+		static void Set(string key, object v) { Prefs[key] = v; Save(); }
+		public static void SetInt(string key, int value) => Set(key, value);
+		public static void SetFloat(string key, float value) => Set(key, value);
+		public static void SetString(string key, string value) => Set(key, value ?? "");
+		public static int GetInt(string key) => GetInt(key, 0);
+		public static int GetInt(string key, int defaultValue) => Prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
+		public static float GetFloat(string key) => GetFloat(key, 0f);
+		public static float GetFloat(string key, float defaultValue) => Prefs.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
+		public static string GetString(string key) => GetString(key, "");
+		public static string GetString(string key, string defaultValue) => Prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
+		public static bool HasKey(string key) => Prefs.ContainsKey(key);
+		public static void DeleteKey(string key) { Prefs.Remove(key); Save(); }
+		public static void DeleteAll() { Prefs.Clear(); Save(); }
+	}
+
+	public static class Resources
+	{
+		static readonly Dictionary<string, Object> registered = new Dictionary<string, Object>();
+		static readonly Dictionary<string, Object[]> registeredAll = new Dictionary<string, Object[]>();
+
+		/// <summary>Stand-in only: what Load(path) answers (prefabs, placeholder art and sounds).</summary>
+		public static void Register(string path, Object obj) { registered[path] = obj; }
+		/// <summary>Stand-in only: what LoadAll(path) answers.</summary>
+		public static void RegisterAll(string path, Object[] objs) { registeredAll[path] = objs; }
+		internal static void Clear() { registered.Clear(); registeredAll.Clear(); }
+
+		/// <summary>A registered object, else a TextAsset from Resources/&lt;path&gt;.csv or .txt next to the program, else null.</summary>
+		public static Object Load(string path)
+		{
+			if (registered.TryGetValue(path, out Object o)) return o;
+			foreach (string ext in new[] { ".csv", ".txt" })
+			{
+				string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ext);
+				if (File.Exists(file)) return new TextAsset(File.ReadAllText(file), Path.GetFileName(path));
+			}
+			return null;
+		}
+		public static T Load<T>(string path) where T : Object => Load(path) as T;
+		public static Object Load(string path, Type systemTypeInstance) { Object o = Load(path); return systemTypeInstance.IsInstanceOfType(o) ? o : null; }
+		public static Object[] LoadAll(string path) => LoadAll<Object>(path);
+		public static T[] LoadAll<T>(string path) where T : Object
+		{
+			if (registeredAll.TryGetValue(path, out Object[] all)) return all.OfType<T>().ToArray();
+			return Load(path) is T one ? new[] { one } : new T[0];
+		}
+	}
+
+	public class TextAsset : Object
+	{
+		public string text { get; }
+		public byte[] bytes => Encoding.UTF8.GetBytes(text);
+		public TextAsset(string text) { this.text = text; }
+		public TextAsset(string text, string name) { this.text = text; this.name = name; }
+	}
+
+	/// <summary>Placeholder art: only a name.</summary>
+	public class Sprite : Object
+	{
+		public Sprite() { }
+		public Sprite(string name) { this.name = name; }
+	}
+
+	public class Renderer : Component
+	{
+		public bool enabled = true;
+		public int sortingOrder;
+	}
+
+	public class SpriteRenderer : Renderer
+	{
+		public Sprite sprite;
+		public Color color = Color.white;
+	}
+
+	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+
+	public class TextMesh : Component
+	{
+		public string text = "";
+		public Color color = Color.white;
+	}
+
+	public class Camera : Behaviour
+	{
+		public float orthographicSize = 5f;
+		public bool orthographic = true;
+
+		/// <summary>The active object tagged MainCamera, else the one named "Main Camera".</summary>
+		public static Camera main
+		{
+			get
+			{
+				GameObject go = GameObject.FindGameObjectsWithTag("MainCamera").FirstOrDefault(g => g.GetComponent<Camera>() != null) ?? GameObject.Find("Main Camera");
+				return go == null ? null : go.GetComponent<Camera>();
+			}
+		}
+
+		float HalfWidth => orthographicSize * Screen.width / Screen.height;
+		public Vector3 WorldToScreenPoint(Vector3 p)
+		{
+			Vector3 c = transform.position;
+			return new Vector3((p.x - c.x) / HalfWidth * Screen.width / 2 + Screen.width / 2, (p.y - c.y) / orthographicSize * Screen.height / 2 + Screen.height / 2, p.z - c.z);
+		}
+		public Vector3 ScreenToWorldPoint(Vector3 p)
+		{
+			Vector3 c = transform.position;
+			return new Vector3(c.x + (p.x - Screen.width / 2f) / (Screen.width / 2f) * HalfWidth, c.y + (p.y - Screen.height / 2f) / (Screen.height / 2f) * orthographicSize, c.z + p.z);
+		}
+	}
+
+	public static class AudioListener
+	{
+		public static float volume = 1f;
+		public static bool pause;
+	}
+
+	public static class Debug
+	{
+		public static void Log(object message) => Console.Error.WriteLine("[log] " + message);
+		public static void Log(object message, Object context) => Log(message);
+		public static void LogWarning(object message) => Console.Error.WriteLine("[log] warning: " + message);
+		public static void LogWarning(object message, Object context) => LogWarning(message);
+		public static void LogError(object message) => Console.Error.WriteLine("[log] error: " + message);
+		public static void LogError(object message, Object context) => LogError(message);
+		public static void LogException(Exception e) => LogError(e);
+	}
+
+	/// <summary>No network: the address is recorded and the request is done at once with an empty answer.</summary>
+	public class WWW : IDisposable
+	{
+		/// <summary>Stand-in only: every address asked for.</summary>
+		public static readonly List<string> requested = new List<string>();
+		public string url { get; }
+		public string text => "";
+		public byte[] bytes => new byte[0];
+		public string error => null;
+		public bool isDone => true;
+		public WWW(string url) { this.url = url; requested.Add(url); }
+		public void Dispose() { }
+	}
+}
