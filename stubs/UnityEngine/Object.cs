@@ -151,6 +151,13 @@ namespace UnityEngine
 			if (v == null) return null;
 			if (map.TryGetValue(v, out object mapped)) return mapped;
 			if (v is Object || v is string || v.GetType().IsValueType) return v;
+			if (v is Array md && md.Rank > 1)
+			{
+				// Unity does not serialise multi-dimensional arrays: the copy gets a fresh one.
+				int[] lengths = new int[md.Rank];
+				for (int r = 0; r < md.Rank; r++) lengths[r] = md.GetLength(r);
+				return Array.CreateInstance(md.GetType().GetElementType(), lengths);
+			}
 			if (v is Array a)
 			{
 				var na = (Array)a.Clone();
