@@ -126,7 +126,7 @@ public static class Program
 		return go.name.Substring(0, go.name.Length - "(Clone)".Length);
 	}
 
-	static GameObject Resolve(string path)
+	public static GameObject Resolve(string path)
 	{
 		foreach (var (go, p) in Active())
 			if (p == path || p.EndsWith("/" + path)) return go;
@@ -134,7 +134,7 @@ public static class Program
 	}
 
 	/// <summary>Every active object with its path; a later sibling of the same name is NAME#1, NAME#2, ...</summary>
-	static IEnumerable<(GameObject, string)> Active()
+	public static IEnumerable<(GameObject, string)> Active()
 	{
 		var stack = new Stack<(Transform, string)>();
 		foreach (var r in Named(StandIn.Roots.Select(g => g.transform), "").Reverse()) stack.Push(r);
