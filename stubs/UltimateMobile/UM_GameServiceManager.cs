@@ -99,16 +99,23 @@ public class UM_GameServiceManager : SA_Singleton<UM_GameServiceManager>
 		submissions.Add(new Submission { leaderboardId = leaderboardId, playerId = LocalPlayerId, score = score, time = DateTime.Now });
 	}
 
-	// Answers at once through ActionScoresListLoaded; fails when not signed in.
+	// Answers at the next frame (a service answers later, not inside the call) through ActionScoresListLoaded; fails when not signed in.
 	public void LoadTopScores(string leaderboardId, int count, UM_TimeSpan timeSpan, UM_CollectionType collection)
 	{
 		if (state != UM_ConnectionState.CONNECTED)
 		{
-			ActionScoresListLoaded(new UM_LeaderboardResult(false, null));
+			answers.Enqueue(new UM_LeaderboardResult(false, null));
 			return;
 		}
 		List<Submission> snapshot = submissions.FindAll(s => s.leaderboardId == leaderboardId);
-		ActionScoresListLoaded(new UM_LeaderboardResult(true, new UM_Leaderboard(leaderboardId, count, snapshot)));
+		answers.Enqueue(new UM_LeaderboardResult(true, new UM_Leaderboard(leaderboardId, count, snapshot)));
+	}
+
+	private readonly Queue<UM_LeaderboardResult> answers = new Queue<UM_LeaderboardResult>();
+
+	void Update()
+	{
+		while (answers.Count > 0) ActionScoresListLoaded(answers.Dequeue());
 	}
 }
 
