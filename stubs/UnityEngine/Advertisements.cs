@@ -13,7 +13,6 @@ namespace UnityEngine.Advertisements
 
 	public static class Advertisement
 	{
-		public static bool isInitialized => true;
 		public static bool IsReady() => true;
 		public static bool IsReady(string placementId) => true;
 		public static void Show() { }

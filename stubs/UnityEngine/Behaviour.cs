@@ -41,7 +41,6 @@ namespace UnityEngine
 				else if (this is Collider2D col) col.lost = true;
 			}
 		}
-		public bool isActiveAndEnabled => enabledRaw && go != null && go.activeInHierarchy;
 	}
 
 	public class MonoBehaviour : Behaviour

@@ -13,11 +13,8 @@ namespace UnityEngine
 		public static float deltaTime => StandIn.FrameTime * timeScale;
 		public static float smoothDeltaTime => deltaTime;
 		public static float unscaledDeltaTime => StandIn.FrameTime;
-		public static float fixedDeltaTime => StandIn.FrameTime * timeScale;
 		public static float time => (float)StandIn.time;
 		public static float unscaledTime => (float)StandIn.unscaledTime;
-		public static float realtimeSinceStartup => (float)StandIn.unscaledTime;
-		public static int frameCount => StandIn.frame;
 	}
 
 	public enum KeyCode
@@ -50,7 +47,6 @@ namespace UnityEngine
 	{
 		public static RuntimePlatform platform => RuntimePlatform.Android;
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
-		public static bool isEditor => false;
 		public static int targetFrameRate = -1;
 		public static bool runInBackground;
 		/// <summary>Stand-in only: set when the game calls Quit.</summary>
