@@ -3,7 +3,6 @@ using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	public float duration = 1f;
 	// Stand-in only: true after PlayForward, false after PlayReverse.
 	public bool playedForward;
 

@@ -14,7 +14,6 @@ namespace UnityEngine
 		string _name = "";
 
 		public virtual string name { get { return _name; } set { _name = value; } }
-		public int GetInstanceID() => id;
 		public override string ToString() => name + " (" + GetType().FullName + ")";
 
 		static bool Alive(Object o) => !ReferenceEquals(o, null) && !o.destroyed;
@@ -30,8 +29,6 @@ namespace UnityEngine
 		// ---- Destroy ----
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { if (!ReferenceEquals(obj, null)) StandIn.ScheduleDestroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { if (!ReferenceEquals(obj, null)) StandIn.DestroyNow(obj); }
-		public static void DontDestroyOnLoad(Object obj) { }
 
 		// ---- Find (components of active scene objects) ----
 		public static T[] FindObjectsOfType<T>() where T : Object

@@ -12,7 +12,6 @@ namespace UnityEngine
 
 	public class Collider2D : Behaviour
 	{
-		public bool isTrigger;
 		public Vector2 offset;
 		[NonSerialized] internal bool lost;   // switched off since the last step: its contacts end
 		internal virtual Vector2 Extents => Vector2.zero;
@@ -33,7 +32,6 @@ namespace UnityEngine
 		internal static string[] names = new string[32];
 		static LayerMask() { Physics2D.ResetLayers(); }
 		public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);
-		public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
 		/// <summary>Stand-in only: names a layer, as the project's layer settings would.</summary>
 		public static void SetLayerName(int layer, string name) { names[layer] = name; }
 	}
@@ -44,7 +42,6 @@ namespace UnityEngine
 
 		public static void IgnoreLayerCollision(int layer1, int layer2) => IgnoreLayerCollision(layer1, layer2, true);
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) { ignored[layer1, layer2] = ignored[layer2, layer1] = ignore; }
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2) => ignored[layer1, layer2];
 
 		internal static void ResetLayers()
 		{

@@ -29,8 +29,6 @@ namespace UnityEngine
 	{
 		internal static HashSet<KeyCode> pending = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 		public static bool GetKeyUp(KeyCode key) => up.Contains(key);
-		public static bool GetKeyDown(KeyCode key) => false;
-		public static bool GetKey(KeyCode key) => false;
 	}
 
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
@@ -48,7 +46,6 @@ namespace UnityEngine
 		public static RuntimePlatform platform => RuntimePlatform.Android;
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static int targetFrameRate = -1;
-		public static bool runInBackground;
 		/// <summary>Stand-in only: set when the game calls Quit.</summary>
 		public static bool quitRequested;
 		public static void Quit() { quitRequested = true; }
@@ -83,7 +80,7 @@ namespace UnityEngine
 				string[] f = line.Split('\t');
 				if (f.Length != 3) continue;
 				string key = Unescape(f[1]), v = Unescape(f[2]);
-				prefs[key] = f[0] == "i" ? int.Parse(v) : f[0] == "f" ? float.Parse(v, System.Globalization.CultureInfo.InvariantCulture) : (object)v;
+				prefs[key] = f[0] == "i" ? int.Parse(v) : (object)v;
 			}
 		}
 
@@ -92,9 +89,7 @@ namespace UnityEngine
 			var sb = new StringBuilder();
 			foreach (var p in Prefs)
 			{
-				string type = p.Value is int ? "i" : p.Value is float ? "f" : "s";
-				string v = p.Value is float fl ? fl.ToString("R", System.Globalization.CultureInfo.InvariantCulture) : p.Value.ToString();
-				sb.Append(type).Append('\t').Append(Escape(p.Key)).Append('\t').Append(Escape(v)).Append('\n');
+				sb.Append(p.Value is int ? "i" : "s").Append('\t').Append(Escape(p.Key)).Append('\t').Append(Escape(p.Value.ToString())).Append('\n');
 			}
 			File.WriteAllText(path, sb.ToString());
 		}
@@ -114,17 +109,12 @@ namespace UnityEngine
 
 		static void Set(string key, object v) { Prefs[key] = v; Save(); }
 		public static void SetInt(string key, int value) => Set(key, value);
-		public static void SetFloat(string key, float value) => Set(key, value);
 		public static void SetString(string key, string value) => Set(key, value ?? "");
 		public static int GetInt(string key) => GetInt(key, 0);
 		public static int GetInt(string key, int defaultValue) => Prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-		public static float GetFloat(string key) => GetFloat(key, 0f);
-		public static float GetFloat(string key, float defaultValue) => Prefs.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
 		public static string GetString(string key) => GetString(key, "");
 		public static string GetString(string key, string defaultValue) => Prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
 		public static bool HasKey(string key) => Prefs.ContainsKey(key);
-		public static void DeleteKey(string key) { Prefs.Remove(key); Save(); }
-		public static void DeleteAll() { Prefs.Clear(); Save(); }
 	}
 
 	public static class Resources
@@ -177,7 +167,6 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		public int sortingOrder;
 	}
 
 	public class SpriteRenderer : Renderer
@@ -232,11 +221,8 @@ namespace UnityEngine
 	{
 		public static void Log(object message) => Console.Error.WriteLine("[log] " + message);
 		public static void Log(object message, Object context) => Log(message);
-		public static void LogWarning(object message) => Console.Error.WriteLine("[log] warning: " + message);
-		public static void LogWarning(object message, Object context) => LogWarning(message);
 		public static void LogError(object message) => Console.Error.WriteLine("[log] error: " + message);
 		public static void LogError(object message, Object context) => LogError(message);
-		public static void LogException(Exception e) => LogError(e);
 	}
 
 	/// <summary>No network: the address is recorded and the request is done at once with an empty answer.</summary>

@@ -205,7 +205,7 @@ namespace UnityEngine
 			{
 				behaviours.Remove(mb);
 				invokes.RemoveAll(i => i.owner == (object)mb);
-				StopCoroutines(mb, co => true);
+				StopCoroutines(mb);
 			}
 			else bodies.Remove(c);
 		}
@@ -251,17 +251,6 @@ namespace UnityEngine
 			if (m == null) return false;
 			Run(mb, m, null);
 			return true;
-		}
-
-		internal static object CallByName(MonoBehaviour mb, string name, object value)
-		{
-			foreach (MethodInfo m in Methods(mb.GetType(), name))
-			{
-				int n = m.GetParameters().Length;
-				if (n == 0 && value == null) return Run(mb, m, null);
-				if (n == 1 && Fits(m, value)) return Run(mb, m, new[] { value });
-			}
-			return null;
 		}
 
 		static bool Fits(MethodInfo m, object value)
@@ -311,24 +300,24 @@ namespace UnityEngine
 		}
 
 		// ---------------- coroutines ----------------
-		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
 		{
 			if (!mb.gameObject.running)
 			{
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
 				return null;
 			}
-			var co = new Coroutine { owner = mb, routine = routine, methodName = methodName };
+			var co = new Coroutine { owner = mb };
 			co.stack.Push(routine);
 			coroutines.Add(co);
 			Advance(co);
 			return co;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour mb, Func<Coroutine, bool> which)
+		static void StopCoroutines(MonoBehaviour mb)
 		{
 			foreach (Coroutine c in coroutines.ToArray())
-				if (c.owner == (object)mb && which(c)) { c.done = true; coroutines.Remove(c); }
+				if (c.owner == (object)mb) { c.done = true; coroutines.Remove(c); }
 		}
 
 		static void StopCoroutines(GameObject go)
@@ -340,7 +329,6 @@ namespace UnityEngine
 		static void Advance(Coroutine co)
 		{
 			co.lastFrame = frame;
-			co.waitFor = null;
 			while (!co.done)
 			{
 				IEnumerator top = co.stack.Peek();
@@ -361,9 +349,7 @@ namespace UnityEngine
 				}
 				object y = top.Current;
 				if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
-				if (y is WaitForSeconds w) co.resumeAt = time + w.seconds;
-				else if (y is Coroutine other) co.waitFor = other;
-				return; // null, WWW (done at once), end of frame: resume next frame
+				return; // null or WWW (done at once): resume next frame
 			}
 		}
 
@@ -372,8 +358,6 @@ namespace UnityEngine
 			foreach (Coroutine co in coroutines.ToArray())
 			{
 				if (co.done || co.lastFrame == frame) continue;
-				if (co.waitFor != null && !co.waitFor.done) continue;
-				if (co.resumeAt > time + 1e-6) continue;
 				Advance(co);
 			}
 		}

@@ -38,11 +38,9 @@ namespace UnityEngine
 		public Vector3 up => rotation * Vector3.up;
 		public Vector3 right => rotation * Vector3.right;
 		public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-		public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
 
 		// ---- hierarchy ----
 		public Transform parent { get { return _parent; } set { SetParent(value, true); } }
-		public Transform root { get { Transform t = this; while (t._parent != null) t = t._parent; return t; } }
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
 
@@ -71,8 +69,6 @@ namespace UnityEngine
 			if (p != null) p.children.Add(this);
 		}
 
-		public void DetachChildren() { foreach (Transform c in children.ToArray()) c.parent = null; }
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t._parent) if (t == p) return true; return false; }
 
 		/// <summary>Child by '/'-separated path, inactive ones included; null when missing.</summary>
 		public Transform Find(string path)
