@@ -162,8 +162,6 @@ public static class CCommon
 		volume = 1;
 		bossTowerTimeLimit = 0f;
 		jumpCoolTime = 0f;
-
-		Calc();
 	}
 
 	// -----------------------------------------
