@@ -309,7 +309,7 @@ public class CGameMode : CModeObject
 		// Set before SetLevel, whose elite roll reads the floor. A tenth of the boss's stats.
 		decimal el = GetMonsterLevelByFloor(floor);
 		unitBase.SetFloor(floor);
-		unitBase.SetLevel(el, el * 10, el, el * 30, unitBase.moveSpeed, 0.05f, new decimal(15, 0, 0, false, 1));
+		unitBase.SetLevel(el, el * 10, el, el * 30, unitBase.moveSpeed, 0.05f, 1.5m);
 		return go;
 	}
 
