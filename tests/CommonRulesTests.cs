@@ -24,7 +24,6 @@ public class CommonRulesTests : GameTest
 		return p;
 	}
 
-	static CSkillData Skill(int hero, int k) => CDataBase.GetSkillDataByID(CDataBase.hero[hero].skillId[k]);
 	static decimal Value(CSkillData s, int level) => s.value + (level - 1) * s.valueInc;
 	static void Own(string code, int level)
 	{
@@ -87,12 +86,7 @@ public class CommonRulesTests : GameTest
 
 		int mage = CDataBase.hero.FindIndex(d => d.skillId.Skip(1).Any(id => CDataBase.GetSkillDataByID(id).effectCode == "throw"));
 		int t = Enumerable.Range(1, 4).First(k => Skill(mage, k).effectCode == "throw");
-		ToMap();
-		CCommon.hero[mage].unitData.level = 1;
-		CCommon.hero[mage].skillLevel[t] = 1;
-		CCommon.curSelectedHeroIndex = mage;
-		CCommon.Calc();
-		StartRun(1);
+		WithSkill(mage, t);
 		string bullet = Skill(mage, t).effectPrefabName[0].Split('/').Last();
 		Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<CGuideBullet>(), b => b.name.StartsWith(bullet));
 		CCommon.UseSkill(t);

@@ -77,6 +77,19 @@ public abstract class GameTest
 		Assert.Equal("GameMode", CurrentMode());
 	}
 
+	protected static CSkillData Skill(int hero, int k) => CDataBase.GetSkillDataByID(CDataBase.hero[hero].skillId[k]);
+
+	/// <summary>Before the run, as a save would hold it: hero h owned with skill k learned, and selected.</summary>
+	protected static void WithSkill(int h, int k)
+	{
+		ToMap();
+		CCommon.hero[h].unitData.level = 1;
+		CCommon.hero[h].skillLevel[k] = 1;
+		CCommon.curSelectedHeroIndex = h;
+		CCommon.Calc();
+		StartRun(1);
+	}
+
 	static void ToMapIfNeeded()
 	{
 		if (CurrentMode() != "MinimapMode") ToMap();

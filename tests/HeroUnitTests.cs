@@ -12,19 +12,7 @@ public class HeroUnitTests : GameTest
 	static string Artifact(int i) => Row("artifactUiGrid", "ArtifactItem", i);
 	static T Field<T>(object o, string name) => (T)typeof(CUnitBase).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
 	static bool Enabled(string path) => Find(path).GetComponent<UIButton>().isEnabled;
-	static CSkillData Skill(int hero, int k) => CDataBase.GetSkillDataByID(CDataBase.hero[hero].skillId[k]);
 	static void Kill(GameObject go) => go.SendMessage("SetDamage", new CDamageData { damage = 1e12m, level = 1, push = false });
-
-	/// <summary>Before the run, as a save would hold it: hero h owned with skill k learned, and selected.</summary>
-	static void WithSkill(int h, int k)
-	{
-		ToMap();
-		CCommon.hero[h].unitData.level = 1;
-		CCommon.hero[h].skillLevel[k] = 1;
-		CCommon.curSelectedHeroIndex = h;
-		CCommon.Calc();
-		StartRun(1);
-	}
 
 	// ---- 8. Soldiers
 	[Fact]
