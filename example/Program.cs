@@ -9,7 +9,7 @@ using UnityEngine;
 
 public static class Program
 {
-	const string Help = "commands: wait SECONDS | send PATH METHOD [ARG] | key escape | screen [TEXT] | find TEXT | help";
+	const string Help = "commands: wait SECONDS | send PATH METHOD [ARG] | key escape | tap X Y | drag X Y DY | screen [TEXT] | find TEXT | help";
 
 	// A tap or a key takes a moment: the frames after it run (new screens start, labels refresh).
 	const float Settle = 0.2f;
@@ -40,13 +40,15 @@ public static class Program
 	{
 		switch (w[0])
 		{
-			case "wait": StandIn.Wait(float.Parse(w[1], CultureInfo.InvariantCulture)); break;
+			case "wait": StandIn.Wait(Number(w[1])); break;
 			case "key":
 				if (w.Length < 2 || w[1] != "escape") throw new ArgumentException("the only key is escape (the back key)");
 				StandIn.PressKeyUp(KeyCode.Escape);
 				StandIn.Wait(Settle);
 				break;
 			case "send": Send(w); break;
+			case "tap": Drag(Number(w[1]), Number(w[2]), 0); break;
+			case "drag": Drag(Number(w[1]), Number(w[2]), Number(w[3])); break;
 			case "screen": ShowScreen(string.Join(" ", w.Skip(1))); break;
 			case "find":
 				foreach (var (go, path) in Active())
@@ -71,6 +73,16 @@ public static class Program
 		throw new ArgumentException("no active object at that path (try: find NAME)");
 	}
 
+	static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+
+	/// <summary>A touch at a screen point (pixels, y up): pressed, moved dy over a third of a second, released. With dy 0, a tap.</summary>
+	public static void Drag(float x, float y, float dy)
+	{
+		for (int i = 0; i <= 10; i++) { StandIn.Touch(new Vector3(x, y + dy * i / 10, 0), true); StandIn.Step(); }
+		StandIn.Touch(new Vector3(x, y + dy, 0), false);
+		StandIn.Wait(Settle);
+	}
+
 	static object Arg(string s)
 	{
 		if (int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i)) return i;
@@ -84,6 +96,18 @@ public static class Program
 	{
 		GameObject mc = GameObject.Find("ModeControl");
 		try { Console.WriteLine("mode: " + mc.GetComponent<CModeControl>().GetCurrentMode()); } catch (Exception) { }
+		if (CGameMode.instance != null && CGameMode.instance.GetFloorData(1) != null)
+		{
+			Camera cam = Camera.main;
+			var inView = new List<string>();
+			for (int f = 1; CGameMode.instance.GetFloorData(f) is CFloor floor; f++)
+			{
+				float y = cam.WorldToScreenPoint(new Vector3(0, (f - 1) * 1.9f - 4.75f, 0)).y;
+				if (y >= 0 && y <= Screen.height) inView.Add($"{f} at y {y:0} ({(floor.seal ? "sealed" : floor.unlocked ? "open" : "locked")})");
+			}
+			Console.WriteLine($"camera y: {cam.transform.position.y:0.##} (screen {Screen.width}x{Screen.height}); floors in view: {string.Join(", ", inView)}; "
+				+ "hero on floor " + (CCommon.curHeroClass == null ? "-" : CCommon.curHeroClass.GetFloor().ToString()));
+		}
 		var kinds = new SortedDictionary<string, int>();
 		foreach (var (go, path) in Active())
 		{

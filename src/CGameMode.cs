@@ -4,7 +4,8 @@ using System.Collections.Generic;
 /// <summary>
 /// The tower run: builds the floors of CCommon.curTowerIdx, unlocks them as units climb, spawns
 /// the owned units and the selected hero, and runs the boss tower's clock, the speed booster and
-/// the fairy. Floors are 1.9 apart with floor 1 at y = -4.75.
+/// the fairy; the player drags the camera along the tower and taps a floor to move the hero there.
+/// Floors are 1.9 apart with floor 1 at y = -4.75.
 /// </summary>
 public class CGameMode : CModeObject
 {
@@ -26,6 +27,11 @@ public class CGameMode : CModeObject
 	private float fairyTime;
 	private int reachedFloor;
 	private bool isRun = false;
+
+	// The touch: where it was pressed and last seen, and whether it moved far enough to be a drag.
+	private Vector3 pressPos;
+	private Vector3 lastPos;
+	private bool isDrag = false;
 
 	private Dictionary<string, Object> resList = new Dictionary<string, Object>();
 
@@ -159,6 +165,9 @@ public class CGameMode : CModeObject
 			}
 		}
 
+		if(CCommon.jumpCoolTime > 0) CCommon.jumpCoolTime = Mathf.Max(0, CCommon.jumpCoolTime - Time.deltaTime);
+		UpdateTouch();
+
 		Time.timeScale = (CCommon.boostSpeedTime > 0) ? 2.0f : 1.0f;
 
 		fairyTime -= Time.deltaTime;
@@ -268,6 +277,51 @@ public class CGameMode : CModeObject
 
 		CCommon.curHeroClass.SetFloor(floor);
 		CCommon.curHeroClass.SetPosition(new Vector3(pos.x, (floor - 1) * 1.9f - 4.75f, -2f));
+	}
+
+	/// <summary>
+	/// A drag scrolls the camera along the tower, between the first and the top floor; a tap (a press
+	/// and release that moved no more than 10 pixels) moves the hero to the floor tapped.
+	/// </summary>
+	void UpdateTouch()
+	{
+		Camera cam = Camera.main;
+		Vector3 mouse = Input.mousePosition;
+		if(Input.GetMouseButtonDown(0)){
+			pressPos = mouse;
+			lastPos = mouse;
+			isDrag = false;
+		}
+		else if(Input.GetMouseButton(0)){
+			if(Vector3.Distance(mouse, pressPos) > 10) isDrag = true;
+			if(isDrag){
+				Vector3 camPos = cam.transform.position;
+				camPos.y += cam.ScreenToWorldPoint(lastPos).y - cam.ScreenToWorldPoint(mouse).y;
+				camPos.y = Mathf.Clamp(camPos.y, -4.75f, (floors.Count - 1) * 1.9f - 4.75f);
+				cam.transform.position = camPos;
+			}
+			lastPos = mouse;
+		}
+		else if(Input.GetMouseButtonUp(0) && !isDrag){
+			MoveHeroTo(cam.ScreenToWorldPoint(mouse));
+		}
+	}
+
+	/// <summary>
+	/// Moves the field hero to the open floor (unlocked, not sealed) nearest pos.y, at pos.x, once
+	/// jumpCoolTime has run out; the move starts a 5-second jumpCoolTime.
+	/// </summary>
+	void MoveHeroTo(Vector3 pos)
+	{
+		int floor = Mathf.FloorToInt((pos.y + 4.75f) / 1.9f + 0.5f) + 1;
+		CFloor data = GetFloorData(floor);
+		if(data == null || !data.unlocked || data.seal) return;
+		if(CCommon.curHeroClass == null || CCommon.curHeroClass.GetFloor() == floor || CCommon.jumpCoolTime > 0) return;
+
+		CEffectManager.instance.Create(enumEffect.moveFloorOut, CCommon.curHeroGameObject.transform.position, Vector3.one);
+		SetHero(floor, pos);
+		CEffectManager.instance.Create(enumEffect.moveFloorIn, CCommon.curHeroGameObject.transform.position, Vector3.one);
+		CCommon.jumpCoolTime = 5f;
 	}
 
 	public CFloor GetFloorData(int floor)

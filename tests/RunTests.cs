@@ -40,6 +40,9 @@ public class RunTests : GameTest
 
 	static string Times(decimal v) => "X" + CCommon.NumberToIntString(v);
 
+	/// <summary>A tap on the screen at the height of a floor.</summary>
+	static void TapFloor(int floor) => Program.Drag(960, Camera.main.WorldToScreenPoint(new Vector3(0, (floor - 1) * 1.9f - 4.75f, 0)).y, 0);
+
 	// ------------------------------------------------------------------ job 7: the tower run
 
 	[Fact]
@@ -163,8 +166,30 @@ public class RunTests : GameTest
 		Assert.All(Enumerable.Range(1, 20), f => Assert.Empty(CGameMode.instance.GetFloorData(f).GetMonster()));
 		Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<CUnitMonster>(), m => m.gameObject.activeInHierarchy && !m.IsDead() && m.GetFloor() <= 20);
 		Assert.Equal(21, CCommon.curHeroClass.GetFloor());
+		TapFloor(2);   // sealed: no move, no cooldown
+		Assert.False(Shown("moveFloorGauge"));
 		Assert.False(Shown("sealBtn"));
 		Assert.Empty(StandIn.Exceptions);
+	}
+
+	[Fact]
+	public void TapMovesTheHeroToAnOpenFloorButNotToALockedOneNorDuringTheCooldownAndDragScrollsUpToTheTop()
+	{
+		ToMap();
+		CCommon.maxFloor[0, 0] = 3;   // floors 1-3 reached before
+		StartRun(1);
+
+		TapFloor(5);
+		Assert.Equal(1, CCommon.curHeroClass.GetFloor());
+		Assert.False(Shown("moveFloorGauge"));
+		TapFloor(3);
+		Assert.Equal(3, CCommon.curHeroClass.GetFloor());
+		Assert.True(Shown("moveFloorGauge"));
+		TapFloor(2);
+		Assert.Equal(3, CCommon.curHeroClass.GetFloor());
+
+		Program.Drag(960, 900, -5000);
+		Assert.Equal((CDataBase.tower[0].maxFloor - 1) * 1.9f - 4.75f, Camera.main.transform.position.y, 3);
 	}
 
 	// ------------------------------------------------------------------ job 16: the back key in a run

@@ -29,6 +29,14 @@ namespace UnityEngine
 	{
 		internal static HashSet<KeyCode> pending = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 		public static bool GetKeyUp(KeyCode key) => up.Contains(key);
+
+		// The primary button (a touch): held this frame and the last, and where it is.
+		internal static bool held, wasHeld, pendingHeld;
+		internal static Vector3 pendingPosition;
+		public static Vector3 mousePosition { get; internal set; }
+		public static bool GetMouseButton(int button) => button == 0 && held;
+		public static bool GetMouseButtonDown(int button) => button == 0 && held && !wasHeld;
+		public static bool GetMouseButtonUp(int button) => button == 0 && !held && wasHeld;
 	}
 
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }

@@ -44,6 +44,9 @@ namespace UnityEngine
 		/// <summary>Input.GetKeyUp(k) is true during the next Step only.</summary>
 		public static void PressKeyUp(KeyCode k) => Input.pending.Add(k);
 
+		/// <summary>From the next Step on, the primary button (a touch) is held or not, at that screen point.</summary>
+		public static void Touch(Vector3 screenPoint, bool held) { Input.pendingPosition = screenPoint; Input.pendingHeld = held; }
+
 		/// <summary>Sends OnApplicationPause(paused) to every script in the scene, as going to/back from the background does.</summary>
 		public static void ApplicationPause(bool paused)
 		{
@@ -65,6 +68,9 @@ namespace UnityEngine
 			unscaledTime += FrameTime;
 			Input.up = Input.pending;
 			Input.pending = new HashSet<KeyCode>();
+			Input.wasHeld = Input.held;
+			Input.held = Input.pendingHeld;
+			Input.mousePosition = Input.pendingPosition;
 			RunDestroys();
 
 			foreach (MonoBehaviour mb in Behaviours())
@@ -88,6 +94,7 @@ namespace UnityEngine
 			time = unscaledTime = 0; frame = 0;
 			Time.timeScale = 1f;
 			Input.pending.Clear(); Input.up.Clear();
+			Input.held = Input.wasHeld = Input.pendingHeld = false;
 			Physics2D.ResetLayers();
 			Resources.Clear();
 			PlayerPrefs.Reload();
