@@ -32,7 +32,7 @@ public static class SceneBuilder
 		[typeof(CResultUI)] = "unlockNextTower: unlockTowerTxt; unlockMode: unlockModeTxt",
 		[typeof(CGameHeroInfo)] = "activePanel: lvTxt dmgTxt lifeTxt MovSpdTxt reviveGauge reviveTxt toggleBtn reviveBtn tweenObect; inActivePanel: unlockPrice unlockBtn unlockCondition",
 		[typeof(CArtifactItem)] = "activePanel: lv upBtn; upBtn: upPrice; inActivePanel: inActiveMsg",
-		[typeof(CGameUI)] = "heroDieEffect: dieMsg; heroArtifactReviveEffect: reviveMsg",
+		[typeof(CGameUI)] = "heroDieEffect: dieMsg; heroArtifactReviveEffect: reviveMsg; sealBtn: sealBtnFloorTxt newSealTxt",
 		[typeof(CGamePopManager)] = string.Join("; ", new[] { "seal", "revive", "resetSkillCool", "viewAD", "getRewardAD", "goMap" }.Select(s =>
 			s + "Pop: " + s + "PopWnd; " + s + "PopWnd: " + string.Join(" ", typeof(CGamePopManager).GetFields().Select(f => f.Name)
 				.Where(n => n.StartsWith(s) && n != s + "Pop" && n != s + "PopWnd")))),
@@ -57,15 +57,16 @@ public static class SceneBuilder
 			var h = (CGameHeroInfo)c;
 			Add<CToolTip>(h.icon.gameObject);
 			Add<UIButton>(h.toggleBtn.gameObject);
+			h.unlockBtn.name = "Button";   // the unlock button that the code also finds as inActivePanel/Button
 			Add<UILabel>(h.unlockBtn, "UnlockTxt");
 			Add<UILabel>(h.unlockCondition, "Label");
-			Add<UIButton>(h.inActivePanel, "Button");
 		},
 		[typeof(CGameHeroSkill)] = c => Add<CToolTip>(((CGameHeroSkill)c).icon.gameObject),
 		[typeof(CArtifactItem)] = c => { Add<CToolTip>(Add<UI2DSprite>(c.gameObject, "iconBg/icon").gameObject); Add<UISprite>(c.gameObject, "bg"); },
 		[typeof(CUseSkillBtn)] = c =>
 		{
 			var u = (CUseSkillBtn)c;
+			u.btn.name = "Button";   // btn is the Button child that holds the icon
 			Add<UI2DSprite>(c.gameObject, "Button/icon");
 			Add<UISlider>(u.coolTimeGauge);
 			Add<UISlider>(u.activeTimeGauge);
@@ -183,7 +184,7 @@ public static class SceneBuilder
 		P<CIntroUI>("introUI", "IntroUI", ("introText", 3));
 		P<CTitleUI>("titleUI", "TitleUI");
 		Add<CMinimapLanguage>(P<CMinimapUI>("minimapUI", "MinimapUI"));
-		Add<CGamePopManager>(P<CGameUI>("gameUI", "GameUI"));
+		Add<CGamePopManager>(P<CGameUI>("gameUI", "GameUI", ("shopItem", 10)));   // the scene's array: the ten rows SetShopBtn fills
 		P<CInfinityTowerLobbyUI>("LobbyUI", "InfinityTowerLobbyUI");
 		P<CLoadingUI>("LoadingUI", "LoadingUI");
 	}
