@@ -5,17 +5,21 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using CodeStage.AntiCheat.Detectors;
 using UnityEngine;
 
 public static class Program
 {
-	const string Help = "commands: wait SECONDS | send PATH METHOD [ARG] | key escape | tap X Y | drag X Y DY | screen [TEXT] | find TEXT | help";
+	const string Help = "commands: wait SECONDS | send PATH METHOD [ARG] | key escape | tap X Y | drag X Y DY | pause | resume | cheat | screen [TEXT] | find TEXT | help";
 
 	// A tap or a key takes a moment: the frames after it run (new screens start, labels refresh).
 	const float Settle = 0.2f;
 
 	public static void Main(string[] args)
 	{
+		// The tables are written in the invariant culture; the machine's UI culture stays the system language.
+		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		if (args.Contains("--new"))
 		{
 			File.Delete(PlayerPrefs.FilePath);
@@ -49,6 +53,11 @@ public static class Program
 			case "send": Send(w); break;
 			case "tap": Drag(Number(w[1]), Number(w[2]), 0); break;
 			case "drag": Drag(Number(w[1]), Number(w[2]), Number(w[3])); break;
+			// Going to the background and back, as the device tells every script.
+			case "pause": StandIn.ApplicationPause(true); StandIn.Wait(Settle); break;
+			case "resume": StandIn.ApplicationPause(false); StandIn.Wait(Settle); break;
+			// A memory edit, as the anti-cheat detector would find it.
+			case "cheat": ObscuredCheatingDetector.SimulateDetection(); StandIn.Wait(Settle); break;
 			case "screen": ShowScreen(string.Join(" ", w.Skip(1))); break;
 			case "find":
 				foreach (var (go, path) in Active())
@@ -58,19 +67,38 @@ public static class Program
 		}
 	}
 
-	/// <summary>A tap: the handler gets the message (PATH may hold spaces; a path's end is enough).</summary>
+	/// <summary>
+	/// A tap on the object at PATH (it may hold spaces; a path's end is enough): the first object from it
+	/// upward that has METHOD gets the message, unless a button on the way there is disabled, as in NGUI.
+	/// </summary>
 	static void Send(string[] w)
 	{
 		for (int k = 1; k < w.Length - 1; k++)
 		{
 			GameObject go = Resolve(string.Join(" ", w.Skip(1).Take(k)));
 			if (go == null) continue;
-			if (w.Length == k + 2) go.SendMessage(w[k + 1]);
-			else go.SendMessage(w[k + 1], Arg(string.Join(" ", w.Skip(k + 2))));
-			StandIn.Wait(Settle);
-			return;
+			string method = w[k + 1];
+			for (Transform t = go.transform; t != null; t = t.parent)
+			{
+				UIButton button = t.GetComponent<UIButton>();
+				if (button != null && !button.isEnabled) { Console.WriteLine(t.name + ": the button is disabled"); return; }
+				if (!t.gameObject.GetComponents<MonoBehaviour>().Any(c => Has(c.GetType(), method))) continue;
+				if (w.Length == k + 2) t.gameObject.SendMessage(method);
+				else t.gameObject.SendMessage(method, Arg(string.Join(" ", w.Skip(k + 2))));
+				StandIn.Wait(Settle);
+				return;
+			}
+			throw new ArgumentException("nothing from that object upward has " + method);
 		}
 		throw new ArgumentException("no active object at that path (try: find NAME)");
+	}
+
+	// Whether a script has a method of that name, whatever its access, as SendMessage finds it.
+	static bool Has(Type type, string method)
+	{
+		for (; type != typeof(MonoBehaviour); type = type.BaseType)
+			if (type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Any(m => m.Name == method)) return true;
+		return false;
 	}
 
 	static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
@@ -108,12 +136,18 @@ public static class Program
 			Console.WriteLine($"camera y: {cam.transform.position.y:0.##} (screen {Screen.width}x{Screen.height}); floors in view: {string.Join(", ", inView)}; "
 				+ "hero on floor " + (CCommon.curHeroClass == null ? "-" : CCommon.curHeroClass.GetFloor().ToString()));
 		}
-		var kinds = new SortedDictionary<string, int>();
+		GoogleMobileAdBanner banner = GoogleMobileAd.lastBanner;
+		if (banner != null && banner.IsOnScreen) Console.WriteLine($"banner: shown at x {banner.x}, y {banner.y} ({banner.width} wide)");
+		var kinds = new SortedDictionary<string, int>(StringComparer.Ordinal);
 		foreach (var (go, path) in Active())
 		{
 			UILabel label = go.GetComponent<UILabel>();
 			if (label != null && !string.IsNullOrEmpty(label.text) && path.Contains(filter))
-				Console.WriteLine(path + ": " + label.text.Replace("\r", "").Replace("\n", " | ") + (Enabled(go) ? "" : "  [disabled]"));
+				Console.WriteLine(path + ": " + label.text.Replace("\r", "").Replace("\n", " | ") + Disabled(go));
+			// An icon on a button (a skill button has no text) shows the button's state too.
+			UI2DSprite icon = go.GetComponent<UI2DSprite>();
+			if (icon != null && icon.sprite2D != null && ButtonOf(go) != null && path.Contains(filter))
+				Console.WriteLine(path + ": [icon " + icon.sprite2D.name + "]" + Disabled(go));
 			if (!path.StartsWith("UI Root") && go.name.EndsWith("(Clone)"))
 			{
 				string kind = Kind(go);
@@ -123,15 +157,17 @@ public static class Program
 		Console.WriteLine("world: " + (kinds.Count == 0 ? "nothing" : string.Join(", ", kinds.Select(k => k.Key + " " + k.Value))));
 	}
 
-	// A label on a button (or in a list row that is a button) shows whether the button takes taps.
-	static bool Enabled(GameObject go)
+	// A label or icon on a button (or in a list row that is a button) shows whether the button takes taps.
+	static string Disabled(GameObject go) => ButtonOf(go) is UIButton b && !b.isEnabled ? "  [disabled]" : "";
+
+	static UIButton ButtonOf(GameObject go)
 	{
 		for (Transform t = go.transform; t != null; t = t.parent)
 		{
 			UIButton b = t.GetComponent<UIButton>();
-			if (b != null) return b.isEnabled;
+			if (b != null) return b;
 		}
-		return true;
+		return null;
 	}
 
 	static string Kind(GameObject go)

@@ -1,4 +1,4 @@
-// Stand-in for CodeStage Anti-Cheat's detectors: a started detector never detects by itself; a test's SimulateDetection fires its callback once.
+// Stand-in for CodeStage Anti-Cheat's detectors: a started detector never detects by itself; SimulateDetection (a test's call, or the example's `cheat` command) fires its callback once.
 namespace CodeStage.AntiCheat.Detectors
 {
 	public static class ObscuredCheatingDetector

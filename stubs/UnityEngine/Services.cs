@@ -1,6 +1,7 @@
 // Stand-in for Unity's services the game calls: Time, Input, Application, Screen, PlayerPrefs (kept in a file), Resources, assets, renderers, Camera, audio, Debug, WWW.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -52,7 +53,14 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static RuntimePlatform platform => RuntimePlatform.Android;
-		public static SystemLanguage systemLanguage = SystemLanguage.English;
+		public static SystemLanguage systemLanguage = MachineLanguage();
+
+		/// <summary>The machine's language (its current UI culture), as Unity reports the device's; English when it is none of Unity's.</summary>
+		internal static SystemLanguage MachineLanguage()
+		{
+			CultureInfo c = CultureInfo.CurrentUICulture;
+			return Enum.TryParse((c.IsNeutralCulture ? c : c.Parent).EnglishName, out SystemLanguage l) ? l : SystemLanguage.English;
+		}
 		public static int targetFrameRate = -1;
 		/// <summary>Stand-in only: set when the game calls Quit.</summary>
 		public static bool quitRequested;
@@ -243,7 +251,7 @@ namespace UnityEngine
 		public byte[] bytes => new byte[0];
 		public string error => null;
 		public bool isDone => true;
-		public WWW(string url) { this.url = url; requested.Add(url); }
+		public WWW(string url) { this.url = url; requested.Add(url); Debug.Log("WWW " + url); }
 		public void Dispose() { }
 	}
 }

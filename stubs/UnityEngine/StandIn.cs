@@ -86,7 +86,7 @@ namespace UnityEngine
 			Input.up.Clear();
 		}
 
-		/// <summary>Destroys every scene object and clears timers, coroutines, Time, input, the layer matrix and the Resources registry; PlayerPrefs reload from their file.</summary>
+		/// <summary>Destroys every scene object and clears timers, coroutines, Time, input, the layer matrix and the Resources registry; PlayerPrefs reload from their file; the system language is the machine's again.</summary>
 		public static void Reset()
 		{
 			foreach (GameObject go in Roots) DestroyNow(go);
@@ -99,7 +99,7 @@ namespace UnityEngine
 			Resources.Clear();
 			PlayerPrefs.Reload();
 			Application.quitRequested = false;
-			Application.systemLanguage = SystemLanguage.English;
+			Application.systemLanguage = Application.MachineLanguage();
 			AudioListener.volume = 1f; AudioListener.pause = false;
 			WWW.requested.Clear();
 		}
