@@ -324,10 +324,10 @@ public class CGameHeroInfo : MonoBehaviour
 	{
 		if ( CCommon.curGem >= CDataBase.hero[heroIndex].gem)
 		{
-			// Level 1 is set and Setting is called before the save, so the stored data contains
-			// the unlocked stats.
+			// Level 1 is set and the hero's own Setting fills its hero stats before the save, so
+			// the unlocked hero shows and spawns with them.
 			CCommon.hero[heroIndex].unitData.level = 1;
-			CCommon.hero[heroIndex].unitData.Setting();
+			CCommon.hero[heroIndex].Setting();
 
 			
 			// The gem check at the top makes sure this subtraction never drives the gem count

@@ -1,4 +1,4 @@
-// Jobs 8-11 in a run's game UI (soldiers, heroes, active skills, artifacts) and the mends of issue 7 items 1, 4 and 5.
+// Jobs 8-11 in a run's game UI (soldiers, heroes, active skills, artifacts) and the mends of issue 7 items 1, 4 and 5 and issue 13 item 1.
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -140,6 +140,19 @@ public class HeroUnitTests : GameTest
 		Assert.Equal(0, (int)CCommon.curGem);
 		Assert.NotNull(CCommon.curHeroGameObject);
 		Assert.Empty(StandIn.Exceptions);
+	}
+
+	/// <summary>Issue 13.1: an unlocked hero's stats come from its hero row, not the soldier row of its index.</summary>
+	[Fact]
+	public void Heroes_UnlockedHeroShowsAndSpawnsWithItsOwnHeroStats()
+	{
+		StartRun(1);
+		CCommon.curGem = CDataBase.hero[1].gem;
+		Send(Hero(1), "OnUnlockHeroBtn");
+		Assert.Equal(CDataBase.hero[1].power.ToString("#,##0"), Text(Hero(1) + "/activePanel/dmgTxt"));
+		Assert.Equal(CDataBase.hero[1].hp.ToString("#,##0"), Text(Hero(1) + "/activePanel/lifeTxt"));
+		Send(Hero(1), "OnSelectHeroBtn");
+		Assert.Equal(CDataBase.hero[1].power, Field<decimal>(CCommon.curHeroClass, "power"));
 	}
 
 	// ---- 10. Active skills
