@@ -237,11 +237,12 @@ public class CGameMode : CModeObject
 		if(h.unitData.level <= 0) return;
 		if(!CCommon.CanUseByTicks(h.coolTime)) return;
 
+		CCommon.curHeroIdx = idx;
+		CCommon.Calc();   // the field hero's passives count from here on
 		heroObj = CObjectPool.instance.GetObject(LoadRes("Prefabs/Hero/" + CDataBase.hero[idx].prefabFilename), new Vector3(999999, 9999999, 0), Quaternion.identity);
 		CUnitHero hero = heroObj.GetComponent<CUnitHero>();
 		hero.SetLevel(h.unitData.level, h.unitData.power, h.unitData.armor, h.unitData.maxHP, h.unitData.moveSpeed, h.unitData.criticalRate, h.unitData.criticalDamage);
 
-		CCommon.curHeroIdx = idx;
 		CCommon.curHeroClass = hero;
 		CCommon.curHeroGameObject = heroObj;
 

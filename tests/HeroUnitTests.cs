@@ -1,4 +1,4 @@
-// Jobs 8-11 in a run's game UI (soldiers, heroes, active skills, artifacts) and the mends of issue 7 items 1, 4 and 5 and issue 13 item 1.
+// Jobs 8-11 in a run's game UI (soldiers, heroes, active skills, artifacts) and the mends of issue 7 items 1, 4 and 5 and issue 13 items 1 and 2.
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -153,6 +153,20 @@ public class HeroUnitTests : GameTest
 		Assert.Equal(CDataBase.hero[1].hp.ToString("#,##0"), Text(Hero(1) + "/activePanel/lifeTxt"));
 		Send(Hero(1), "OnSelectHeroBtn");
 		Assert.Equal(CDataBase.hero[1].power, Field<decimal>(CCommon.curHeroClass, "power"));
+	}
+
+	/// <summary>Issue 13.2: a hero back on the field counts his passives again, though a purchase recomputed without them.</summary>
+	[Fact]
+	public void Heroes_KnightKeepsHisPassiveAfterASwitchAndBack()
+	{
+		WithSkill(0, 0);   // Brave Heart: hero_power
+		CCommon.curGem = CDataBase.hero[1].gem;
+		Send(Hero(1), "OnUnlockHeroBtn");
+		Send(Hero(1), "OnSelectHeroBtn");
+		CCommon.curGold = CCommon.unit[0].price;
+		Send(Soldier(0), "OnLvUpBtn");
+		Send(Hero(0), "OnSelectHeroBtn");
+		Assert.Equal(CDataBase.hero[0].power * (1 + Skill(0, 0).value / 100), Field<decimal>(CCommon.curHeroClass, "power"));
 	}
 
 	// ---- 10. Active skills
