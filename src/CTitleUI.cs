@@ -157,6 +157,8 @@ public class CTitleUI : MonoBehaviour {
 
     public void ClosePop()
     {
+        isActiveQuitPop = false;
+        CADManager.mode = enumBannerMode.none;
         quitPopWnd.PlayReverse();
         // The 0.4 s delay lets the reverse scale tween play before the popup is deactivated.
         Invoke("CloseQuitPop", 0.4f);

@@ -1,4 +1,4 @@
-// Jobs 1 (start and title), 2 (world map), 3 (options and language), 14 (persistence), 17 (tooltips), 18 (log and anti-cheat).
+// Jobs 1 (start and title), 2 (world map), 3 (options and language), 14 (persistence), 17 (tooltips), 18 (log and anti-cheat), and the mend of issue 13 item 3.
 using System.IO;
 using System.Linq;
 using CodeStage.AntiCheat.Detectors;
@@ -44,6 +44,22 @@ public class StartMapTests : GameTest
 		Send("TitleUI(Clone)", "OnTouchScreen");
 		Assert.Equal("MinimapMode", CurrentMode());
 		Assert.Empty(StandIn.Exceptions);
+	}
+
+	/// <summary>Issue 13.3: the quit popup's Cancel closes it as the back key does, the banner gone with it.</summary>
+	[Fact]
+	public void QuitPopupCancelledReopensOnOneBackKeyWithTheBannerGone()
+	{
+		Send("IntroUI(Clone)", "OnSkipBtn");
+		Send("StartGiftPop(Clone)", "OnOkBtn");
+		Back();
+		Assert.True(GoogleMobileAd.lastBanner.IsOnScreen);
+		Send("TitleUI(Clone)", "ClosePop");   // Cancel
+		StandIn.Wait(0.5f);
+		Assert.False(Shown("TitleUI(Clone)/quitPop"));
+		Assert.False(GoogleMobileAd.lastBanner.IsOnScreen);
+		Back();
+		Assert.True(Shown("TitleUI(Clone)/quitPop"));
 	}
 
 	[Fact]
