@@ -86,10 +86,10 @@ namespace UnityEngine
 			Input.up.Clear();
 		}
 
-		/// <summary>Destroys every scene object and clears timers, coroutines, Time, input, the layer matrix and the Resources registry; PlayerPrefs reload from their file; the system language is the machine's again.</summary>
+		/// <summary>Destroys every object, the prefabs too (a new scene builds its own), and clears timers, coroutines, Time, input, the layer matrix and the Resources registry; PlayerPrefs reload from their file; the system language is the machine's again.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in Roots) DestroyNow(go);
+			foreach (GameObject go in objects.Where(g => g.transform.parent == null).ToArray()) DestroyNow(go);
 			invokes.Clear(); coroutines.Clear(); destroys.Clear(); contacts.Clear(); Exceptions.Clear();
 			time = unscaledTime = 0; frame = 0;
 			Time.timeScale = 1f;
