@@ -286,7 +286,6 @@ public class CGameMode : CModeObject
 	/// </summary>
 	void UpdateTouch()
 	{
-		Camera cam = Camera.main;
 		Vector3 mouse = Input.mousePosition;
 		if(Input.GetMouseButtonDown(0)){
 			pressPos = mouse;
@@ -296,6 +295,7 @@ public class CGameMode : CModeObject
 		else if(Input.GetMouseButton(0)){
 			if(Vector3.Distance(mouse, pressPos) > 10) isDrag = true;
 			if(isDrag){
+				Camera cam = Camera.main;
 				Vector3 camPos = cam.transform.position;
 				camPos.y += cam.ScreenToWorldPoint(lastPos).y - cam.ScreenToWorldPoint(mouse).y;
 				camPos.y = Mathf.Clamp(camPos.y, -4.75f, (floors.Count - 1) * 1.9f - 4.75f);
@@ -304,7 +304,7 @@ public class CGameMode : CModeObject
 			lastPos = mouse;
 		}
 		else if(Input.GetMouseButtonUp(0) && !isDrag){
-			MoveHeroTo(cam.ScreenToWorldPoint(mouse));
+			MoveHeroTo(Camera.main.ScreenToWorldPoint(mouse));
 		}
 	}
 
