@@ -102,7 +102,7 @@ public static class CCommon
 		int towerCnt = CDataBase.tower.Count;
 
 		curTowerIdx = 0;
-		curTowerData = towerCnt > 0 ? CDataBase.tower[0] : null;
+		curTowerData = CDataBase.tower[0];
 		difficulty = enumDifficulty.easy;
 
 		curGold = 0m;
@@ -132,7 +132,7 @@ public static class CCommon
 		unitCnt = new int[unit.Count];
 
 		unlockLevel = new int[towerCnt];
-		if(towerCnt > 0) unlockLevel[0] = 1;
+		unlockLevel[0] = 1;
 
 		maxFloor = new int[3, towerCnt];
 		sealedFloor = new int[3, towerCnt];
@@ -172,44 +172,9 @@ public static class CCommon
 	static decimal ToDec(string s) { return decimal.Parse(s, CultureInfo.InvariantCulture); }
 	static float ToFloat(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-	static string Join<T>(IEnumerable<T> list, System.Func<T, string> f)
-	{
-		List<string> ret = new List<string>();
-		foreach(T v in list) ret.Add(f(v));
-		return string.Join(",", ret.ToArray());
-	}
-
-	static string Join2D<T>(T[,] arr, System.Func<T, string> f)
-	{
-		// Rows by difficulty, separated by '/'; a row holds one cell per tower.
-		string[] rows = new string[arr.GetLength(0)];
-		for(int d = 0; d < arr.GetLength(0); d++){
-			string[] cells = new string[arr.GetLength(1)];
-			for(int t = 0; t < arr.GetLength(1); t++) cells[t] = f(arr[d, t]);
-			rows[d] = string.Join(",", cells);
-		}
-		return string.Join("/", rows);
-	}
-
 	/// <summary>
-	/// Reads back a Join2D string; cells outside the current table sizes are dropped and missing
-	/// ones keep their defaults.
-	/// </summary>
-	static void Split2D<T>(string key, T[,] arr, System.Func<string, T> f)
-	{
-		if(!PlayerPrefs.HasKey(key)) return;
-
-		string[] rows = PlayerPrefs.GetString(key).Split('/');
-		for(int d = 0; d < rows.Length && d < arr.GetLength(0); d++){
-			string[] cells = rows[d].Split(',');
-			for(int t = 0; t < cells.Length && t < arr.GetLength(1); t++){
-				if(cells[t].Length > 0) arr[d, t] = f(cells[t]);
-			}
-		}
-	}
-
-	/// <summary>
-	/// Writes every piece of progress (not the per-run flags) to PlayerPrefs.
+	/// Writes every piece of progress (not the per-run flags) to PlayerPrefs. A list is its cells
+	/// each followed by ','; the tower arrays hold difficulty 0's towers, then 1's, then 2's.
 	/// </summary>
 	public static void Save()
 	{
@@ -225,96 +190,110 @@ public static class CCommon
 		PlayerPrefs.SetInt("inAppPurchase", inAppPurchase);
 		PlayerPrefs.SetInt("curSelectedHeroIndex", curSelectedHeroIndex);
 
-		PlayerPrefs.SetString("unlockLevel", Join(unlockLevel, v => v.ToString()));
-		PlayerPrefs.SetString("maxFloor", Join2D(maxFloor, v => v.ToString()));
-		PlayerPrefs.SetString("sealedFloor", Join2D(sealedFloor, v => v.ToString()));
-		PlayerPrefs.SetString("bossCoolTime", Join2D(coolTime, ToStr));
+		string unlock = "", floor = "", seal = "", cool = "";
+		for(int t = 0; t < unlockLevel.Length; t++){
+			unlock += unlockLevel[t] + ",";
+		}
+		for(int d = 0; d < 3; d++){
+			for(int t = 0; t < unlockLevel.Length; t++){
+				floor += maxFloor[d, t] + ",";
+				seal += sealedFloor[d, t] + ",";
+				cool += ToStr(coolTime[d, t]) + ",";
+			}
+		}
+		PlayerPrefs.SetString("unlockLevel", unlock);
+		PlayerPrefs.SetString("maxFloor", floor);
+		PlayerPrefs.SetString("sealedFloor", seal);
+		PlayerPrefs.SetString("bossCoolTime", cool);
 
-		// hero{i}: level, curExp, coolTime, coolTimeMax | skill levels | skill cooldown ticks
+		// hero{i}: level, curExp, coolTime, coolTimeMax, then each skill's level and cooldown tick
 		for(int i = 0; i < hero.Count; i++){
 			CPlayerHero h = hero[i];
-			PlayerPrefs.SetString("hero" + i,
-				ToStr(h.unitData.level) + "," + ToStr(h.curExp) + "," + ToStr(h.coolTime) + "," + ToStr(h.coolTimeMax) + "|" +
-				Join(h.skillLevel, v => v.ToString()) + "|" +
-				Join(h.skillCoolTime, ToStr));
+			string s = ToStr(h.unitData.level) + "," + ToStr(h.curExp) + "," + ToStr(h.coolTime) + "," + ToStr(h.coolTimeMax) + ",";
+			for(int j = 0; j < h.skillLevel.Length; j++){
+				s += h.skillLevel[j] + "," + ToStr(h.skillCoolTime[j]) + ",";
+			}
+			PlayerPrefs.SetString("hero" + i, s);
 		}
 
 		for(int i = 0; i < unit.Count; i++){
 			PlayerPrefs.SetString("unit" + i, ToStr(unit[i].level));
 		}
 
-		// artifact: id:level,id:level
-		PlayerPrefs.SetString("artifact", Join(artifactList, a => a.id + ":" + a.level));
+		// artifact: id:level,id:level,
+		string artifact = "";
+		for(int i = 0; i < artifactList.Count; i++){
+			artifact += artifactList[i].id + ":" + artifactList[i].level + ",";
+		}
+		PlayerPrefs.SetString("artifact", artifact);
 
 		PlayerPrefs.Save();
 	}
 
 	/// <summary>
-	/// Restores what Save wrote over the defaults (SetDefault runs first); missing keys keep
-	/// their defaults. Then Calc.
+	/// Restores what Save wrote over the defaults (SetDefault runs first). Save writes every key
+	/// at once, so without "gold" nothing was saved yet and the defaults stay. Then Calc.
 	/// </summary>
 	public static void Load()
 	{
-		if(PlayerPrefs.HasKey("gold")) curGold = ToDec(PlayerPrefs.GetString("gold"));
-		if(PlayerPrefs.HasKey("gem")) curGem = PlayerPrefs.GetInt("gem");
+		if(PlayerPrefs.HasKey("gold")){
+			curGold = ToDec(PlayerPrefs.GetString("gold"));
+			curGem = PlayerPrefs.GetInt("gem");
 
-		if(PlayerPrefs.HasKey("boostExpTime")) boostExpTime = ToFloat(PlayerPrefs.GetString("boostExpTime"));
-		if(PlayerPrefs.HasKey("boostSpeedTime")) boostSpeedTime = ToFloat(PlayerPrefs.GetString("boostSpeedTime"));
-		if(PlayerPrefs.HasKey("boostFairyTime")) boostFairyTime = ToFloat(PlayerPrefs.GetString("boostFairyTime"));
-		if(PlayerPrefs.HasKey("showAdTime")) showAdTime = ToFloat(PlayerPrefs.GetString("showAdTime"));
+			boostExpTime = ToFloat(PlayerPrefs.GetString("boostExpTime"));
+			boostSpeedTime = ToFloat(PlayerPrefs.GetString("boostSpeedTime"));
+			boostFairyTime = ToFloat(PlayerPrefs.GetString("boostFairyTime"));
+			showAdTime = ToFloat(PlayerPrefs.GetString("showAdTime"));
 
-		if(PlayerPrefs.HasKey("isFirstRun")) isFirstRun = PlayerPrefs.GetInt("isFirstRun") == 1;
-		if(PlayerPrefs.HasKey("inAppPurchase")) inAppPurchase = PlayerPrefs.GetInt("inAppPurchase");
-		if(PlayerPrefs.HasKey("curSelectedHeroIndex")){
-			int idx = PlayerPrefs.GetInt("curSelectedHeroIndex");
-			if(idx >= 0 && idx < hero.Count) curSelectedHeroIndex = idx;
-		}
-		curHeroIdx = curSelectedHeroIndex;
+			isFirstRun = PlayerPrefs.GetInt("isFirstRun") == 1;
+			inAppPurchase = PlayerPrefs.GetInt("inAppPurchase");
+			curSelectedHeroIndex = PlayerPrefs.GetInt("curSelectedHeroIndex");
 
-		if(PlayerPrefs.HasKey("unlockLevel")){
-			string[] cells = PlayerPrefs.GetString("unlockLevel").Split(',');
-			for(int i = 0; i < cells.Length && i < unlockLevel.Length; i++){
-				if(cells[i].Length > 0) unlockLevel[i] = int.Parse(cells[i]);
+			string[] unlock = PlayerPrefs.GetString("unlockLevel").Split(',');
+			string[] floor = PlayerPrefs.GetString("maxFloor").Split(',');
+			string[] seal = PlayerPrefs.GetString("sealedFloor").Split(',');
+			string[] cool = PlayerPrefs.GetString("bossCoolTime").Split(',');
+			int towerCnt = unlockLevel.Length;
+			for(int t = 0; t < towerCnt; t++){
+				unlockLevel[t] = int.Parse(unlock[t]);
 			}
-		}
-		Split2D("maxFloor", maxFloor, int.Parse);
-		Split2D("sealedFloor", sealedFloor, int.Parse);
-		Split2D("bossCoolTime", coolTime, ToDec);
+			for(int d = 0; d < 3; d++){
+				for(int t = 0; t < towerCnt; t++){
+					maxFloor[d, t] = int.Parse(floor[d * towerCnt + t]);
+					sealedFloor[d, t] = int.Parse(seal[d * towerCnt + t]);
+					coolTime[d, t] = ToDec(cool[d * towerCnt + t]);
+				}
+			}
 
-		for(int i = 0; i < hero.Count; i++){
-			if(!PlayerPrefs.HasKey("hero" + i)) continue;
+			for(int i = 0; i < hero.Count; i++){
+				CPlayerHero h = hero[i];
+				string[] v = PlayerPrefs.GetString("hero" + i).Split(',');
+				h.unitData.level = ToDec(v[0]);
+				h.curExp = ToDec(v[1]);
+				h.coolTime = ToDec(v[2]);
+				h.coolTimeMax = ToDec(v[3]);
+				for(int j = 0; j < h.skillLevel.Length; j++){
+					h.skillLevel[j] = int.Parse(v[4 + j * 2]);
+					h.skillCoolTime[j] = ToDec(v[5 + j * 2]);
+				}
+			}
 
-			CPlayerHero h = hero[i];
-			string[] parts = PlayerPrefs.GetString("hero" + i).Split('|');
+			for(int i = 0; i < unit.Count; i++){
+				unit[i].level = ToDec(PlayerPrefs.GetString("unit" + i));
+			}
 
-			string[] v = parts[0].Split(',');
-			h.unitData.level = ToDec(v[0]);
-			h.curExp = ToDec(v[1]);
-			h.coolTime = ToDec(v[2]);
-			h.coolTimeMax = ToDec(v[3]);
-
-			string[] lv = parts[1].Split(',');
-			for(int j = 0; j < lv.Length && j < h.skillLevel.Length; j++) h.skillLevel[j] = int.Parse(lv[j]);
-
-			string[] ct = parts[2].Split(',');
-			for(int j = 0; j < ct.Length && j < h.skillCoolTime.Length; j++) h.skillCoolTime[j] = ToDec(ct[j]);
-		}
-
-		for(int i = 0; i < unit.Count; i++){
-			if(PlayerPrefs.HasKey("unit" + i)) unit[i].level = ToDec(PlayerPrefs.GetString("unit" + i));
-		}
-
-		if(PlayerPrefs.HasKey("artifact")){
+			// The last cell is the empty one after the last ','.
+			string[] cells = PlayerPrefs.GetString("artifact").Split(',');
 			artifactList = new List<CArtifact>();
-			foreach(string cell in PlayerPrefs.GetString("artifact").Split(',')){
-				if(cell.Length == 0) continue;
-				string[] p = cell.Split(':');
+			for(int i = 0; i < cells.Length - 1; i++){
+				string[] p = cells[i].Split(':');
 				CArtifact a = new CArtifact();
 				a.id = int.Parse(p[0]);
 				a.level = int.Parse(p[1]);
 				artifactList.Add(a);
 			}
 		}
+		curHeroIdx = curSelectedHeroIndex;
 
 		Calc();
 	}
@@ -346,8 +325,6 @@ public static class CCommon
 
 			for(int j = 0; j < CDataBase.hero[i].skillId.Length; j++){
 				CSkillData sd = CDataBase.GetSkillDataByID(CDataBase.hero[i].skillId[j]);
-				if(sd == null) continue;
-
 				h.skillCoolTimeMax[j] = sd.coolTime;
 				h.skillActiveTimeMax[j] = GetSkillActiveTime(sd, h.skillLevel[j]);
 			}
@@ -377,23 +354,21 @@ public static class CCommon
 
 		for(int i = 0; i < artifactList.Count; i++){
 			CArtifactData ad = CDataBase.GetArtifactDataByID(artifactList[i].id);
-			if(ad == null || ad.effectCode != code) continue;
+			if(ad.effectCode != code) continue;
 
 			ret += (decimal)ad.value * artifactList[i].level;
 		}
 
-		if(curHeroIdx < hero.Count){
-			CPlayerHero h = hero[curHeroIdx];
-			int[] skillId = CDataBase.hero[curHeroIdx].skillId;
+		CPlayerHero h = hero[curHeroIdx];
+		int[] skillId = CDataBase.hero[curHeroIdx].skillId;
 
-			for(int i = 0; i < skillId.Length; i++){
-				if(h.skillLevel[i] <= 0) continue;
+		for(int i = 0; i < skillId.Length; i++){
+			if(h.skillLevel[i] <= 0) continue;
 
-				CSkillData sd = CDataBase.GetSkillDataByID(skillId[i]);
-				if(sd == null || sd.isActive != 0 || sd.effectCode != code) continue;
+			CSkillData sd = CDataBase.GetSkillDataByID(skillId[i]);
+			if(sd.isActive != 0 || sd.effectCode != code) continue;
 
-				ret += GetSkillValue(sd, h.skillLevel[i]);
-			}
+			ret += GetSkillValue(sd, h.skillLevel[i]);
 		}
 
 		return ret;
@@ -406,8 +381,6 @@ public static class CCommon
 	{
 		decimal ret = 0;
 
-		if(curHeroIdx >= hero.Count) return ret;
-
 		CPlayerHero h = hero[curHeroIdx];
 		int[] skillId = CDataBase.hero[curHeroIdx].skillId;
 
@@ -416,7 +389,7 @@ public static class CCommon
 			if(h.skillActiveTime[i] <= 0) continue;
 
 			CSkillData sd = CDataBase.GetSkillDataByID(skillId[i]);
-			if(sd == null || sd.isActive == 0 || sd.effectCode != code) continue;
+			if(sd.isActive == 0 || sd.effectCode != code) continue;
 
 			ret += GetSkillValue(sd, h.skillLevel[i]);
 		}
@@ -433,7 +406,6 @@ public static class CCommon
 	{
 		CPlayerHero h = GetCurHero();
 		CSkillData sd = CDataBase.GetSkillDataByID(CDataBase.hero[curHeroIdx].skillId[i]);
-		if(sd == null) return;
 
 		int level = h.skillLevel[i];
 		float activeTime = GetSkillActiveTime(sd, level);
@@ -442,8 +414,6 @@ public static class CCommon
 		h.skillActiveTimeMax[i] = activeTime;
 		h.skillCoolTime[i] = GetNextTickTime(sd.coolTime);
 		h.skillCoolTimeMax[i] = sd.coolTime;
-
-		if(curHeroClass == null) return;
 
 		decimal rate = GetSkillValue(sd, level) / 100m;
 
@@ -532,7 +502,7 @@ public static class CCommon
 	/// </summary>
 	public static bool isBossTower()
 	{
-		return curTowerData != null && curTowerData.timeLimit > 0;
+		return curTowerData.timeLimit > 0;
 	}
 
 	public static CPlayerHero GetCurHero()

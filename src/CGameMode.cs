@@ -11,8 +11,6 @@ public class CGameMode : CModeObject
 {
 	public static CGameMode instance = null;
 
-	public CTowerData curTowerData;
-
 	// Prefabs the scene hands in; the tower's own prefabs are loaded by the names its table row gives.
 	public GameObject floorLockPrefab;     // 층 잠금 표시
 	public GameObject floorSealPrefab;     // 층 봉인 표시
@@ -40,14 +38,12 @@ public class CGameMode : CModeObject
 		instance = this;
 	}
 
-	void Start () { }
-
 	public override void Init()
 	{
 		int d = (int)CCommon.difficulty;
 		int t = CCommon.curTowerIdx;
 
-		curTowerData = CDataBase.GetTowerByIdx(t);
+		CTowerData curTowerData = CDataBase.GetTowerByIdx(t);
 		CCommon.curTowerData = curTowerData;
 		CCommon.isClear = false;
 		CCommon.isFail = false;
@@ -124,7 +120,7 @@ public class CGameMode : CModeObject
 
 		// Units raise maxFloor as they climb; every floor up to it opens with its effect.
 		int reached = CCommon.maxFloor[d, t];
-		for(int f = sealFloor + 1; f <= reached && f <= floors.Count; f++){
+		for(int f = sealFloor + 1; f <= reached; f++){
 			if(!floors[f - 1].unlocked && !floors[f - 1].seal) floors[f - 1].Unlock();
 		}
 		if(reached > reachedFloor){
@@ -338,7 +334,7 @@ public class CGameMode : CModeObject
 	public GameObject CreateMonster(int monsterId, Vector3 pos, int floor)
 	{
 		List<CMonsterData> rows = new List<CMonsterData>();
-		foreach(CMonsterData m in CDataBase.GetMonster(curTowerData.dataFileName)){
+		foreach(CMonsterData m in CDataBase.GetMonster(CCommon.curTowerData.dataFileName)){
 			if(monsterId == -1 ? (floor >= m.startFloor && floor <= m.endFloor) : m.id == monsterId) rows.Add(m);
 		}
 		CMonsterData data = rows[Random.Range(0, rows.Count)];
@@ -375,11 +371,11 @@ public class CGameMode : CModeObject
 	/// </summary>
 	public decimal GetMonsterLevelByFloor(int floor)
 	{
-		decimal level = curTowerData.startLevel;
-		decimal inc = curTowerData.levelInc;
+		decimal level = CCommon.curTowerData.startLevel;
+		decimal inc = CCommon.curTowerData.levelInc;
 		for(int i = 1; i < floor; i++){
 			level += inc;
-			inc *= curTowerData.levelIncRate;
+			inc *= CCommon.curTowerData.levelIncRate;
 		}
 		return System.Math.Floor(level);
 	}
@@ -410,7 +406,7 @@ public class CGameMode : CModeObject
 		CCommon.sealedFloor[d, t] += 20;
 
 		int sealFloor = CCommon.sealedFloor[d, t];
-		for(int f = 1; f <= sealFloor && f <= floors.Count; f++){
+		for(int f = 1; f <= sealFloor; f++){
 			if(floors[f - 1].seal) continue;
 			floors[f - 1].Seal();
 			CEffectManager.instance.Create(enumEffect.seal, floors[f - 1].sealObj.transform.position, new Vector3(2.0f, 2.0f, 1.0f));

@@ -98,7 +98,7 @@ public class CUnitPlayer : CUnitBase
         CSoundManager.instance.Create(enumSound.die_unit, transform.position, 1);
 
 		// Undoes the count added in SetLevel, using the same unitIdx; a summon (-1) has no slot.
-		if( unitIdx >= 0 ) CCommon.unitCnt[unitIdx]--;
+		if (unitIdx >= 0) CCommon.unitCnt[unitIdx]--;
 	}
 
 	private void SetMoveDelay(float t)
@@ -337,7 +337,7 @@ public class CUnitPlayer : CUnitBase
         unitIdx = _unitIdx;
 
 		// A summon passes -1 and has no slot in unitCnt.
-		if( unitIdx >= 0 ) CCommon.unitCnt[unitIdx]++;
+		if (unitIdx >= 0) CCommon.unitCnt[unitIdx]++;
 	}
 
     public override void Update()
