@@ -16,20 +16,16 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 {
 	public GooglePlayerTemplate GetPlayerById(string playerId)
 	{
-		if (GooglePlayConnection.State != GPConnectionState.STATE_CONNECTED) return null;
-		string name = UM_GameServiceManager.PlayerName(playerId);
-		return name == null ? null : new GooglePlayerTemplate(playerId, name);
+		return new GooglePlayerTemplate(UM_GameServiceManager.PlayerName(playerId));
 	}
 }
 
 public class GooglePlayerTemplate
 {
-	public readonly string playerId;
 	public readonly string name;
 
-	public GooglePlayerTemplate(string playerId, string name)
+	public GooglePlayerTemplate(string name)
 	{
-		this.playerId = playerId;
 		this.name = name;
 	}
 }

@@ -68,8 +68,7 @@ public class UM_GameServiceManager : SA_Singleton<UM_GameServiceManager>
 
 	internal static string PlayerName(string playerId)
 	{
-		string name;
-		return playerNames.TryGetValue(playerId, out name) ? name : null;
+		return playerNames[playerId];
 	}
 
 	public void Connect()
@@ -85,12 +84,12 @@ public class UM_GameServiceManager : SA_Singleton<UM_GameServiceManager>
 
 	public void ShowAchievementsUI()
 	{
-		if (state == UM_ConnectionState.CONNECTED) achievementsUIShown++;
+		achievementsUIShown++;
 	}
 
 	public void ShowLeaderBoardsUI()
 	{
-		if (state == UM_ConnectionState.CONNECTED) leaderBoardsUIShown++;
+		leaderBoardsUIShown++;
 	}
 
 	public void SubmitScore(string leaderboardId, long score)
@@ -151,7 +150,7 @@ public class UM_Leaderboard
 		return Ranked(timeSpan, collection).Find(s => s.Player.PlayerId == UM_GameServiceManager.LocalPlayerId);
 	}
 
-	// Each player's best score in the time span (friends: the local player has no friends here, so only their own); ties keep submission order.
+	// Each player's best score in the time span (the lobby asks for the week and all time); ties keep submission order.
 	private List<UM_Score> Ranked(UM_TimeSpan timeSpan, UM_CollectionType collection)
 	{
 		DateTime now = DateTime.Now;
@@ -159,9 +158,7 @@ public class UM_Leaderboard
 		Dictionary<string, long> best = new Dictionary<string, long>();
 		foreach (var s in submissions)
 		{
-			if (timeSpan == UM_TimeSpan.TODAY && s.time.Date != now.Date) continue;
 			if (timeSpan == UM_TimeSpan.WEEK && now - s.time > TimeSpan.FromDays(7)) continue;
-			if (collection == UM_CollectionType.FRIENDS && s.playerId != UM_GameServiceManager.LocalPlayerId) continue;
 			long old;
 			if (!best.TryGetValue(s.playerId, out old)) order.Add(s.playerId);
 			else if (old >= s.score) continue;
@@ -171,7 +168,7 @@ public class UM_Leaderboard
 		ids.Sort((a, b) => best[a] != best[b] ? best[b].CompareTo(best[a]) : order.IndexOf(a).CompareTo(order.IndexOf(b)));
 		List<UM_Score> ranked = new List<UM_Score>();
 		for (int i = 0; i < ids.Count; i++)
-			ranked.Add(new UM_Score(i + 1, best[ids[i]], new UM_Player(ids[i], UM_GameServiceManager.PlayerName(ids[i])), id));
+			ranked.Add(new UM_Score(i + 1, best[ids[i]], new UM_Player(ids[i]), id));
 		return ranked;
 	}
 }
@@ -194,12 +191,10 @@ public class UM_Score
 
 public class UM_Player
 {
-	public UM_Player(string playerId, string name)
+	public UM_Player(string playerId)
 	{
 		PlayerId = playerId;
-		Name = name;
 	}
 
 	public string PlayerId { get; private set; }
-	public string Name { get; private set; }
 }
