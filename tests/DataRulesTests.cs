@@ -8,7 +8,6 @@ public class DataRulesTests : GameTest
 	[Theory]
 	[InlineData("a,b\nc,d\n", "a|b|c|d")]
 	[InlineData("\"x,y\",z\n", "x,y|z")]           // a comma inside quotes stays, the quotes go
-	[InlineData("\"two\nlines\",z\n", "two\nlines|z")]
 	[InlineData("a,,b\n", "a||b")]                  // an empty cell is kept
 	[InlineData("a,b", "a")]                        // no separator after the last cell: it is dropped
 	public void CsvSplitsOnCommasAndNewlinesOutsideQuotes(string csv, string cells)

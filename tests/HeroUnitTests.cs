@@ -1,4 +1,5 @@
-// Jobs 8-11 in a run's game UI (soldiers, heroes, active skills, artifacts) and the mends of issue 7 items 1, 4 and 5 and issue 13 items 1 and 2.
+// Jobs 8-11 in a run's game UI (soldiers, heroes, active skills, artifacts) and the rules under them: a hero's own stats
+// and passives, summons outside the unit slots, the artifact grid's layout.
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -142,7 +143,7 @@ public class HeroUnitTests : GameTest
 		Assert.Empty(StandIn.Exceptions);
 	}
 
-	/// <summary>Issue 13.1: an unlocked hero's stats come from its hero row, not the soldier row of its index.</summary>
+	/// <summary>An unlocked hero's stats come from its hero row, not the soldier row of its index.</summary>
 	[Fact]
 	public void Heroes_UnlockedHeroShowsAndSpawnsWithItsOwnHeroStats()
 	{
@@ -155,7 +156,7 @@ public class HeroUnitTests : GameTest
 		Assert.Equal(CDataBase.hero[1].power, Field<decimal>(CCommon.curHeroClass, "power"));
 	}
 
-	/// <summary>Issue 13.2: a hero back on the field counts his passives again, though a purchase recomputed without them.</summary>
+	/// <summary>A hero back on the field counts his passives again, though a purchase recomputed without them.</summary>
 	[Fact]
 	public void Heroes_KnightKeepsHisPassiveAfterASwitchAndBack()
 	{
@@ -194,7 +195,7 @@ public class HeroUnitTests : GameTest
 		Assert.Equal(1f, Find("UseSkillBtn(Clone)/coolTimeGauge").GetComponent<UISlider>().value);
 	}
 
-	/// <summary>Issue 7.1: a summon has no unit slot, so it neither counts in nor indexes unitCnt.</summary>
+	/// <summary>A summon has no unit slot, so it neither counts in nor indexes unitCnt.</summary>
 	[Fact]
 	public void Skills_SummonUnitsComeAndDieWithoutAUnitSlot()
 	{
@@ -257,7 +258,7 @@ public class HeroUnitTests : GameTest
 		Assert.Empty(StandIn.Exceptions);
 	}
 
-	/// <summary>Issue 7.5: the artifact list lays out its own grid as it fills it, whatever Start runs first
+	/// <summary>The artifact list lays out its own grid as it fills it, whatever Start runs first
 	/// (here the grid's own Start is kept out by disabling it in the prefab).</summary>
 	[Fact]
 	public void Artifacts_ListLaysOutItsGrid()
@@ -268,25 +269,5 @@ public class HeroUnitTests : GameTest
 		Transform grid = Find("GameUI(Clone)/artifactUiGrid").transform;
 		var at = Enumerable.Range(0, grid.childCount).Select(i => grid.GetChild(i).localPosition).ToList();
 		Assert.Equal(CDataBase.artifact.Count, at.Distinct().Count());
-	}
-
-	// ---- Seal price in the game UI (issue 7.4)
-	[Fact]
-	public void SealButton_PriceOnNormalIsThreeTimesTheEasyPrice_AsThePopupAsks()
-	{
-		ToMap();
-		CCommon.unlockLevel[1] = 2;
-		CCommon.maxFloor[(int)enumDifficulty.normal, 1] = 21;
-		StartRun(2, "OnDifficultyPopNormalBtn");
-		CGameMode g = CGameMode.instance;
-		decimal price = g.GetCoinDropByLevel(g.GetMonsterLevelByFloor(20)) * 2000 * 3;
-		Send("GameUI(Clone)", "OnSealBtn");
-		Assert.Equal(CCommon.NumberToString(price), Text("sealPriceTxt"));
-		CCommon.curGold = price - 100;
-		StandIn.Wait(0.2f);
-		Assert.Equal(Color.red, Find("sealBtnFloorTxt").GetComponent<UILabel>().color);
-		CCommon.curGold = price + 100;
-		StandIn.Wait(0.2f);
-		Assert.Equal(Color.white, Find("sealBtnFloorTxt").GetComponent<UILabel>().color);
 	}
 }

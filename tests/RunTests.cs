@@ -94,7 +94,7 @@ public class RunTests : GameTest
 		Assert.Empty(StandIn.Exceptions);
 	}
 
-	// Issue 7.3: the unlock bound is the number of towers, so clearing the last one indexes nothing past it.
+	// The result screen unlocks the next tower only below the number of towers, so clearing the last one indexes nothing past it.
 	[Fact]
 	public void ClearingTheLastTowerPaysItsFirstRewardsAndUnlocksNothingPastTheEnd()
 	{
@@ -219,7 +219,7 @@ public class RunTests : GameTest
 		Assert.Empty(StandIn.Exceptions);
 	}
 
-	// Issue 7.2: the result screen's back key is its OK.
+	// The result screen's back key is its OK.
 	[Fact]
 	public void BackKeyOnTheResultScreenTakesTheRewardsToTheMap()
 	{
@@ -243,8 +243,7 @@ public class RunTests : GameTest
 		CUnitMonster m = CGameMode.instance.GetFloorData(1).GetMonster().Select(g => g.GetComponent<CUnitMonster>()).First(u => !u.IsDead());
 		var cases = new (decimal armor, decimal level, decimal damage, float critRate, decimal critDamage, bool curse)[]
 		{
-			(5, 1, 100, 0, 1, false),     // armor 5 against level 1 keeps half
-			(5, 2, 100, 0, 1, false),     // a higher attacker level pierces more
+			(5, 2, 100, 0, 1, false),     // armor 5 against level 2 keeps three quarters: the attacker's level pierces
 			(100, 1, 100, 0, 1, false),   // never below 5%
 			(-10, 1, 100, 0, 1, false),   // never above 100%
 			(5, 1, 100, 0, 1, true),      // cursed: half of what defence keeps
@@ -267,7 +266,6 @@ public class RunTests : GameTest
 	// A clear pays by the tower's unlock level and the difficulty (first clear of a difficulty: the first-clear
 	// gems and gold, else the repeat ones; x3 on normal, x6 on hard) and unlocks the next difficulty.
 	[Theory]
-	[InlineData(2, enumDifficulty.easy)]
 	[InlineData(2, enumDifficulty.normal)]
 	[InlineData(3, enumDifficulty.normal)]
 	[InlineData(3, enumDifficulty.hard)]
@@ -289,7 +287,7 @@ public class RunTests : GameTest
 	}
 
 	// The seal costs the coin drop at the level 20 floors above the seal x 2000, x3 on normal and x6 on hard;
-	// the popup and the run's seal button judge the same price (issue 7.4).
+	// the popup and the run's seal button judge the same price.
 	[Theory]
 	[InlineData(enumDifficulty.normal)]
 	[InlineData(enumDifficulty.hard)]

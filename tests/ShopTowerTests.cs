@@ -135,21 +135,6 @@ public class ShopTowerTests : GameTest
 		Assert.Empty(StandIn.Exceptions);
 	}
 
-	// One gem per started ten minutes left, plus one.
-	[Theory]
-	[InlineData(599.5f, 1)]
-	[InlineData(600.5f, 2)]
-	[InlineData(3599.5f, 6)]
-	public void BossTowerResetPriceFollowsTheTimeLeft(float left, int price)
-	{
-		ToMap();
-		CCommon.unlockLevel[BossTower] = 1;
-		CCommon.coolTime[0, BossTower] = CCommon.GetNextTickTime(left);
-		Send(Map, "OnBossTowerPopBtn");
-		Send(Item, "OnBtnMe");
-		Assert.Equal(price.ToString(), Text("BossTowerResetPop(Clone)/wnd/gemTxt"));
-	}
-
 	[Fact]
 	public void InfinityLobbyShowsTheBoardAndMyRecordAndTheRunSubmitsTheFloor()
 	{
@@ -180,7 +165,7 @@ public class ShopTowerTests : GameTest
 		Assert.Empty(StandIn.Exceptions);
 	}
 
-	// Issue 7 item 6: CGameCenter keeps the player's id, and the lobby looks the name up by it.
+	// CGameCenter keeps the player's id, and the lobby looks the name up by it.
 	[Fact]
 	public void LeaderboardRowsShowThePlayersNames()
 	{

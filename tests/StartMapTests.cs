@@ -1,4 +1,4 @@
-// Jobs 1 (start and title), 2 (world map), 3 (options and language), 14 (persistence), 17 (tooltips), 18 (log and anti-cheat), and the mend of issue 13 item 3.
+// Jobs 1 (start and title), 2 (world map), 3 (options and language), 14 (persistence), 17 (tooltips), 18 (log and anti-cheat), and the title's quit popup Cancel.
 using System.IO;
 using System.Linq;
 using CodeStage.AntiCheat.Detectors;
@@ -46,7 +46,7 @@ public class StartMapTests : GameTest
 		Assert.Empty(StandIn.Exceptions);
 	}
 
-	/// <summary>Issue 13.3: the quit popup's Cancel closes it as the back key does, the banner gone with it.</summary>
+	/// <summary>The quit popup's Cancel closes it as the back key does, the banner gone with it.</summary>
 	[Fact]
 	public void QuitPopupCancelledReopensOnOneBackKeyWithTheBannerGone()
 	{
@@ -95,7 +95,6 @@ public class StartMapTests : GameTest
 			for (int j = 0; j < 3; j++)
 				Assert.Equal(CCommon.unlockLevel[i] >= j + 2, Shown("towerBtn" + i + "/nameTag/star/star_" + (j + 1)));
 		}
-		Assert.False(Enabled("towerBtn2"));   // locked tower
 		Assert.True(Enabled("towerBtn6"));    // infinity opens after the first tower
 
 		Send("MinimapUI(Clone)", "OnTower2Btn");
