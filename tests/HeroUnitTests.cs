@@ -177,13 +177,15 @@ public class HeroUnitTests : GameTest
 		WithSkill(0, 1);
 		CPlayerHero h = CCommon.hero[0];
 		CSkillData sd = Skill(0, 1);   // Rage: hero_boost
+		h.skillLevel[1] = 2;   // level 2 adds one activeTimeInc and one valueInc
 		Send("useSkillBg/UseSkillBtn(Clone)", "OnUseSkillBtn");
-		Assert.InRange(h.skillActiveTime[1], (float)sd.activeTime - 0.5f, (float)sd.activeTime);
+		float time = (float)(sd.activeTime + sd.activeTimeInc);
+		Assert.InRange(h.skillActiveTime[1], time - 0.5f, time);
 		Assert.False(CCommon.CanUseByTicks(h.skillCoolTime[1]));
 		Assert.InRange(Find("UseSkillBtn(Clone)/activeTimeGauge").GetComponent<UISlider>().value, 0.9f, 1f);
 		Assert.InRange(Find("UseSkillBtn(Clone)/coolTimeGauge").GetComponent<UISlider>().value, 0f, 0.1f);
-		Assert.Equal(sd.value, CCommon.GetActiveSkillCodeValue(sd.effectCode));
-		Assert.Equal(System.Math.Floor(h.unitData.power * (1 + sd.value / 100)).ToString("#,##0"), Text(Hero(0) + "/activePanel/dmgTxt"));
+		Assert.Equal(sd.value + sd.valueInc, CCommon.GetActiveSkillCodeValue(sd.effectCode));
+		Assert.Equal(System.Math.Floor(h.unitData.power * (1 + (sd.value + sd.valueInc) / 100)).ToString("#,##0"), Text(Hero(0) + "/activePanel/dmgTxt"));
 
 		CCommon.curGem = 5;
 		Send("useSkillBg/UseSkillBtn(Clone)", "OnUseSkillBtn");
