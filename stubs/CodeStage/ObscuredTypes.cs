@@ -7,7 +7,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static implicit operator ObscuredDecimal(decimal v) { return new ObscuredDecimal { value = v }; }
 		public static implicit operator decimal(ObscuredDecimal v) { return v.value; }
 		public override string ToString() { return value.ToString(); }
-		public string ToString(string format) { return value.ToString(format); }
 	}
 
 	public struct ObscuredInt
@@ -25,6 +24,5 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static implicit operator ObscuredFloat(float v) { return new ObscuredFloat { value = v }; }
 		public static implicit operator float(ObscuredFloat v) { return v.value; }
 		public override string ToString() { return value.ToString(); }
-		public string ToString(string format) { return value.ToString(format); }
 	}
 }

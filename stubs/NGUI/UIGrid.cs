@@ -1,13 +1,8 @@
-// Stand-in for NGUI's UIGrid and UITable: Reposition lays the active children out in rows (grid: fixed cells, table: each child's widget size).
+// Stand-in for NGUI's UIGrid and UITable: Reposition lays the active children out in one row (grid: 200-wide cells, table: each child's widget width).
 using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-	public float cellWidth = 200f;
-	public float cellHeight = 200f;
-	// Children per row; 0 puts them all in one row.
-	public int maxPerLine = 0;
-
 	void Start() { Reposition(); }
 
 	public void Reposition()
@@ -17,9 +12,7 @@ public class UIGrid : MonoBehaviour
 		{
 			Transform t = transform.GetChild(c);
 			if (!t.gameObject.activeSelf) continue;
-			int col = maxPerLine > 0 ? i % maxPerLine : i;
-			int row = maxPerLine > 0 ? i / maxPerLine : 0;
-			t.localPosition = new Vector3(col * cellWidth, -row * cellHeight, t.localPosition.z);
+			t.localPosition = new Vector3(i * 200f, 0f, t.localPosition.z);
 			i++;
 		}
 	}
@@ -27,33 +20,18 @@ public class UIGrid : MonoBehaviour
 
 public class UITable : MonoBehaviour
 {
-	// Children per row; 0 puts them all in one row.
-	public int columns = 0;
-	public Vector2 padding = Vector2.zero;
-
 	void Start() { Reposition(); }
 
 	public void Reposition()
 	{
-		float x = 0f, y = 0f, rowHeight = 0f;
-		int i = 0;
+		float x = 0f;
 		for (int c = 0; c < transform.childCount; c++)
 		{
 			Transform t = transform.GetChild(c);
 			if (!t.gameObject.activeSelf) continue;
-			if (columns > 0 && i > 0 && i % columns == 0)
-			{
-				x = 0f;
-				y -= rowHeight;
-				rowHeight = 0f;
-			}
 			UIWidget w = t.GetComponent<UIWidget>();
-			float cw = (w != null ? w.width : 0) + padding.x * 2f;
-			float ch = (w != null ? w.height : 0) + padding.y * 2f;
-			t.localPosition = new Vector3(x + padding.x, y - padding.y, t.localPosition.z);
-			x += cw;
-			if (ch > rowHeight) rowHeight = ch;
-			i++;
+			t.localPosition = new Vector3(x, 0f, t.localPosition.z);
+			x += w != null ? w.width : 0;
 		}
 	}
 }

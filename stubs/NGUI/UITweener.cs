@@ -1,20 +1,15 @@
-// Stand-in for NGUI's tweens (TweenPosition, TweenScale): a play jumps straight to its end value and remembers its direction.
+// Stand-in for NGUI's tweens (TweenPosition, TweenScale): a play jumps straight to its end value.
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	// Stand-in only: true after PlayForward, false after PlayReverse.
-	public bool playedForward;
-
 	public void PlayForward()
 	{
-		playedForward = true;
 		Sample(true);
 	}
 
 	public void PlayReverse()
 	{
-		playedForward = false;
 		Sample(false);
 	}
 

@@ -71,11 +71,7 @@ namespace TapjoyUnity
 
 	public class TJPlacement
 	{
-		public readonly string name;
 		private bool contentReady;
-
-		// Stand-in only: how often a placement's content was shown.
-		public static int showCount;
 
 		public static event Action<TJPlacement, TJActionRequest, string> OnPurchaseRequest;
 		public static event Action<TJPlacement, TJActionRequest, string, int> OnRewardRequest;
@@ -85,13 +81,12 @@ namespace TapjoyUnity
 		public static event Action<TJPlacement> OnContentShow;
 		public static event Action<TJPlacement> OnContentDismiss;
 
-		private TJPlacement(string name) { this.name = name; }
+		private TJPlacement() { }
 
-		public static TJPlacement CreatePlacement(string name) { return new TJPlacement(name); }
+		public static TJPlacement CreatePlacement(string name) { return new TJPlacement(); }
 
 		internal static void ResetStandIn()
 		{
-			showCount = 0;
 			OnPurchaseRequest = null;
 			OnRewardRequest = null;
 			OnRequestSuccess = null;
@@ -122,7 +117,6 @@ namespace TapjoyUnity
 		{
 			if (!contentReady) return;
 			contentReady = false;
-			showCount++;
 			OnContentShow?.Invoke(this);
 			StandIn.ApplicationPause(true);
 			StandIn.ApplicationPause(false);

@@ -1,8 +1,5 @@
-// Stand-in for Android Native's ImmersiveMode: remembers that immersive mode was asked for.
+// Stand-in for Android Native's ImmersiveMode: asking for immersive mode does nothing here.
 public class ImmersiveMode : SA_Singleton<ImmersiveMode>
 {
-	// Stand-in only.
-	public bool isEnabled;
-
-	public void EnableImmersiveMode() { isEnabled = true; }
+	public void EnableImmersiveMode() { }
 }

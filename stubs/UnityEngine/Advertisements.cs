@@ -12,10 +12,7 @@ namespace UnityEngine.Advertisements
 
 	public static class Advertisement
 	{
-		public static bool IsReady() => true;
 		public static bool IsReady(string placementId) => true;
-		public static void Show() { }
-		public static void Show(string placementId) { }
 		public static void Show(string placementId, ShowOptions options) { options?.resultCallback?.Invoke(ShowResult.Finished); }
 	}
 }

@@ -25,10 +25,6 @@ namespace UnityEngine
 
 	public struct LayerMask
 	{
-		public int value;
-		public static implicit operator int(LayerMask m) => m.value;
-		public static implicit operator LayerMask(int v) => new LayerMask { value = v };
-
 		internal static string[] names = new string[32];
 		static LayerMask() { Physics2D.ResetLayers(); }
 		public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);
@@ -40,7 +36,6 @@ namespace UnityEngine
 	{
 		static readonly bool[,] ignored = new bool[32, 32];
 
-		public static void IgnoreLayerCollision(int layer1, int layer2) => IgnoreLayerCollision(layer1, layer2, true);
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) { ignored[layer1, layer2] = ignored[layer2, layer1] = ignore; }
 
 		internal static void ResetLayers()

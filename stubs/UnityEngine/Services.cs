@@ -14,16 +14,11 @@ namespace UnityEngine
 		public static float deltaTime => StandIn.FrameTime * timeScale;
 		public static float smoothDeltaTime => deltaTime;
 		public static float unscaledDeltaTime => StandIn.FrameTime;
-		public static float time => (float)StandIn.time;
-		public static float unscaledTime => (float)StandIn.unscaledTime;
 	}
 
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273, DownArrow, RightArrow, LeftArrow, Home = 278, Menu = 319, Mouse0 = 323, Mouse1, Mouse2
+		Escape = 27
 	}
 
 	public static class Input
@@ -40,7 +35,7 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button) => button == 0 && !held && wasHeld;
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+	public enum RuntimePlatform { WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
 
 	public enum SystemLanguage
 	{
@@ -67,13 +62,11 @@ namespace UnityEngine
 		public static void Quit() { quitRequested = true; }
 	}
 
-	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
-
 	public static class Screen
 	{
 		public static int width => 1920;
 		public static int height => 1080;
-		public static int sleepTimeout = SleepTimeout.SystemSetting;
+		public static int sleepTimeout = -2;   // Unity's SleepTimeout.SystemSetting
 	}
 
 	public static class PlayerPrefs
@@ -155,8 +148,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static T Load<T>(string path) where T : Object => Load(path) as T;
-		public static Object Load(string path, Type systemTypeInstance) { Object o = Load(path); return systemTypeInstance.IsInstanceOfType(o) ? o : null; }
 		public static Object[] LoadAll(string path) => LoadAll<Object>(path);
 		public static T[] LoadAll<T>(string path) where T : Object
 		{
@@ -168,7 +159,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		public string text { get; }
-		public byte[] bytes => Encoding.UTF8.GetBytes(text);
 		public TextAsset(string text) { this.text = text; }
 		public TextAsset(string text, string name) { this.text = text; this.name = name; }
 	}
@@ -176,7 +166,6 @@ namespace UnityEngine
 	/// <summary>Placeholder art: only a name.</summary>
 	public class Sprite : Object
 	{
-		public Sprite() { }
 		public Sprite(string name) { this.name = name; }
 	}
 
@@ -191,7 +180,7 @@ namespace UnityEngine
 		public Color color = Color.white;
 	}
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { MiddleLeft }
 
 	public class TextMesh : Component
 	{
@@ -202,7 +191,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 5f;
-		public bool orthographic = true;
 
 		/// <summary>The active object tagged MainCamera, else the one named "Main Camera".</summary>
 		public static Camera main
@@ -230,28 +218,19 @@ namespace UnityEngine
 	public static class AudioListener
 	{
 		public static float volume = 1f;
-		public static bool pause;
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) => Console.Error.WriteLine("[log] " + message);
-		public static void Log(object message, Object context) => Log(message);
 		public static void LogError(object message) => Console.Error.WriteLine("[log] error: " + message);
-		public static void LogError(object message, Object context) => LogError(message);
 	}
 
-	/// <summary>No network: the address is recorded and the request is done at once with an empty answer.</summary>
-	public class WWW : IDisposable
+	/// <summary>No network: the address is recorded and logged, and the request is done at once.</summary>
+	public class WWW
 	{
 		/// <summary>Stand-in only: every address asked for.</summary>
 		public static readonly List<string> requested = new List<string>();
-		public string url { get; }
-		public string text => "";
-		public byte[] bytes => new byte[0];
-		public string error => null;
-		public bool isDone => true;
-		public WWW(string url) { this.url = url; requested.Add(url); Debug.Log("WWW " + url); }
-		public void Dispose() { }
+		public WWW(string url) { requested.Add(url); Debug.Log("WWW " + url); }
 	}
 }

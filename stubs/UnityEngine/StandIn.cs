@@ -18,7 +18,7 @@ namespace UnityEngine
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<KeyValuePair<Object, double>> destroys = new List<KeyValuePair<Object, double>>();
 		static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
-		internal static double time, unscaledTime;
+		internal static double time;
 		internal static int frame;
 
 		/// <summary>Exceptions thrown by game code the stand-in called (logged, as Unity does, and kept here).</summary>
@@ -65,7 +65,6 @@ namespace UnityEngine
 		{
 			frame++;
 			time += FrameTime * Time.timeScale;
-			unscaledTime += FrameTime;
 			Input.up = Input.pending;
 			Input.pending = new HashSet<KeyCode>();
 			Input.wasHeld = Input.held;
@@ -91,7 +90,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in objects.Where(g => g.transform.parent == null).ToArray()) DestroyNow(go);
 			invokes.Clear(); coroutines.Clear(); destroys.Clear(); contacts.Clear(); Exceptions.Clear();
-			time = unscaledTime = 0; frame = 0;
+			time = 0; frame = 0;
 			Time.timeScale = 1f;
 			Input.pending.Clear(); Input.up.Clear();
 			Input.held = Input.wasHeld = Input.pendingHeld = false;
@@ -100,7 +99,7 @@ namespace UnityEngine
 			PlayerPrefs.Reload();
 			Application.quitRequested = false;
 			Application.systemLanguage = Application.MachineLanguage();
-			AudioListener.volume = 1f; AudioListener.pause = false;
+			AudioListener.volume = 1f;
 			WWW.requested.Clear();
 		}
 
@@ -292,7 +291,6 @@ namespace UnityEngine
 			invokes.Add(new InvokeEntry { owner = mb, method = method, due = time + delay, rate = rate });
 		}
 		internal static void CancelInvoke(MonoBehaviour mb, string method) => invokes.RemoveAll(i => i.owner == (object)mb && (method == null || i.method == method));
-		internal static bool IsInvoking(MonoBehaviour mb, string method) => invokes.Any(i => i.owner == (object)mb && (method == null || i.method == method));
 
 		// Invokes keep running on disabled scripts and inactive objects, as in Unity; destroying the script ends them.
 		static void RunInvokes()
