@@ -30,7 +30,7 @@ public class CDamageNumberManager : MonoBehaviour
 		for(int i = numberList.Count - 1; i > -1; i--){
 			GameObject go = numberList[i];
 
-			if(go == null || go.activeSelf == false){
+			if(go.activeSelf == false){
 				numberList.RemoveAt(i);
 				continue;
 			}
