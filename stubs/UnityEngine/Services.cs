@@ -116,7 +116,7 @@ namespace UnityEngine
 			return sb.ToString();
 		}
 
-		static void Set(string key, object v) { Prefs[key] = v; Save(); }
+		static void Set(string key, object v) { Prefs[key] = v; }   // kept on disk by Save, as in Unity
 		public static void SetInt(string key, int value) => Set(key, value);
 		public static void SetString(string key, string value) => Set(key, value ?? "");
 		public static int GetInt(string key) => GetInt(key, 0);
