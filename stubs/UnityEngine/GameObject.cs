@@ -49,19 +49,17 @@ namespace UnityEngine
 		public T GetComponent<T>() { foreach (Component c in components) if (c is T t) return t; return default; }
 		public Component GetComponent(Type type) { foreach (Component c in components) if (type.IsInstanceOfType(c)) return c; return null; }
 		public T[] GetComponents<T>() { var l = new List<T>(); foreach (Component c in components) if (c is T t) l.Add(t); return l.ToArray(); }
-		public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-		public T GetComponentInChildren<T>(bool includeInactive) { T[] all = GetComponentsInChildren<T>(includeInactive); return all.Length > 0 ? all[0] : default; }
-		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		// The first T on an active object of this hierarchy, depth first.
+		public T GetComponentInChildren<T>()
 		{
-			var l = new List<T>();
-			Collect(this, includeInactive, l);
-			return l.ToArray();
-		}
-		static void Collect<T>(GameObject go, bool includeInactive, List<T> l)
-		{
-			if (!includeInactive && !go.activeInHierarchy) return;
-			foreach (Component c in go.components) if (c is T t) l.Add(t);
-			for (int i = 0; i < go.transform.childCount; i++) Collect(go.transform.GetChild(i).gameObject, includeInactive, l);
+			if (!activeInHierarchy) return default;
+			foreach (Component c in components) if (c is T t) return t;
+			for (int i = 0; i < transform.childCount; i++)
+			{
+				T found = transform.GetChild(i).gameObject.GetComponentInChildren<T>();
+				if (found != null) return found;
+			}
+			return default;
 		}
 
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
