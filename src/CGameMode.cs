@@ -53,6 +53,11 @@ public class CGameMode : CModeObject
 
 		CUiManager.instance.SetUI(UiMode.UM_GAME);
 
+		// Each run starts with floor 1 at the bottom of the screen, wherever the last run's drag left the camera.
+		Vector3 camPos = Camera.main.transform.position;
+		camPos.y = 0;
+		Camera.main.transform.position = camPos;
+
 		towerObj = new GameObject("Tower");
 		towerObj.transform.parent = transform;
 

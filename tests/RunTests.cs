@@ -173,7 +173,7 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
-	public void TapMovesTheHeroToAnOpenFloorButNotToALockedOneNorDuringTheCooldownAndDragScrollsUpToTheTop()
+	public void TapMovesTheHeroToAnOpenFloorButNotToALockedOneNorDuringTheCooldownAndDragScrollsUpToTheTopUntilTheNextRun()
 	{
 		ToMap();
 		CCommon.maxFloor[0, 0] = 3;   // floors 1-3 reached before
@@ -190,6 +190,12 @@ public class RunTests : GameTest
 
 		Program.Drag(960, 900, -5000);
 		Assert.Equal((CDataBase.tower[0].maxFloor - 1) * 1.9f - 4.75f, Camera.main.transform.position.y, 3);
+
+		// A new run starts with the camera back at floor 1.
+		Back();
+		Send("GameUI(Clone)", "OnPopGoMapBtn");
+		StartRun(1);
+		Assert.Equal(0f, Camera.main.transform.position.y, 3);
 	}
 
 	// ------------------------------------------------------------------ job 16: the back key in a run
