@@ -102,6 +102,7 @@ public static class SceneBuilder
 			Add<UIGrid>(g.soldierListGrid);
 			Add<UITable>(g.heroListTable);
 			Add<UIGrid>(g.artifactUiGrid);
+			foreach (GameObject msg in new[] { g.heroDieEffect, g.heroArtifactReviveEffect }) Add<CInactiveTimer>(msg).inactiveTimer = 3f;   // the messages hide themselves
 		},
 		[typeof(CInfinityTowerLobbyUI)] = c =>
 		{
