@@ -969,7 +969,7 @@ public class CGameUI : MonoBehaviour {
 
 		CCommon.Save();
 
-		GameDataLog.instance.Push( "Boost Fairy", 5 );
+		GameDataLog.instance.Push( "Boost Fairy", 10 );
 	}
 
 	public void OnBuyTimeBoosterBtn()
