@@ -130,7 +130,7 @@ public static class Program
 			var inView = new List<string>();
 			for (int f = 1; CGameMode.instance.GetFloorData(f) is CFloor floor; f++)
 			{
-				float y = cam.WorldToScreenPoint(new Vector3(0, (f - 1) * 1.9f - 4.75f, 0)).y;
+				float y = cam.WorldToScreenPoint(floor.floorObj.transform.position).y;
 				if (y >= 0 && y <= Screen.height) inView.Add($"{f} at y {y:0} ({(floor.seal ? "sealed" : floor.unlocked ? "open" : "locked")})");
 			}
 			Console.WriteLine($"camera y: {cam.transform.position.y:0.##} (screen {Screen.width}x{Screen.height}); floors in view: {string.Join(", ", inView)}; "
