@@ -36,7 +36,6 @@ namespace UnityEngine
 	{
 		internal bool awoken, onEnabled, started;
 
-
 		public void Invoke(string methodName, float time) => StandIn.AddInvoke(this, methodName, time, -1f);
 		public void InvokeRepeating(string methodName, float time, float repeatRate) => StandIn.AddInvoke(this, methodName, time, repeatRate);
 		public void CancelInvoke() => StandIn.CancelInvoke(this, null);

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-
 	public class Transform : Component, IEnumerable
 	{
 		Transform _parent;
@@ -65,7 +64,6 @@ namespace UnityEngine
 			_parent = p;
 			if (p != null) p.children.Add(this);
 		}
-
 
 		/// <summary>Child by '/'-separated path, inactive ones included; null when missing.</summary>
 		public Transform Find(string path)
