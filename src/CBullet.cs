@@ -122,11 +122,14 @@ public class CBullet : MonoBehaviour
 				text = "Monster";
 			}
 			GameObject[] array = CContainerUtil.FindGameObjectsWithTag(text);
+			// Every unit near the hit but the one it struck takes the same splash share, e.g. rate
+			// 0.5 gives each half of the damage.
+			this.damageData.damage *= this.splashRate;
 			int i = 0;
 			int num2 = array.Length;
 			while (i < num2)
 			{
-				if (array[i].activeSelf)
+				if (array[i].activeSelf && array[i] != coll.gameObject)
 				{
 					CUnitBase component = array[i].GetComponent<CUnitBase>();
 					if (!(component == null))
@@ -135,10 +138,6 @@ public class CBullet : MonoBehaviour
 						{
 							if (Vector3.Distance(base.transform.position, array[i].transform.position) < 2f)
 							{
-								// The splash rate compounds per nearby unit, e.g. rate 0.5 gives
-								// the second hit a quarter of the damage; the first target can be
-								// hit again.
-								this.damageData.damage *= this.splashRate;
 								array[i].SendMessage("SetDamage", this.damageData);
 							}
 						}

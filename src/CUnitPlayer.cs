@@ -271,7 +271,7 @@ public class CUnitPlayer : CUnitBase
                     GameObject go = CObjectPool.instance.GetObject(bulletObj, pos, Quaternion.identity);
                     CBullet bullet = (CBullet)go.GetComponent(typeof(CBullet));
                     // 처음 데미지에 푸시값을 넣어서, 일반유닛은 일반처럼, 슈퍼맨은 슈퍼맨처럼 작동함
-                    bullet.Init(this.gameObject, level, power * GetPowerValue() + push, direction, true, criticalRate, criticalDamage, true);
+                    bullet.Init(this.gameObject, level, power * GetPowerValue() * push, direction, true, criticalRate, criticalDamage, true);
 
                     if (isHero == true)
                     {

@@ -2,6 +2,7 @@
 // damage bounds, the result screen's rewards and unlocks, the seal price, the bosses' own attacks.
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -266,6 +267,45 @@ public class RunTests : GameTest
 			decimal expected = Math.Max(c.damage * keep, 1m) * (c.critRate >= 1 ? c.critDamage : 1m);
 			Assert.Equal(expected, m.GetLastDamage());
 		}
+		Assert.Empty(StandIn.Exceptions);
+	}
+
+	static T Field<T>(object o, Type t, string name) => (T)t.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+
+	// A soldier's bullet carries its power (times the push factor, 1 without the hero's push skill); a splash gives
+	// every other unit near the hit the same share, and the unit struck only the hit.
+	[Fact]
+	public void ABulletCarriesItsShootersPowerAndASplashGivesEachOtherUnitNearbyTheSameShare()
+	{
+		StartRun(1);
+		Vector3 at = new Vector3(0, 50, 0);
+		CUnitMonster[] near = UnityEngine.Object.FindObjectsOfType<CUnitMonster>().Where(m => m.GetType() == typeof(CUnitMonster) && !m.IsDead()).Take(3).ToArray();
+		Assert.Equal(3, near.Length);
+		foreach (CUnitMonster m in near)
+		{
+			m.SetLevel(1, 0, 0, 1000000m, 0f, 0f, 1m);
+			m.transform.position = at;
+		}
+		GameObject bulletRes = ((GameObject)CCommon.unit[1].res).GetComponent<CUnitBase>().bulletObj;
+		CBullet bomb = CObjectPool.instance.GetObject(bulletRes, at, Quaternion.identity).GetComponent<CBullet>();
+		bomb.Init(CCommon.curHeroGameObject, 1000000000m, 100m, 1f, true, 0f, 1m);
+		bomb.SetPierce();
+		bomb.SetSplash(0.5m);
+		bomb.OnTriggerEnter2D(near[0].GetComponent<BoxCollider2D>());
+		Assert.Equal(new[] { 100m, 50m, 50m }, near.Select(m => m.GetLastDamage()));
+
+		CCommon.unit[1].level = 1;   // an archer, as bought
+		CCommon.Calc();
+		CCommon.unit[1].spawnTime = CCommon.unit[1].spawnTimeMax;
+		CBullet shot = null;
+		for (int i = 0; i < 600 && shot == null; i++)
+		{
+			StandIn.Step();
+			shot = UnityEngine.Object.FindObjectsOfType<CBullet>().FirstOrDefault(b => Field<GameObject>(b, typeof(CBullet), "shooter")?.GetComponent<CUnitPlayer>() is CUnitPlayer p && !(p is CUnitHero));
+		}
+		Assert.NotNull(shot);
+		CUnitPlayer archer = Field<GameObject>(shot, typeof(CBullet), "shooter").GetComponent<CUnitPlayer>();
+		Assert.Equal(Field<decimal>(archer, typeof(CUnitBase), "power") * archer.GetPowerValue(), Field<decimal>(shot, typeof(CBullet), "damage"));
 		Assert.Empty(StandIn.Exceptions);
 	}
 
