@@ -18,9 +18,10 @@ public class CSnowBullet : CBullet
 	public override void OnTriggerEnter2D(Collider2D coll)
 	{
 		base.OnTriggerEnter2D(coll);
-		// Each hit shrinks the ball by 0.2, so it disappears after five hits.
+		// Each hit shrinks the ball by 0.2, so it disappears after five hits; the float steps
+		// leave a rest just above 0, hence the 0.1.
 		this.scale -= 0.2f;
-		if (this.scale <= 0f)
+		if (this.scale <= 0.1f)
 		{
 			base.gameObject.SetActive(false);
 		}

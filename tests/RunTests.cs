@@ -393,9 +393,14 @@ public class RunTests : GameTest
 				Hit(boss, 1);
 				Assert.Equal(golems + 1, Summoned("D_golem_rock"));
 				break;
-			case 3:   // a rolling snowball hurts
+			case 3:   // a rolling snowball hurts, and is gone after its fifth hit
 				StandIn.Wait(3.5f);
 				Assert.True(hero.GetHPRate() < 1);
+				CSnowBullet snow = CObjectPool.instance.GetObject(Resources.Load("Prefabs/Eft/eftPrefab_rollingSnow"), boss.transform.position, Quaternion.identity).GetComponent<CSnowBullet>();
+				snow.Init(boss.gameObject, 1, 1, -1f, false);
+				snow.SetPierce();   // as the boss throws it
+				for (int i = 0; i < 5; i++) snow.OnTriggerEnter2D(hero.GetComponent<BoxCollider2D>());
+				Assert.False(snow.gameObject.activeSelf);
 				break;
 			case 4:   // a hit is struck back at once, and the boss regenerates: two half hits 4 s apart leave it alive
 				decimal half = CGameMode.instance.GetMonsterLevelByFloor(top) * 150;
