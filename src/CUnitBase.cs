@@ -12,13 +12,19 @@ public class CUnitBase : MonoBehaviour
 	// Token: 0x06001BBF RID: 7103
 	public virtual void OnEnable()
 	{
-		// Death and reaction timers are reset because units are pooled and reused.
+		// Death, reaction and trap timers are reset because units are pooled and reused.
 		this.deadTime = 0f;
 		this.deadJumpValue = 0f;
 		this.deadOrgPosY = 0f;
 		this.colliderOffTime = 0f;
 		this.hitReaction = 0f;
 		this.pushBack = 0f;
+		this.dotDamageTime = 0f;
+		this.curseTime = 0f;
+		this.speedRate = 1f;
+		this.speedRateTime = 0f;
+		this.pushRate = 1f;
+		this.pushRateTime = 0f;
 		BoxCollider2D boxCollider2D = base.gameObject.GetComponent<BoxCollider2D>();
 		boxCollider2D.enabled = true;
 		SpriteRenderer component = base.GetComponent<SpriteRenderer>();

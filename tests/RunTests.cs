@@ -309,6 +309,24 @@ public class RunTests : GameTest
 		Assert.Empty(StandIn.Exceptions);
 	}
 
+	// A unit handed out again by the pool starts clean: no burn, curse, slow or push rate from its last life.
+	[Fact]
+	public void AUnitBackFromThePoolKeepsNoBurnCurseSlowOrPushFromItsLastLife()
+	{
+		StartRun(1);
+		CUnitMonster m = CGameMode.instance.GetFloorData(1).GetMonster().Select(g => g.GetComponent<CUnitMonster>()).First(u => !u.IsDead());
+		m.DotDamageTime(new CDamageData { damage = 5, level = 1 }, 10f);
+		m.Curse(10f);
+		m.SetSpeedRate(0.5f);
+		m.SetPushRate(3f);
+		m.gameObject.SetActive(false);   // gone, back in the pool
+		m.gameObject.SetActive(true);    // handed out again
+		Assert.Equal(0f, m.GetDotDamageTime());
+		Assert.Equal(0f, m.GetCurseTime());
+		Assert.Equal(1f, Field<float>(m, typeof(CUnitBase), "speedRate"));
+		Assert.Equal(1f, Field<float>(m, typeof(CUnitBase), "pushRate"));
+	}
+
 	// A clear pays by the tower's unlock level and the difficulty (first clear of a difficulty: the first-clear
 	// gems and gold, else the repeat ones; x3 on normal, x6 on hard) and unlocks the next difficulty.
 	[Theory]
