@@ -16,6 +16,7 @@ public class CGameCenter
     static UM_CollectionType collectionType;
 
     static System.Action br;
+    static int pendingRequests;
     public static void Init()
     {
         UM_GameServiceManager.Instance.Connect();
@@ -122,15 +123,15 @@ public class CGameCenter
                 break;
         }
 
-        // Subscribed once per request. The handler unsubscribes itself, so overlapping requests
-        // each add one subscription and each gets removed on its own callback.
-        UM_GameServiceManager.ActionScoresListLoaded += ActionScoresListLoaded;
+        // Subscribed once while any request waits, so each result is read once; the handler
+        // unsubscribes itself with the last result.
+        if (pendingRequests++ == 0) UM_GameServiceManager.ActionScoresListLoaded += ActionScoresListLoaded;
         UM_GameServiceManager.Instance.LoadTopScores("highscore", count, timeSpan, collectionType);
     }
 
 	private static void ActionScoresListLoaded (UM_LeaderboardResult res) 
 	{
-        UM_GameServiceManager.ActionScoresListLoaded -= ActionScoresListLoaded;
+        if (--pendingRequests == 0) UM_GameServiceManager.ActionScoresListLoaded -= ActionScoresListLoaded;
 
 		if(res.IsSucceeded) 
 		{

@@ -35,6 +35,8 @@ public class CInfinityTowerLobbyUI : MonoBehaviour
 
     //Time Span Value
     private enumGameCenterLeaderboardTimeSpan lbTimeSpan = enumGameCenterLeaderboardTimeSpan.week;
+    //Time Span of the Pending Request
+    private enumGameCenterLeaderboardTimeSpan requestTimeSpan;
 
     //All Time Rank Button UI
     public UILabel[] alltimeBtnTxt = new UILabel[2];
@@ -94,8 +96,8 @@ public class CInfinityTowerLobbyUI : MonoBehaviour
     void GetScores()
     {
         // While one request is waiting, a second call does nothing, so the handler is never added
-        // twice. A tab press during a wait is dropped for the request but still changes
-        // lbTimeSpan, which the reply then uses.
+        // twice. A tab press during a wait only changes lbTimeSpan; the reply fills the table it
+        // was asked for, and then the new tab is asked for.
         if (getScoreFlag)
         {
             return;
@@ -106,6 +108,7 @@ public class CInfinityTowerLobbyUI : MonoBehaviour
         CGameCenter.UpdateScoresDisaplay += UpdateScoresDisaplay;
 
         CGameCenter.GetScores(25, lbTimeSpan, enumGameCenterLeaderboardCollectionType.global);
+        requestTimeSpan = lbTimeSpan;
 
         getScoreFlag = true;
     }
@@ -118,13 +121,13 @@ public class CInfinityTowerLobbyUI : MonoBehaviour
         getScoreFlag = false;
 
         // Rows 1 to 25 line up with the 25 scores asked for in GetScores; a missing score hides
-        // its row in whichever table is shown now.
+        // its row in the table that was asked for.
         for (int i = 0; i < 25; i++)
         {
             var gcScore = CGameCenter.GetScore(i + 1);
             if (gcScore == null)
             {
-                if (lbTimeSpan == enumGameCenterLeaderboardTimeSpan.allTime)
+                if (requestTimeSpan == enumGameCenterLeaderboardTimeSpan.allTime)
                 {
                     allRankObj[i].SetActive(false);
                 }
@@ -138,7 +141,7 @@ public class CInfinityTowerLobbyUI : MonoBehaviour
 
             string pName = CGameCenter.GetPlayerNameByID(gcScore.playerId);
 
-            if (lbTimeSpan == enumGameCenterLeaderboardTimeSpan.allTime)
+            if (requestTimeSpan == enumGameCenterLeaderboardTimeSpan.allTime)
             {
                 allRankObj[i].SetActive(true);
                 allRankItem[i] = gridAll.transform.FindChild("rankingItem_" + (i + 1)).GetComponent<CRankingItem>();
@@ -158,6 +161,8 @@ public class CInfinityTowerLobbyUI : MonoBehaviour
         // which drops any fraction.
         if (myScore != null)
             SetMyRank(myScore.rank, (int)myScore.score, (decimal)myScore.score);
+
+        if (requestTimeSpan != lbTimeSpan) GetScores();
     }
 
     void Update()

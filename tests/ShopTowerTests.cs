@@ -146,6 +146,12 @@ public class ShopTowerTests : GameTest
 		Assert.Equal("InfinityTowerMode", CurrentMode());
 		Assert.Equal("50", Text("gridWeek/rankingItem_1/scoreTxt"));
 		Assert.False(Shown("gridWeek/rankingItem_2"));
+		// back to the week tab while the all-time board is still asked for: that board fills, then the week's
+		Tap(Lobby, "OnAllTimeRankTabBtn");
+		Tap(Lobby, "OnWeeklyRankTabBtn");
+		StandIn.Wait(0.2f);
+		Assert.Equal("50", Text("gridAll/rankingItem_1/scoreTxt"));
+		Assert.Equal("50", Text("gridWeek/rankingItem_1/scoreTxt"));
 
 		CCommon.difficulty = enumDifficulty.hard;
 		Send(Lobby, "OnGameStartBtn");
@@ -162,6 +168,18 @@ public class ShopTowerTests : GameTest
 		Assert.Equal("60", Text("gridWeek/rankingItem_1/scoreTxt"));
 		Assert.Equal("50", Text("gridWeek/rankingItem_2/scoreTxt"));
 		Assert.Equal(new[] { "1", "60", "60" }, new[] { "myRankTxt", "myWaveTxt", "myScoreTxt" }.Select(t => Text(Lobby + "/" + t)));
+
+		// Two board requests at once: each answer is read once, the later one last.
+		int answers = 0;
+		Action count = () => answers++;
+		CGameCenter.UpdateScoresDisaplay += count;
+		CGameCenter.GetScores(25, enumGameCenterLeaderboardTimeSpan.week, enumGameCenterLeaderboardCollectionType.global);
+		UM_GameServiceManager.SubmitOtherScore("highscore", "late", "Late", 70);
+		CGameCenter.GetScores(25, enumGameCenterLeaderboardTimeSpan.week, enumGameCenterLeaderboardCollectionType.global);
+		StandIn.Step();
+		CGameCenter.UpdateScoresDisaplay -= count;
+		Assert.Equal(2, answers);
+		Assert.Equal(70, CGameCenter.GetScore(1).score);
 		Assert.Empty(StandIn.Exceptions);
 	}
 
