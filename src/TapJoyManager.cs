@@ -84,8 +84,8 @@ public class TapJoyManager : MonoBehaviour
 
     public void HandleConnectSuccess()
     {
-        // The placement exists only after a connect succeeds; ShowContent before that finds it
-        // null.
+        // The placement exists only after a connect succeeds; ShowContent before that does
+        // nothing.
         p = TJPlacement.CreatePlacement("도트히어로2");
         // Handlers are attached only here, after a connect succeeds; a second connect success
         // would attach them again and double every callback.
@@ -112,6 +112,7 @@ public class TapJoyManager : MonoBehaviour
 
     public void ShowContent()
     {
+        if (p == null) return;
         p.RequestContent();
     }
 

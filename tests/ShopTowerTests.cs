@@ -85,6 +85,22 @@ public class ShopTowerTests : GameTest
 	}
 
 	[Fact]
+	public void FreeGemsWhileTheOfferwallIsOfflineDoNothing()
+	{
+		StandIn.Reset();
+		SceneBuilder.Build();
+		GameObject.Find("TapJoyManager").GetComponent<TapjoyComponent>().enabled = false;   // offline: Tapjoy never connects
+		StandIn.Step();
+		ToMap();
+		int gems = CCommon.curGem;
+		Tapjoy.GivePoints(7);
+		Send(Map, "OnShopPopBtn");
+		Send("ShopPop(Clone)", "OnIap1Btn");
+		Assert.Equal(gems, (int)CCommon.curGem);
+		Assert.Empty(StandIn.Exceptions);
+	}
+
+	[Fact]
 	public void BossTowerListShowsLockCooldownAndReadyResetsForGemsAndRunsOnTime()
 	{
 		ToMap();
