@@ -95,6 +95,10 @@ public class CBossTowerResetPop : MonoBehaviour {
 	{
 		Debug.Log("OnOkBtn");
 
+		// A second tap while the popup closes takes nothing.
+		if(isPopActive == false)
+			return;
+
 		// Gems are checked again because the red price text does not block the button.
 		if(CCommon.curGem < price)
 			return;

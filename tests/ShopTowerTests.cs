@@ -129,10 +129,11 @@ public class ShopTowerTests : GameTest
 		Send(Item + "#1", "OnBtnMe");
 		int price = (int)(cool.coolTime / 2 / 600) + 1;
 		Assert.Equal(price.ToString(), Text("BossTowerResetPop(Clone)/wnd/gemTxt"));
-		CCommon.curGem = price;
+		CCommon.curGem = price * 2;
 		Send("BossTowerResetPop(Clone)", "OnOkBtn");
+		Tap("BossTowerResetPop(Clone)", "OnOkBtn");   // a second tap while it closes takes nothing
 		StandIn.Wait(0.5f);
-		Assert.Equal(0, (int)CCommon.curGem);
+		Assert.Equal(price, (int)CCommon.curGem);
 		Assert.Equal(0m, CCommon.coolTime[0, b + 1]);
 		Assert.False(Shown("BossTowerResetPop(Clone)"));
 		Assert.True(Shown(Item + "#1/enableObj"));
