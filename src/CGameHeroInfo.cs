@@ -169,7 +169,7 @@ public class CGameHeroInfo : MonoBehaviour
 
 			// The new marker appears only when an unlocked hero has a skill that is below its
 			// maximum level and that the current gold can pay for.
-			if ( CCommon.hero[heroIndex].skillLevel[i] < CDataBase.skill[i].maxLevel &&
+			if ( CCommon.hero[heroIndex].skillLevel[i] < CDataBase.GetSkillDataByID(CDataBase.hero[heroIndex].skillId[i]).maxLevel &&
 			     CCommon.hero[heroIndex].skillPrice[i] <= CCommon.curGold &&
 			     CCommon.hero[heroIndex].unitData.level > 0  )
 				availableFlag = true;

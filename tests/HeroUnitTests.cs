@@ -96,6 +96,14 @@ public class HeroUnitTests : GameTest
 		Assert.Equal(1m, CCommon.hero[1].unitData.level);
 		Assert.Equal(0, (int)CCommon.curGem);
 		Assert.True(Shown(Hero(1) + "/activePanel"));
+		// the new marker: a skill of this hero's own below its maximum level, and gold for it
+		CCommon.curGold = 1000000000m;
+		StandIn.Wait(0.2f);
+		Assert.True(Shown(Hero(1) + "/newSpr"));
+		for (int k = 0; k < 5; k++) { Skill(1, k).maxLevel = 1; CCommon.hero[1].skillLevel[k] = 1; }
+		StandIn.Wait(0.2f);
+		Assert.False(Shown(Hero(1) + "/newSpr"));
+		CCommon.curGold = 0;
 
 		GameObject old = CCommon.curHeroGameObject;
 		Send(Hero(1), "OnSelectHeroBtn");
