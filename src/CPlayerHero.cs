@@ -15,9 +15,8 @@ public class CPlayerHero
 		this.unitData.armor *= 1m + CCommon.GetPassiveSkillCodeValue("hero_armor") / 100m;
 		this.unitData.maxHP *= 1m + CCommon.GetPassiveSkillCodeValue("hero_hp") / 100m;
 		this.unitData.moveSpeed *= 1f + (float)CCommon.GetPassiveSkillCodeValue("hero_speed") / 100f;
-		// Unlike the unit formula, the passive is not divided by 100 here, so a value of 1 adds a
-		// full 1.0 to the rate.
-		this.unitData.criticalRate = 0.05f + (float)CCommon.GetPassiveSkillCodeValue("hero_criticalrate");
+		// The rate passive is a percent, as for units: 2 adds 0.02 to the rate.
+		this.unitData.criticalRate = 0.05f + (float)CCommon.GetPassiveSkillCodeValue("hero_criticalrate") / 100f;
 		this.unitData.criticalDamage = 1.5m + CCommon.GetPassiveSkillCodeValue("hero_criticaldamage");
 		decimal num = 0m;
 		decimal num2 = 100m;

@@ -165,6 +165,8 @@ public class CommonRulesTests : GameTest
 		Assert.Equal(SkillPrice(5), h.skillPrice[2]);
 		Own("hero_skillprice", 1);
 		Assert.Equal(SkillPrice(5) * (1 - CCommon.GetPassiveSkillCodeValue("hero_skillprice") / 100), h.skillPrice[2]);
+		Own("hero_criticalrate", 1);   // a percent, as the soldiers' one
+		Assert.Equal(0.05f + (float)CCommon.GetPassiveSkillCodeValue("hero_criticalrate") / 100f, h.unitData.criticalRate);
 	}
 
 	[Theory]
