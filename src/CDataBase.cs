@@ -166,13 +166,12 @@ public static class CDataBase
             textTemp.text[7] = csv.GetString(i + 9);
 			textTemp.text[8] = csv.GetString(i + 10);
 
-			// A duplicate id is only logged; the Add below then throws, ending Init before skill
-			// and unit are loaded.
+			// A duplicate id is logged, and its later row takes the key.
 			if(text.ContainsKey(id)){
 				Debug.Log("아이디 " + id + " 중복됨");
 			}
 
-			text.Add(id, textTemp);
+			text[id] = textTemp;
 		}
 
 

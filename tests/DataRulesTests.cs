@@ -22,9 +22,11 @@ public class DataRulesTests : GameTest
 	{
 		// key, a skipped column, then one column per enumLanguage in its order
 		string row(string key, string text) => key + ",note," + string.Join(",", Enumerable.Range(0, 9).Select(i => text + i)) + "\n";
-		Resources.Register("DataBase/text", new TextAsset("key,note,ko,en,br,fr,de,id,ru,es,th\n" + row("hello", "hi") + row("count", "\"{0}, n\"")));
+		Resources.Register("DataBase/text", new TextAsset("key,note,ko,en,br,fr,de,id,ru,es,th\n" + row("hello", "old") + row("hello", "hi") + row("count", "\"{0}, n\"")));
 		CDataBase.text.Clear();
-		CDataBase.Init();
+		CDataBase.skill.Clear();
+		CDataBase.Init();   // a key twice: the later row, and the tables after it still load
+		Assert.NotEmpty(CDataBase.skill);
 
 		for (int i = 0; i < 9; i++)
 		{
