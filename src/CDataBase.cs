@@ -120,6 +120,8 @@ public static class CDataBase
 		for(int i = 0; i < tower.Count; i++){
 
 			CTowerData towerTemp = tower[i];
+			// Towers that share a dataFileName share its rows, read once.
+			if(monster.ContainsKey(towerTemp.dataFileName)) continue;
 
 			csv.Load("DataBase/" + towerTemp.dataFileName);
 
@@ -135,8 +137,6 @@ public static class CDataBase
 				itemTemp.startFloor  = System.Convert.ToInt32(csv.GetString(q + 2));
 				itemTemp.endFloor  = System.Convert.ToInt32(csv.GetString(q + 3));
 
-				// Towers that share a dataFileName add the same rows to one list again, giving
-				// duplicates.
 				if(!monster.ContainsKey(towerTemp.dataFileName)){
 					monster[towerTemp.dataFileName] = new List<CMonsterData>();
 				}
