@@ -702,8 +702,8 @@ public class CItemManager : MonoBehaviour
 			value *= new decimal(30, 0,0,false,1);
 		}
 		
-		// The multiplier is 1.0 plus the passive "gold" value in thousandths. Example: value 50
-		// gives 1.05.
+		// The multiplier is 1.0 plus the passive "gold" value in percent, as every passive is read.
+		// Example: value 50 gives 1.5.
 		value *= new decimal(10,0,0,false,1) + (CCommon.GetPassiveSkillCodeValue("gold") / new decimal(1000, 0, 0, false, 1));
 
 		// Gold dropped more than 6 units above or below the camera is credited directly, without
