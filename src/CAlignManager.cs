@@ -15,10 +15,10 @@ public class CAlignManager : MonoBehaviour {
     float height;
     float width;
     /// <summary>
-    /// Screen size is read once here. Update rereads it only when realTimeUpdate is set.
+    /// Screen size is read once in Start. Update rereads it only when realTimeUpdate is set.
     /// </summary>
-    float screenWidth = Screen.width;
-    float screenHeight = Screen.height;
+    float screenWidth;
+    float screenHeight;
 	
 	void Start () 
     {
@@ -28,6 +28,8 @@ public class CAlignManager : MonoBehaviour {
         }
 
         camSize = cam.orthographicSize;
+        screenWidth = Screen.width;
+        screenHeight = Screen.height;
         SetAlign();
 	}
 
