@@ -31,7 +31,10 @@ public class CLifeDrain : MonoBehaviour
 		// queued.
 		this.active = false;
 		this.DoDisable();
-		this.targetObj.SendMessage("Heal", this.power);
+		if (this.targetObj != null)
+		{
+			this.targetObj.SendMessage("Heal", this.power);
+		}
 	}
 
 	// Token: 0x06001AA0 RID: 6816
@@ -41,8 +44,7 @@ public class CLifeDrain : MonoBehaviour
 		{
 			return;
 		}
-		// A destroyed target still ends the drain, so Heal is sent to a null reference in that
-		// case.
+		// A destroyed target still ends the drain, without a Heal.
 		if (this.targetObj != null)
 		{
 			Vector3 vector = this.targetObj.transform.position + this.pivot;
