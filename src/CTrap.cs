@@ -11,10 +11,9 @@ public class CTrap : MonoBehaviour
 	}
 
 	// Token: 0x06001C10 RID: 7184
-	private void OnEnable()
+	private void Awake()
 	{
-		// Multiplies on every enable, so a pooled trap re-enabled several times keeps stacking the
-		// rate.
+		// Multiplies once per trap, so a trap enabled again keeps the difficulty's rate.
 		if (CCommon.difficulty == enumDifficulty.normal)
 		{
 			this.dotDamageRate *= 3f;
