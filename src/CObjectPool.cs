@@ -23,13 +23,14 @@ public class CObjectPool : MonoBehaviour
 	
 	void Update () 
     {
-        // Iterates backwards so RemoveAt doesn't skip the next entry.
+        // Iterates backwards so RemoveAt doesn't skip the next entry. An object destroyed
+        // elsewhere is only dropped when its time is up.
         for (int a = objectDisableTimer.Count - 1; a > -1; a--)
         {
             objectDisableTimer[a].time -= Time.smoothDeltaTime;
             if (objectDisableTimer[a].time <= 0.0f)
             {
-                objectDisableTimer[a].go.SetActive(false);
+                if (objectDisableTimer[a].go != null) objectDisableTimer[a].go.SetActive(false);
                 objectDisableTimer.RemoveAt(a);
             }
         }
