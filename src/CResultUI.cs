@@ -315,7 +315,7 @@ public class CResultUI : MonoBehaviour {
 				{
 					unlockTowerTxt.text = string.Empty;
 				}
-				else if(nextTower > 7)
+				else if(nextTower >= 7)
 				{
 					
 					unlockTowerTxt.text = CDataBase.GetText("uiunlock")+" : [ffbb00][ "+CDataBase.GetText("bosstowername"+(nextTower-6))+" ][-]";
