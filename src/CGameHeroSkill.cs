@@ -127,12 +127,11 @@ public class CGameHeroSkill : MonoBehaviour
 	{
 		Debug.Log("On Skill Up");
 
-		// Achievement
-		CGameCenter.UnlockAchievement("learnskill");
-		
 		if (CCommon.curGold >= hero.skillPrice[skillIndex] &&
 		    hero.skillLevel[skillIndex] < sd.maxLevel)
 		{
+			// Achievement
+			CGameCenter.UnlockAchievement("learnskill");
 			CCommon.curGold = CCommon.curGold - hero.skillPrice[skillIndex];
 			// The price is not raised here. CCommon.Calc runs after this and is expected to
 			// refresh skillPrice.
