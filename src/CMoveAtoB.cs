@@ -20,6 +20,7 @@ public class CMoveAtoB : MonoBehaviour
 		// seconds after arrival.
 		this.targetObj = _targetObj;
 		this.active = true;
+		base.CancelInvoke("DoDisable");
 	}
 
 	// Token: 0x06001C2F RID: 7727

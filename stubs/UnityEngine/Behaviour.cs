@@ -39,6 +39,7 @@ namespace UnityEngine
 		public void Invoke(string methodName, float time) => StandIn.AddInvoke(this, methodName, time, -1f);
 		public void InvokeRepeating(string methodName, float time, float repeatRate) => StandIn.AddInvoke(this, methodName, time, repeatRate);
 		public void CancelInvoke() => StandIn.CancelInvoke(this, null);
+		public void CancelInvoke(string methodName) => StandIn.CancelInvoke(this, methodName);
 
 		public Coroutine StartCoroutine(IEnumerator routine) => StandIn.StartCoroutine(this, routine);
 	}
