@@ -629,8 +629,9 @@ public class CGamePopManager : MonoBehaviour
         getRewardADPop.SetActive(true);
         getRewardADPopWnd.enabled = true;
         getRewardADPopWnd.PlayForward();
-        // Closes the popup by itself after 10 seconds. If the player already closed it, the close
-        // runs again on a popup that is already closing.
+        // Closes the popup by itself after 10 seconds; a timer left from an earlier popup that the
+        // player closed is dropped first.
+        CancelInvoke("OnPopCancelGetRewardADBtn");
         Invoke("OnPopCancelGetRewardADBtn", 10f);
     }
 
