@@ -1,6 +1,7 @@
 // The tests' start: a fresh launch through the example's scene, and taps sent the way the example sends them.
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -21,12 +22,13 @@ public abstract class GameTest
 		Launch();
 	}
 
-	/// <summary>Starts the game again on what was saved, as a new process would.</summary>
-	protected static void Launch()
+	/// <summary>Starts the game again on what was saved, as a new process would; beforeStart changes the scene before its first frame.</summary>
+	protected static void Launch(Action beforeStart = null)
 	{
 		StandIn.Reset();
 		PlayerPrefs.FilePath = prefsFile;
 		SceneBuilder.Build();
+		beforeStart?.Invoke();
 		StandIn.Step();
 		StandIn.Step();
 	}
@@ -39,6 +41,9 @@ public abstract class GameTest
 	}
 
 	protected static bool Shown(string path) => Program.Resolve(path) != null;
+
+	/// <summary>A field the game keeps to itself, declared in type t.</summary>
+	protected static T Field<T>(object o, Type t, string name) => (T)t.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
 
 	/// <summary>A tap: the handler gets the message, then a moment of frames passes.</summary>
 	protected static void Send(string path, string method, object arg = null)

@@ -1,7 +1,6 @@
 // Jobs 8-11 in a run's game UI (soldiers, heroes, active skills, artifacts) and the rules under them: a hero's own stats
 // and passives, summons outside the unit slots, the artifact grid's layout.
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -11,7 +10,7 @@ public class HeroUnitTests : GameTest
 	static string Soldier(int i) => Row("soldierListGrid", "SoldierListItem", i);
 	static string Hero(int i) => Row("heroListTable", "HeroListItem", i);
 	static string Artifact(int i) => Row("artifactUiGrid", "ArtifactItem", i);
-	static T Field<T>(object o, string name) => (T)typeof(CUnitBase).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+	static T Field<T>(object o, string name) => Field<T>(o, typeof(CUnitBase), name);
 	static bool Enabled(string path) => Find(path).GetComponent<UIButton>().isEnabled;
 	static void Kill(GameObject go) => go.SendMessage("SetDamage", new CDamageData { damage = 1e12m, level = 1, push = false });
 

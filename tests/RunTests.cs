@@ -2,7 +2,6 @@
 // damage bounds, the result screen's rewards and unlocks, the seal price, the bosses' own attacks.
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -269,8 +268,6 @@ public class RunTests : GameTest
 		}
 		Assert.Empty(StandIn.Exceptions);
 	}
-
-	static T Field<T>(object o, Type t, string name) => (T)t.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
 
 	// A soldier's bullet carries its power (times the push factor, 1 without the hero's push skill); a splash gives
 	// every other unit near the hit the same share, and the unit struck only the hit.

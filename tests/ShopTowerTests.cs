@@ -87,10 +87,7 @@ public class ShopTowerTests : GameTest
 	[Fact]
 	public void FreeGemsWhileTheOfferwallIsOfflineDoNothing()
 	{
-		StandIn.Reset();
-		SceneBuilder.Build();
-		GameObject.Find("TapJoyManager").GetComponent<TapjoyComponent>().enabled = false;   // offline: Tapjoy never connects
-		StandIn.Step();
+		Launch(() => GameObject.Find("TapJoyManager").GetComponent<TapjoyComponent>().enabled = false);   // offline: Tapjoy never connects
 		ToMap();
 		int gems = CCommon.curGem;
 		Tapjoy.GivePoints(7);
