@@ -1,4 +1,4 @@
-// The rules the jobs rest on: CCommon's effect sums, UseSkill, save and load, ticks; unit, hero, revive and skill-reset prices.
+// The rules the game rests on: CCommon's effect sums, UseSkill, save and load, ticks; unit, hero, revive and skill-reset prices.
 using System;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// The rules the jobs rest on: CDataBase's CSV splitting and text lookup, the pool's reuse, CContainerUtil's per-frame cache.
+// The rules the game rests on: CDataBase's CSV splitting and text lookup, the pool's reuse, CContainerUtil's per-frame cache.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Jobs 8-11 in a run's game UI (soldiers, heroes, active skills, artifacts) and the rules under them: a hero's own stats
+// A run's game UI (soldiers, heroes, active skills, artifacts) and the rules under them: a hero's own stats
 // and passives, summons outside the unit slots, the artifact grid's layout.
 using System.Linq;
 using UnityEngine;
@@ -14,7 +14,7 @@ public class HeroUnitTests : GameTest
 	static bool Enabled(string path) => Find(path).GetComponent<UIButton>().isEnabled;
 	static void Kill(GameObject go) => go.SendMessage("SetDamage", new CDamageData { damage = 1e12m, level = 1, push = false });
 
-	// ---- 8. Soldiers
+	// ---- Soldiers
 	[Fact]
 	public void Soldiers_LevelWithGoldOrGems_BulkButtons_StatsShown_NextSpawnUsesThem()
 	{
@@ -68,7 +68,7 @@ public class HeroUnitTests : GameTest
 		Assert.Equal(CCommon.unit[1].price - 1, (decimal)CCommon.curGold);
 	}
 
-	// ---- 9. Heroes
+	// ---- Heroes
 	[Fact]
 	public void Heroes_UpgradePassiveWithGold_UnlockWithGems_SelectChangesFieldHeroAndSkillBar()
 	{
@@ -177,7 +177,7 @@ public class HeroUnitTests : GameTest
 		Assert.Equal(CDataBase.hero[0].power * (1 + Skill(0, 0).value / 100), Field<decimal>(CCommon.curHeroClass, "power"));
 	}
 
-	// ---- 10. Active skills
+	// ---- Active skills
 	[Fact]
 	public void Skills_UseStartsActiveAndCooldown_EffectWhileActive_CoolingTapOffersReset()
 	{
@@ -223,7 +223,7 @@ public class HeroUnitTests : GameTest
 		Assert.Empty(StandIn.Exceptions);
 	}
 
-	// ---- 11. Artifacts
+	// ---- Artifacts
 	[Fact]
 	public void Artifacts_BuyRandomForGems_PriceRises_UpgradeForGems_EffectApplies_BossRewardsNamed()
 	{

@@ -1,4 +1,4 @@
-// The tower run (job 7), the seal (job 12), the back key in a run (job 16), and the rules they rest on:
+// The tower run, the seal, the back key in a run, and the rules they rest on:
 // damage bounds, the result screen's rewards and unlocks, the seal price, the bosses' own attacks.
 using System;
 using System.Linq;
@@ -43,7 +43,7 @@ public class RunTests : GameTest
 	/// <summary>A tap on the screen at the height of a floor.</summary>
 	static void TapFloor(int floor) => Program.Drag(960, Camera.main.WorldToScreenPoint(new Vector3(0, (floor - 1) * 1.9f - 4.75f, 0)).y, 0);
 
-	// ------------------------------------------------------------------ job 7: the tower run
+	// ------------------------------------------------------------------ the tower run
 
 	[Fact]
 	public void RunPlaysByItselfToTheResultAndOkReturnsToTheMapWithTheRewardsKept()
@@ -125,7 +125,7 @@ public class RunTests : GameTest
 		Assert.Empty(StandIn.Exceptions);
 	}
 
-	// ------------------------------------------------------------------ job 12: the seal
+	// ------------------------------------------------------------------ the seal
 
 	static decimal SealPrice() =>
 		CGameMode.instance.GetCoinDropByLevel(CGameMode.instance.GetMonsterLevelByFloor(CCommon.sealedFloor[D, CCommon.curTowerIdx] + 20)) * 2000
@@ -198,7 +198,7 @@ public class RunTests : GameTest
 		Assert.Equal(0f, Camera.main.transform.position.y, 3);
 	}
 
-	// ------------------------------------------------------------------ job 16: the back key in a run
+	// ------------------------------------------------------------------ the back key in a run
 
 	[Fact]
 	public void BackKeyClosesTheTopmostPopupAndWithNoneOffersTheMap()

@@ -1,4 +1,4 @@
-// Jobs 4 (shop), 5 (boss towers), 6 (infinity tower), 13 (fairy and ads), 15 (game service), and the rules under them.
+// The shop, the boss towers, the infinity tower, the fairy and ads, the game service, and the rules under them.
 using System;
 using System.Linq;
 using System.Reflection;

@@ -1,4 +1,4 @@
-// Jobs 1 (start and title), 2 (world map), 3 (options and language), 14 (persistence), 17 (tooltips), 18 (log and anti-cheat), and the title's quit popup Cancel.
+// The start and title, the world map, options and language, persistence, tooltips, the log and anti-cheat, and the title's quit popup Cancel.
 using System.IO;
 using System.Linq;
 using CodeStage.AntiCheat.Detectors;
