@@ -49,8 +49,8 @@ public class CUiManager : MonoBehaviour {
     public void SetLoadingUI()
     {
         loadingObject = Instantiate(LoadingUI) as GameObject;
-        GameObject obj = transform.FindChild("Camera").gameObject;
-        loadingObject.transform.parent = obj.transform;
+        GameObject cameraObject = transform.FindChild("Camera").gameObject;
+        loadingObject.transform.parent = cameraObject.transform;
         loadingObject.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
         loadingObject.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
     }
@@ -88,8 +88,8 @@ public class CUiManager : MonoBehaviour {
         }
 
         // The new screen goes under the Camera child at origin with unit scale.
-        GameObject obj = transform.FindChild("Camera").gameObject;
-        UiObject.transform.parent = obj.transform;
+        GameObject cameraObject = transform.FindChild("Camera").gameObject;
+        UiObject.transform.parent = cameraObject.transform;
         UiObject.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
         UiObject.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
         mode = _mode;
