@@ -432,8 +432,8 @@ public class CGameUI : MonoBehaviour {
 		}
 
 		heroExpGauge.value = exp;
-		float a = exp * 100;
-		curExpTxt.text = a.ToString( "N2" ) + "%";
+		float expPercent = exp * 100;
+		curExpTxt.text = expPercent.ToString( "N2" ) + "%";
 
 		curLvTxt.text = CCommon.hero[ CCommon.curSelectedHeroIndex ].unitData.level.ToString();
 
@@ -452,9 +452,9 @@ public class CGameUI : MonoBehaviour {
 			decimal powerSkillValue = 0;
 			decimal speedSkillValue = 0;
 
-			hpSkillValue = ( decimal )1.0f + ( ( CCommon.GetActiveSkillCodeValue( "unit_boost" ) + CCommon.GetActiveSkillCodeValue( "all_boost" ) ) / ( decimal )100  );
-			powerSkillValue = ( decimal )1.0f + ( ( CCommon.GetActiveSkillCodeValue( "unit_power" ) + CCommon.GetActiveSkillCodeValue( "all_power" ) + CCommon.GetActiveSkillCodeValue( "unit_boost" ) + CCommon.GetActiveSkillCodeValue( "all_boost" ) ) / ( decimal )100 );
-			speedSkillValue = ( decimal )1.0f + ( ( CCommon.GetActiveSkillCodeValue( "unit_speed" ) ) / ( decimal )100 );
+			hpSkillValue = ( decimal )1.0f + ( ( CCommon.GetActiveSkillCodeValue( "unit_boost" ) + CCommon.GetActiveSkillCodeValue( "all_boost" ) ) / 100  );
+			powerSkillValue = ( decimal )1.0f + ( ( CCommon.GetActiveSkillCodeValue( "unit_power" ) + CCommon.GetActiveSkillCodeValue( "all_power" ) + CCommon.GetActiveSkillCodeValue( "unit_boost" ) + CCommon.GetActiveSkillCodeValue( "all_boost" ) ) / 100 );
+			speedSkillValue = ( decimal )1.0f + ( ( CCommon.GetActiveSkillCodeValue( "unit_speed" ) ) / 100 );
 
 			soldierListItem[ i ].UpdateSoldierListItem(
 			CCommon.unit[ i ].level,
@@ -471,10 +471,10 @@ public class CGameUI : MonoBehaviour {
 		}
 
 		// booster gauge
-		if( ( float )CCommon.boostExpTime > 0 )
+		if( CCommon.boostExpTime > 0 )
 		{
 			boosterGauge.gameObject.SetActive( true );
-			boosterGauge.value = ( float )CCommon.boostExpTime / boosterMaxTime;
+			boosterGauge.value = CCommon.boostExpTime / boosterMaxTime;
 		}
 		else
 		{
@@ -482,10 +482,10 @@ public class CGameUI : MonoBehaviour {
 		}
 
 		// time booster gauge
-		if( ( float )CCommon.boostSpeedTime > 0 )
+		if( CCommon.boostSpeedTime > 0 )
 		{
 			timeBoosterGauge.gameObject.SetActive( true );
-			timeBoosterGauge.value = ( float )CCommon.boostSpeedTime / timeBoosterMaxTime;
+			timeBoosterGauge.value = CCommon.boostSpeedTime / timeBoosterMaxTime;
 		}
 		else
 		{
@@ -493,10 +493,10 @@ public class CGameUI : MonoBehaviour {
 		}
 
 		// fairy booster gauge
-		if( ( float )CCommon.boostFairyTime > 0 )
+		if( CCommon.boostFairyTime > 0 )
 		{
 			fairyBoosterGauge.gameObject.SetActive( true );
-			fairyBoosterGauge.value = ( float )CCommon.boostFairyTime / fairyBoosterMaxTime;
+			fairyBoosterGauge.value = CCommon.boostFairyTime / fairyBoosterMaxTime;
 		}
 		else
 		{
@@ -514,7 +514,7 @@ public class CGameUI : MonoBehaviour {
 			moveFloorGauge.SetActive( false );
 		}
 
-		if( ( int )CCommon.curGem >= artifactGemNeed )
+		if( CCommon.curGem >= artifactGemNeed )
 		{
 			getArtifactBtn.transform.FindChild( "Label" ).GetComponent< UILabel >().color = new Color( 1f, 1f, 1f, 1f );
 
@@ -537,7 +537,7 @@ public class CGameUI : MonoBehaviour {
 		}
 
 		// gold Buy
-		buyGoldQnt = ( decimal )( CCommon.GetCleardFloor() * CCommon.goldBuyValue ) + CCommon.goldBuyValue;
+		buyGoldQnt = ( CCommon.GetCleardFloor() * CCommon.goldBuyValue ) + CCommon.goldBuyValue;
 
 		SetShopBtn();
 	}
@@ -671,7 +671,7 @@ public class CGameUI : MonoBehaviour {
 		}
 	}
 
-	private void AddSoldierListItem( int num ) {
+	private void AddSoldierListItem( int index ) {
 		GameObject go = ( GameObject )Instantiate( soldierListItemPrefab );
 		go.transform.parent = soldierListGrid.transform;
 		go.transform.localPosition = new Vector3( 0f, 0f, 0f );
@@ -680,7 +680,7 @@ public class CGameUI : MonoBehaviour {
 		CSoldierListItem c = go.GetComponent< CSoldierListItem >();
 		if( c )
 		{
-			c.SetSoldierListItem( num, soldierSprSheet[ CDataBase.unit[ num ].iconIndex ] );
+			c.SetSoldierListItem( index, soldierSprSheet[ CDataBase.unit[ index ].iconIndex ] );
 		}
 
 		soldierListItem.Add( c );
@@ -688,14 +688,14 @@ public class CGameUI : MonoBehaviour {
 		soldierListGrid.GetComponent< UIGrid >().Reposition();
 	}
 
-	private void AddHeroListItem( int num ) {
+	private void AddHeroListItem( int index ) {
 		GameObject go = ( GameObject )Instantiate( heroListItemPrefab );
 		go.transform.parent = heroListTable.transform;
 		go.transform.localPosition = new Vector3( 0f, 0f, 0f );
 		go.transform.localScale = new Vector3( 1f, 1f, 1f );
 
-		string heroName = CDataBase.GetText( CDataBase.hero[ num ].nameTextID );
-		string heroDesc = CDataBase.GetText( CDataBase.hero[ num ].descTextID );
+		string heroName = CDataBase.GetText( CDataBase.hero[ index ].nameTextID );
+		string heroDesc = CDataBase.GetText( CDataBase.hero[ index ].descTextID );
 
 		Color[] colors = new Color[ 8 ] { new Color(0.992f, 0.439f, 0.439f),new Color(0.565f, 0.631f, 0.91f),new Color(1f, 0.616f, 0.239f),new Color(1f, 0.957f, 0.475f),new Color(0.506f, 0.902f, 0.796f),
 										   new Color(0.95f, 0.95f, 0.95f), new Color(0.392f, 0.474f, 0.823f), new Color(0.764f, 0.764f, 0.67f) };
@@ -703,9 +703,9 @@ public class CGameUI : MonoBehaviour {
 		CGameHeroInfo cg = go.GetComponent< CGameHeroInfo >();
 		if( cg )
 		{
-			cg.SetHeroIndex( num );
-			cg.SetActiveHeroInfo( heroSprSheet[ CDataBase.hero[ num ].iconIndex ], heroName, heroDesc );
-			cg.SetHeroColor( colors[ num ] );
+			cg.SetHeroIndex( index );
+			cg.SetActiveHeroInfo( heroSprSheet[ CDataBase.hero[ index ].iconIndex ], heroName, heroDesc );
+			cg.SetHeroColor( colors[ index ] );
 		}
 
 		heroListItem.Add( cg );
@@ -713,7 +713,7 @@ public class CGameUI : MonoBehaviour {
 		heroListTable.GetComponent< UITable >().Reposition();
 	}
 
-	private void AddArtifactListItem( int num ) {
+	private void AddArtifactListItem( int index ) {
 		GameObject go = ( GameObject )Instantiate( artifactItemPrefab );
 
 		go.transform.parent = artifactUiGrid.transform;
@@ -723,15 +723,15 @@ public class CGameUI : MonoBehaviour {
 		CArtifactItem c = go.GetComponent< CArtifactItem >();
 		if( c )
 		{
-			CArtifactData d = CDataBase.artifact[ num ];
+			CArtifactData d = CDataBase.artifact[ index ];
 			CArtifact a = CCommon.GetArtifactByID( d.id );
 			if( a == null )
 			{
-				c.SetArtifactData( artifactSprSheet[ d.iconIdx ], CDataBase.GetText( d.nameTextCode ), CDataBase.GetText( d.descTextCode ), 0, d.maxLevel, num );
+				c.SetArtifactData( artifactSprSheet[ d.iconIdx ], CDataBase.GetText( d.nameTextCode ), CDataBase.GetText( d.descTextCode ), 0, d.maxLevel, index );
 			}
 			else
 			{
-				c.SetArtifactData( artifactSprSheet[ d.iconIdx ], CDataBase.GetText( d.nameTextCode ), CDataBase.GetText( d.descTextCode ), a.level, d.maxLevel, num );
+				c.SetArtifactData( artifactSprSheet[ d.iconIdx ], CDataBase.GetText( d.nameTextCode ), CDataBase.GetText( d.descTextCode ), a.level, d.maxLevel, index );
 			}
 		}
 
@@ -746,25 +746,25 @@ public class CGameUI : MonoBehaviour {
 		Debug.Log( "Destroy Child" );
 	}
 
-	public void AddUseSkillItem( int num ) {
+	public void AddUseSkillItem( int slot ) {
 		GameObject go = ( GameObject )Instantiate( useSkillPrefab );
 
 		go.transform.parent = useSkillBg.transform;
-		go.transform.localPosition = new Vector3( -216 + ( num * 144 ), 0f, 0f );
+		go.transform.localPosition = new Vector3( -216 + ( slot * 144 ), 0f, 0f );
 		go.transform.localScale = new Vector3( 1f, 1f, 1f );
 
 		CHeroData heroData = CDataBase.hero[ CCommon.curSelectedHeroIndex ];
-		CSkillData skill = CDataBase.GetSkillDataByID( heroData.skillId[ num + 1 ] );
+		CSkillData skill = CDataBase.GetSkillDataByID( heroData.skillId[ slot + 1 ] );
 
 		CUseSkillBtn c = go.GetComponent< CUseSkillBtn >();
 		if( c )
 		{
-			c.SetSkill( num + 1, skillIconSprSheet[ skill.iconIndex ] );
+			c.SetSkill( slot + 1, skillIconSprSheet[ skill.iconIndex ] );
 		}
 
 		useSkillItem.Add( c );
 
-		if( CCommon.hero[ CCommon.curSelectedHeroIndex ].skillLevel[ num + 1 ] <= 0 )
+		if( CCommon.hero[ CCommon.curSelectedHeroIndex ].skillLevel[ slot + 1 ] <= 0 )
 		{
 			go.SetActive( false );
 		}
@@ -777,15 +777,15 @@ public class CGameUI : MonoBehaviour {
 	// seal btn state set
 	public void SetStateSealBtn( int _sealedFloor, decimal _needGold )
 	{
-		bool flag = false;
+		bool showSealBtn = false;
 
 		if( CCommon.maxFloor[ ( int )CCommon.difficulty, CCommon.curTowerIdx ] >= _sealedFloor + 21 && CCommon.curTowerData.maxFloor != _sealedFloor + 21 )
 		{
-			flag = true;
+			showSealBtn = true;
 			sealBtnFloorTxt.text = "" + _sealedFloor + " > " + ( _sealedFloor + 20 );
 		}
 			
-		sealBtn.SetActive( flag );
+		sealBtn.SetActive( showSealBtn );
 
 		if( _needGold >= CCommon.curGold )
 		{
@@ -946,8 +946,7 @@ public class CGameUI : MonoBehaviour {
 
 		Destroy( go, 2.1f );
 
-		CEftGetArtifact geta = go.GetComponent< CEftGetArtifact >();
-		geta.SetArtifactData( CDataBase.GetText( ad.nameTextCode ), artifactSprSheet[ ad.iconIdx ] );
+		go.GetComponent< CEftGetArtifact >().SetArtifactData( CDataBase.GetText( ad.nameTextCode ), artifactSprSheet[ ad.iconIdx ] );
 
 		UpdateArtifact();
 
