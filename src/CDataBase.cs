@@ -495,7 +495,7 @@ public class CEffectManager : MonoBehaviour
 	/// <summary>
 	/// Indexed by enumEffect; the size 9 must cover its largest value used in Start.
 	/// </summary>
-	private Object[] obj = new Object[9];
+	private Object[] effectObj = new Object[9];
     private Dictionary<string, Object> resList = new Dictionary<string, Object>();
 
 	void Awake () {
@@ -504,20 +504,20 @@ public class CEffectManager : MonoBehaviour
 
 	void Start()
     {
-		obj[(int)enumEffect.seal]		  = Resources.Load("Prefabs/Eft/eftPrefab_seal");
-		obj[(int)enumEffect.unlockFloor]		    = Resources.Load("Prefabs/Eft/EftPrefab_openLock");
-		obj[(int)enumEffect.heal]		    = Resources.Load("Prefabs/Eft/eftPrefab_heal");
-		obj[(int)enumEffect.lifeUp]		  = Resources.Load("Prefabs/Eft/eftPrefab_lifeUp");
-		obj[(int)enumEffect.critical]	  = Resources.Load("Prefabs/Eft/eftPrefab_critical");
-		obj[(int)enumEffect.moveFloorOut]	= Resources.Load("Prefabs/Eft/EftPrefab_MoveFloorOut");
-		obj[(int)enumEffect.moveFloorIn]		= Resources.Load("Prefabs/Eft/EftPrefab_MoveFloorIn");
-		obj[(int)enumEffect.lvupLight]		= Resources.Load("Prefabs/Eft/EftPrefab_lvupLight");
-		obj[(int)enumEffect.eftPrefab_trap_4_warp]		= Resources.Load("Prefabs/Eft/eftPrefab_trap_4_warp");
+		effectObj[(int)enumEffect.seal]		  = Resources.Load("Prefabs/Eft/eftPrefab_seal");
+		effectObj[(int)enumEffect.unlockFloor]		    = Resources.Load("Prefabs/Eft/EftPrefab_openLock");
+		effectObj[(int)enumEffect.heal]		    = Resources.Load("Prefabs/Eft/eftPrefab_heal");
+		effectObj[(int)enumEffect.lifeUp]		  = Resources.Load("Prefabs/Eft/eftPrefab_lifeUp");
+		effectObj[(int)enumEffect.critical]	  = Resources.Load("Prefabs/Eft/eftPrefab_critical");
+		effectObj[(int)enumEffect.moveFloorOut]	= Resources.Load("Prefabs/Eft/EftPrefab_MoveFloorOut");
+		effectObj[(int)enumEffect.moveFloorIn]		= Resources.Load("Prefabs/Eft/EftPrefab_MoveFloorIn");
+		effectObj[(int)enumEffect.lvupLight]		= Resources.Load("Prefabs/Eft/EftPrefab_lvupLight");
+		effectObj[(int)enumEffect.eftPrefab_trap_4_warp]		= Resources.Load("Prefabs/Eft/eftPrefab_trap_4_warp");
 	}
 
 	public void Create(enumEffect id, Vector3 pos, Vector3 scale, GameObject parentObj = null) {
 		// Loaded in Start, so calling Create before Start passes a null prefab to the pool.
-		GameObject go = CObjectPool.instance.GetObject(obj[(int)id], pos, Quaternion.identity);
+		GameObject go = CObjectPool.instance.GetObject(effectObj[(int)id], pos, Quaternion.identity);
 		go.transform.localScale = scale;
 
 		if(parentObj != null){
@@ -709,7 +709,7 @@ public class CItemManager : MonoBehaviour
 		// Gold dropped more than 6 units above or below the camera is credited directly, without
 		// coins.
 		if(Mathf.Abs(Camera.main.transform.position.y - pos.y) > 6) {
-			CCommon.curGold += (ObscuredDecimal)value;
+			CCommon.curGold += value;
 			return;
 		}
 
