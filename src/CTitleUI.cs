@@ -44,7 +44,7 @@ public class CTitleUI : MonoBehaviour {
 
     void SetLogo()
     {
-        if (CCommon.language == (int)enumLanguage.korean)
+        if (CCommon.language == enumLanguage.korean)
         {
             logo.spriteName = "logo_ko";
         }
@@ -73,14 +73,14 @@ public class CTitleUI : MonoBehaviour {
         // Runs only on first run. The popup clears the flag itself.
         if (CCommon.isFirstRun == false)
             return;
-        GameObject obj = Instantiate(startGiftPopPrefab) as GameObject;
+        GameObject giftPop = Instantiate(startGiftPopPrefab) as GameObject;
         // Parented under the UI camera at origin with unit scale so it lays out like the other
         // screens.
         GameObject target = GameObject.Find("UI Root/Camera");
 
-        obj.transform.parent = target.transform;
-        obj.transform.localPosition = Vector3.zero;
-        obj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+        giftPop.transform.parent = target.transform;
+        giftPop.transform.localPosition = Vector3.zero;
+        giftPop.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
     }
 
 	// Update is called once per frame
@@ -135,10 +135,10 @@ public class CTitleUI : MonoBehaviour {
 
     public void OnTouchScreen()
     {
-        GameObject obj = GameObject.Find("ModeControl");
+        GameObject modeControl = GameObject.Find("ModeControl");
         // Does nothing when no ModeControl object exists.
-        if( obj != null)
-            obj.SendMessage("Set", "MinimapMode");
+        if( modeControl != null)
+            modeControl.SendMessage("Set", "MinimapMode");
     }
 
     void CloseQuitPop()
