@@ -134,14 +134,14 @@ public class CMinimapUI : MonoBehaviour {
 		difficultyPopWnd.enabled = false;
 		difficultyPopTitle = difficultyPopWnd.transform.FindChild("TitleBg/Title").GetComponent<UILabel>();
 
-		string[] strArr = {
+		string[] difficultyBtnNames = {
 			"Button_easy", 
 			"Button_normal", 
 			"Button_hard"
 		};
 
 		for(int i = 0; i < 3; i++){
-			difficultyPopBtn[i] = difficultyPopWnd.transform.FindChild(strArr[i]).GetComponent<UIButton>();
+			difficultyPopBtn[i] = difficultyPopWnd.transform.FindChild(difficultyBtnNames[i]).GetComponent<UIButton>();
 		}
 
 		//optionPop.
@@ -354,24 +354,24 @@ public class CMinimapUI : MonoBehaviour {
 	/// call does nothing.
 	/// </summary>
 	private void GoGameMode() {
-		GameObject obj = GameObject.Find("ModeControl");
-		if(obj != null) {
-			obj.SendMessage("Set", "GameMode");
+		GameObject modeControl = GameObject.Find("ModeControl");
+		if(modeControl != null) {
+			modeControl.SendMessage("Set", "GameMode");
 		}
 	}
 
 	private void GoInfinityTowerMode() {
-		GameObject obj = GameObject.Find("ModeControl");
-		if(obj != null) {
-			obj.SendMessage("Set", "InfinityTowerMode");
+		GameObject modeControl = GameObject.Find("ModeControl");
+		if(modeControl != null) {
+			modeControl.SendMessage("Set", "InfinityTowerMode");
 		}
 	}
 	
 	//타이틀 모드로.
 	public void OnBackBtn() {
-		GameObject obj = GameObject.Find("ModeControl");
-		if(obj != null) {
-			obj.SendMessage("Set", "TitleMode");
+		GameObject modeControl = GameObject.Find("ModeControl");
+		if(modeControl != null) {
+			modeControl.SendMessage("Set", "TitleMode");
 		}
 	}
 	
