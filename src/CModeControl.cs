@@ -22,7 +22,7 @@ public class CModeControl : MonoBehaviour {
 		CCommon.SetDefault();
 		CCommon.Load();
 		//Language Setting
-		CCommon.language = (enumLanguage)PlayerPrefs.GetInt("language", 9999);
+		CCommon.language = (enumLanguage)PlayerPrefs.GetInt("language", (int)enumLanguage.none);
 		if(CCommon.language == enumLanguage.none)
 		{
 			switch(Application.systemLanguage) 
