@@ -50,9 +50,9 @@ public class CStartGiftPop : MonoBehaviour {
         bg.SetActive(false);
     }
 
-    void SetGemQntyTxt(int num)
+    void SetGemQntyTxt(int gemQnty)
     {
-        gemQntyTxt.text = "X " + num;
+        gemQntyTxt.text = "X " + gemQnty;
     }
 
     public void OnOkBtn()
