@@ -11,7 +11,7 @@ public class CShopItem : MonoBehaviour
 
 	UIButton buyBtn;
 
-	int num;
+	int index;
 
 	// Use this for initialization
 	void Start () 
@@ -21,22 +21,22 @@ public class CShopItem : MonoBehaviour
 
 	void UpdateUI()
 	{
-		if(num > 2)
+		if(index > 2)
 		{
 			return;
 		}
 
 		if( CCommon.curGem >= price )
 		{
-			if( num == 0 && (float)CCommon.boostSpeedTime <= 0 )
+			if( index == 0 && CCommon.boostSpeedTime <= 0 )
 			{
 				CCommon.availableFlag[3] = true;
 			}
-			if( num == 1 && (float)CCommon.boostExpTime <= 0 )
+			if( index == 1 && CCommon.boostExpTime <= 0 )
 			{
 				CCommon.availableFlag[3] = true;
 			}
-			if( num == 2 )
+			if( index == 2 )
 			{
 				CCommon.availableFlag[3] = true;
 			}
@@ -47,7 +47,7 @@ public class CShopItem : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
 	{
-		if(num > 2 &&  num < 9 )
+		if(index > 2 &&  index < 9 )
 		{
 			return;
 		}
@@ -61,9 +61,9 @@ public class CShopItem : MonoBehaviour
 		{
 			priceTxt.color = Color.white;
 
-			if(num == 0)
+			if(index == 0)
 			{
-				if((float)CCommon.boostSpeedTime > 0)
+				if(CCommon.boostSpeedTime > 0)
 				{
 					buyBtn.isEnabled = false;	
 				}
@@ -73,9 +73,9 @@ public class CShopItem : MonoBehaviour
 				}
 			}
 
-			if(num == 1)
+			if(index == 1)
 			{
-				if((float)CCommon.boostExpTime > 0)
+				if(CCommon.boostExpTime > 0)
 				{
 					buyBtn.isEnabled = false;	
 				}
@@ -85,9 +85,9 @@ public class CShopItem : MonoBehaviour
 				}
 			}
 
-			if(num == 9)
+			if(index == 9)
 			{
-				if((float)CCommon.boostFairyTime > 0)
+				if(CCommon.boostFairyTime > 0)
 				{
 					buyBtn.isEnabled = false;	
 				}
@@ -98,7 +98,7 @@ public class CShopItem : MonoBehaviour
 			}
 
 
-			if(num == 2)
+			if(index == 2)
 			{
 				buyBtn.isEnabled = true;	
 			}
@@ -116,22 +116,22 @@ public class CShopItem : MonoBehaviour
 		
 	}
 
-	public void SetPrice(decimal _price,int _num)
+	public void SetPrice(decimal _price,int _index)
 	{
 		price = _price;
-		num = _num;
+		index = _index;
 		priceTxt = transform.FindChild("buyBtn/price").GetComponent<UILabel>();
 		buyBtn = transform.FindChild("buyBtn").GetComponent<UIButton>();
 		buyBtn.transform.FindChild("Label").GetComponent<UILabel>().text = CDataBase.GetText("uibuy");
 
-		if(num == 3)
+		if(index == 3)
 		{
 			buyBtn.transform.FindChild("Label").GetComponent<UILabel>().text = CDataBase.GetText("uigetbtn");
 		}
 
-		if(num >= 3 && num < 9 )
+		if(index >= 3 && index < 9 )
 		{
-			priceTxt.text =  CCommon.iapInfoPrice[num-3];
+			priceTxt.text =  CCommon.iapInfoPrice[index-3];
 		}
 		else
 		{
