@@ -59,7 +59,7 @@ public class CResultUI : MonoBehaviour {
 					iconName = "coin";
 				}
 
-				rewardTxt = "X"+CCommon.NumberToIntString((decimal)value );
+				rewardTxt = "X"+CCommon.NumberToIntString(value );
 			}
 
 			if(rewardType == RewardType.RT_HERO)
@@ -114,7 +114,7 @@ public class CResultUI : MonoBehaviour {
 
 		for(int i =0; i < 3; i++)
 		{
-			RewardData[i] = new CRewardData() as CRewardData;
+			RewardData[i] = new CRewardData();
 		         string tempStr = "Anchor/Panel/reward/reward_"+(i+1);
 				 rewardIcon[i] = transform.FindChild(tempStr+"/icon").GetComponent<UISprite>();
 				 rewardTxt[i] = transform.FindChild(tempStr+"/Label").GetComponent<UILabel>();
@@ -160,8 +160,8 @@ public class CResultUI : MonoBehaviour {
 
 				if(CCommon.difficulty == enumDifficulty.normal)
 				{
-					tempValue[0] = (decimal)CDataBase.tower[CCommon.curTowerIdx].rewardGem;
-					tempValue[1] = (decimal)CDataBase.tower[CCommon.curTowerIdx].rewardGold;
+					tempValue[0] = CDataBase.tower[CCommon.curTowerIdx].rewardGem;
+					tempValue[1] = CDataBase.tower[CCommon.curTowerIdx].rewardGold;
 				}
 
 				for(int i = 0; i < 2; i++)
@@ -189,8 +189,8 @@ public class CResultUI : MonoBehaviour {
 
 				if(CCommon.difficulty == enumDifficulty.hard)
 				{
-					tempValue[0] = (decimal)CDataBase.tower[CCommon.curTowerIdx].rewardGem;
-					tempValue[1] = (decimal)CDataBase.tower[CCommon.curTowerIdx].rewardGold;
+					tempValue[0] = CDataBase.tower[CCommon.curTowerIdx].rewardGem;
+					tempValue[1] = CDataBase.tower[CCommon.curTowerIdx].rewardGold;
 				}
 
 				
