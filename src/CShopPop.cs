@@ -21,7 +21,7 @@ public class CShopPop : MonoBehaviour
 	{
 		string[] tempInfo = new string[] {	CDataBase.GetText("uishopiteminfo1"),
 											CDataBase.GetText("uishopiteminfo2"),
-											CDataBase.GetText("uishopiteminfo3")+" : "+CCommon.NumberToString((decimal)CCommon.GetCleardFloor() * CCommon.goldBuyValue + CCommon.goldBuyValue),
+											CDataBase.GetText("uishopiteminfo3")+" : "+CCommon.NumberToString(CCommon.GetCleardFloor() * CCommon.goldBuyValue + CCommon.goldBuyValue),
 											"",
 											"20% Bonus",
 											"40% Bonus",
