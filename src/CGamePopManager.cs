@@ -456,7 +456,7 @@ public class CGamePopManager : MonoBehaviour
         else viewADPopTitle.text = CDataBase.GetText("viewadtitle");
 
 
-        if ((int)viewADRewardType == (int)ViewADReward.VAR_GOLD)
+        if (viewADRewardType == ViewADReward.VAR_GOLD)
         {
             viewADRewardIcon.spriteName = "shopIcon_buyGold";
             // The gold reward scales with progress. (clearedFloor × goldBuyValue + goldBuyValue)
@@ -582,7 +582,7 @@ public class CGamePopManager : MonoBehaviour
         Debug.Log("보상 받기 : 보상 타입과 가격 지정");
         isActiveGetRewardADPop = true;
 
-        if ((int)getRewardADRewardType == (int)ViewADReward.VAR_GOLD)
+        if (getRewardADRewardType == ViewADReward.VAR_GOLD)
         {
             getRewardADRewardIcon.spriteName = "shopIcon_buyGold";
             // This uses the same formula as the view-ad gold reward. It overwrites
