@@ -4,12 +4,10 @@ using UnityEngine;
 // Token: 0x0200024C RID: 588
 public class CUnitBase : MonoBehaviour
 {
-	// Token: 0x06001BBE RID: 7102
 	public virtual void Start()
 	{
 	}
 
-	// Token: 0x06001BBF RID: 7103
 	public virtual void OnEnable()
 	{
 		// Death, reaction and trap timers are reset because units are pooled and reused.
@@ -25,16 +23,13 @@ public class CUnitBase : MonoBehaviour
 		this.speedRateTime = 0f;
 		this.pushRate = 1f;
 		this.pushRateTime = 0f;
-		BoxCollider2D boxCollider2D = base.gameObject.GetComponent<BoxCollider2D>();
-		boxCollider2D.enabled = true;
-		SpriteRenderer component = base.GetComponent<SpriteRenderer>();
-		component.color = Color.white;
+		base.gameObject.GetComponent<BoxCollider2D>().enabled = true;
+		base.GetComponent<SpriteRenderer>().color = Color.white;
 		this.position = base.transform.position;
 		// DOT ticks once per second for as long as the object stays enabled.
 		base.InvokeRepeating("DotDamage", 1f, 1f);
 	}
 
-	// Token: 0x06001BC0 RID: 7104
 	private void DotDamage()
 	{
 		if (this.dotDamageTime <= 0f)
@@ -46,32 +41,27 @@ public class CUnitBase : MonoBehaviour
 		this.SetDamage(this.dotDamageData);
 	}
 
-	// Token: 0x06001BC1 RID: 7105
 	public virtual void OnDisable()
 	{
 		base.CancelInvoke();
 	}
 
-	// Token: 0x06001BC2 RID: 7106
 	public bool IsDead()
 	{
 		// deadTime positive means the death animation is playing, even after HP is gone.
 		return this.deadTime > 0f;
 	}
 
-	// Token: 0x06001BC3 RID: 7107
 	public float GetHPRate()
 	{
 		return this.hpRate;
 	}
 
-	// Token: 0x06001BC4 RID: 7108
 	public virtual void SetFloor(int _floor)
 	{
 		this.curFloor = _floor;
 	}
 
-	// Token: 0x06001BC5 RID: 7109
 	public virtual void SetLevel(decimal _level, decimal _power, decimal _armor, decimal _maxHP, float _moveSpeed, float _criticalRate, decimal _criticalDamage)
 	{
 		this.level = _level;
@@ -84,13 +74,11 @@ public class CUnitBase : MonoBehaviour
 		this.criticalDamage = _criticalDamage;
 	}
 
-	// Token: 0x06001BC6 RID: 7110
 	public int GetFloor()
 	{
 		return this.curFloor;
 	}
 
-	// Token: 0x06001BC7 RID: 7111
 	public virtual void Update()
 	{
 		// While dying, the unit drifts backward and hops, then deactivates; pausing time scale
@@ -102,10 +90,9 @@ public class CUnitBase : MonoBehaviour
 				this.colliderOffTime -= Time.smoothDeltaTime;
 				if (this.colliderOffTime <= 0f)
 				{
-					BoxCollider2D boxCollider2D = base.gameObject.GetComponent<BoxCollider2D>();
 					// The collider stays on for one short delay after death, then turns off so no
 					// more hits land.
-					boxCollider2D.enabled = false;
+					base.gameObject.GetComponent<BoxCollider2D>().enabled = false;
 				}
 			}
 			// Slides backward at 2 units per second opposite its facing, with a vertical hop that
@@ -158,7 +145,6 @@ public class CUnitBase : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06001BC8 RID: 7112
 	protected void ApplyPosToTransform()
 	{
 		Vector3 position = this.position;
@@ -169,26 +155,23 @@ public class CUnitBase : MonoBehaviour
 		base.transform.position = position;
 	}
 
-	// Token: 0x06001BC9 RID: 7113
 	private decimal GetDefenseRate(CDamageData _damageData)
 	{
 		// Defense reduces damage by armor over ten times the attacker level, e.g. armor 5 against
 		// level 1 keeps 50%; clamped between 5% and 100%.
-		decimal num = this.armor * this.GetArmorValue();
-		decimal d = _damageData.level * 10m;
-		decimal num2 = 1m - num / d;
-		if (num2 < 0.05m)
+		decimal totalArmor = this.armor * this.GetArmorValue();
+		decimal defenseRate = 1m - totalArmor / (_damageData.level * 10m);
+		if (defenseRate < 0.05m)
 		{
-			num2 = 0.05m;
+			defenseRate = 0.05m;
 		}
-		if (num2 > 1m)
+		if (defenseRate > 1m)
 		{
-			num2 = 1m;
+			defenseRate = 1m;
 		}
-		return num2;
+		return defenseRate;
 	}
 
-	// Token: 0x06001BCA RID: 7114
 	protected virtual void SetDamageByBullet(CDamageData _damageData)
 	{
 		// Bullet hits never push through this path; only direct SetDamage calls can.
@@ -196,55 +179,47 @@ public class CUnitBase : MonoBehaviour
 		this.SetDamage(_damageData);
 	}
 
-	// Token: 0x06001BCB RID: 7115
 	public virtual void SetPush(float push)
 	{
 		// The push rate from traps scales knockback strength.
 		this.pushBack = push * this.pushRate;
 	}
 
-	// Token: 0x06001BCC RID: 7116
 	public void SetSpeedRate(float _speedRate)
 	{
 		this.speedRate = _speedRate;
 		this.speedRateTime = 1f;
 	}
 
-	// Token: 0x06001BCD RID: 7117
-	public void SetPushRate(float _speedRate)
+	public void SetPushRate(float _pushRate)
 	{
-		this.pushRate = _speedRate;
+		this.pushRate = _pushRate;
 		this.pushRateTime = 1f;
 	}
 
-	// Token: 0x06001BCE RID: 7118
 	public void FloorDown(int floor)
 	{
 		// Floor drops by the given count with no lower bound check.
-		int num = this.curFloor - floor;
+		int newFloor = this.curFloor - floor;
 		CEffectManager.instance.Create(enumEffect.eftPrefab_trap_4_warp, base.transform.position, Vector3.one, null);
-		this.SetFloor(num);
+		this.SetFloor(newFloor);
 	}
 
-	// Token: 0x06001BCF RID: 7119
 	public void Curse(float time)
 	{
 		this.curseTime = time;
 	}
 
-	// Token: 0x06001BD0 RID: 7120
 	public float GetCurseTime()
 	{
 		return this.curseTime;
 	}
 
-	// Token: 0x06001BD1 RID: 7121
 	public float GetDotDamageTime()
 	{
 		return this.dotDamageTime;
 	}
 
-	// Token: 0x06001BD2 RID: 7122
 	public void DotDamageTime(CDamageData _damageData, float time)
 	{
 		// Copied field by field so the caller's shared damage object can be reused without
@@ -260,7 +235,6 @@ public class CUnitBase : MonoBehaviour
 		this.dotDamageTime = time;
 	}
 
-	// Token: 0x06001BD3 RID: 7123
 	protected virtual void SetDamage(CDamageData _damageData)
 	{
 		// Dead units ignore further damage.
@@ -273,30 +247,30 @@ public class CUnitBase : MonoBehaviour
 			this.hitReaction = 0.1f;
 			this.SetPush(4f);
 		}
-		decimal num = this.GetDefenseRate(_damageData);
+		decimal defenseRate = this.GetDefenseRate(_damageData);
 		if (this.curseTime > 0f)
 		{
 			// Curse halves the damage kept after defense, so cursed units take less damage.
-			num /= 2m;
+			defenseRate /= 2m;
 		}
 		decimal damageRate = this.GetDamageRate();
-		decimal num2 = _damageData.damage * num * damageRate;
+		decimal damage = _damageData.damage * defenseRate * damageRate;
 		// Minimum damage is 1 before the crit roll.
-		if (num2 <= 1m)
+		if (damage <= 1m)
 		{
-			num2 = 1m;
+			damage = 1m;
 		}
 		if (UnityEngine.Random.value <= _damageData.criticalRate)
 		{
-			num2 *= _damageData.criticalDamage;
+			damage *= _damageData.criticalDamage;
 		}
-		this.lastDamage = num2;
+		this.lastDamage = damage;
 		// The reported last damage is capped at max HP, though HP still loses the full amount.
 		if (this.lastDamage > this.maxHP)
 		{
 			this.lastDamage = this.maxHP;
 		}
-		this.curHP -= num2;
+		this.curHP -= damage;
 		if (this.maxHP > 0m)
 		{
 			this.hpRate = (float)(this.curHP / this.maxHP);
@@ -312,59 +286,49 @@ public class CUnitBase : MonoBehaviour
 			this.deadOrgPosY = this.position.y;
 			this.deadJumpValue = 1.5f;
 			this.colliderOffTime = 0.033f;
-			SpriteRenderer component = base.GetComponent<SpriteRenderer>();
-			component.color = Color.grey;
+			base.GetComponent<SpriteRenderer>().color = Color.grey;
 			this.DoWhenDie();
 		}
 	}
 
-	// Token: 0x06001BD4 RID: 7124
 	protected virtual void DoWhenDie()
 	{
 	}
 
-	// Token: 0x06001BD5 RID: 7125
 	protected virtual void DoWhenDeactive()
 	{
 	}
 
-	// Token: 0x06001BD6 RID: 7126
 	public virtual decimal GetDamageRate()
 	{
 		return 1.0m;
 	}
 
-	// Token: 0x06001BD7 RID: 7127
 	public virtual decimal GetArmorValue()
 	{
 		return 1.0m;
 	}
 
-	// Token: 0x06001BD8 RID: 7128
 	public virtual decimal GetPowerValue()
 	{
 		return 1.0m;
 	}
 
-	// Token: 0x06001BD9 RID: 7129
 	public virtual decimal GetHPValue()
 	{
 		return 1.0m;
 	}
 
-	// Token: 0x06001BDA RID: 7130
 	public virtual float GetSpeedValue()
 	{
 		return 1f;
 	}
 
-	// Token: 0x06001BDB RID: 7131
 	public virtual decimal GetAtkSpeedValue()
 	{
 		return 1.0m;
 	}
 
-	// Token: 0x06001BDC RID: 7132
 	public void HealRate(decimal rate)
 	{
 		// Rate is a percent of max HP, e.g. 10 heals 10% of max HP.
@@ -372,17 +336,14 @@ public class CUnitBase : MonoBehaviour
 		{
 			return;
 		}
-		decimal num = this.maxHP * (rate / 100m);
-		this.Heal(num);
+		this.Heal(this.maxHP * (rate / 100m));
 	}
 
-	// Token: 0x06001BDD RID: 7133
 	public virtual decimal GetLastDamage()
 	{
 		return this.lastDamage;
 	}
 
-	// Token: 0x06001BDE RID: 7134
 	public void Heal(decimal heal)
 	{
 		this.curHP += heal;
@@ -407,7 +368,6 @@ public class CUnitBase : MonoBehaviour
 		CDamageNumberManager.instance.Create(heal, position, Color.green);
 	}
 
-	// Token: 0x06001BDF RID: 7135
 	public void SetPosition(Vector3 pos)
 	{
 		this.position = pos;
