@@ -3,7 +3,6 @@ using UnityEngine;
 // Token: 0x0200020F RID: 527
 public class CPlayerHero
 {
-	// Token: 0x06001A8A RID: 6794
 	public void Setting()
 	{
 		// Hero stats scale linearly with level like units, using hero base data.
@@ -18,33 +17,32 @@ public class CPlayerHero
 		// The rate passive is a percent, as for units: 2 adds 0.02 to the rate.
 		this.unitData.criticalRate = 0.05f + (float)CCommon.GetPassiveSkillCodeValue("hero_criticalrate") / 100f;
 		this.unitData.criticalDamage = 1.5m + CCommon.GetPassiveSkillCodeValue("hero_criticaldamage");
-		decimal num = 0m;
-		decimal num2 = 100m;
+		decimal expStep = 0m;
+		decimal needExp = 100m;
 		// Exp needed is 100 plus 40 times each earlier level index, e.g. level 3 gives 100 + 0 +
 		// 40 + 80 = 220.
-		for (int i = 0; (decimal)i < this.unitData.level; i++)
+		for (int i = 0; i < this.unitData.level; i++)
 		{
-			num = (decimal)(i * 40);
-			num2 += num;
+			expStep = i * 40;
+			needExp += expStep;
 		}
-		this.maxExp = num2;
-		decimal num3 = 5000m;
+		this.maxExp = needExp;
+		decimal priceStep = 5000m;
 		for (int i = 0; i < this.skillLevel.Length; i++)
 		{
 			this.skillPrice[i] = 5000m;
-			num3 = 5000m;
+			priceStep = 5000m;
 			// Skill price doubles its step each level: level 2 costs 5000 + 5000 + 10000 = 20000
 			// before the discount.
 			for (int j = 0; j < this.skillLevel[i]; j++)
 			{
-				this.skillPrice[i] += num3;
-				num3 *= 2.0m;
+				this.skillPrice[i] += priceStep;
+				priceStep *= 2.0m;
 			}
 			this.skillPrice[i] *= 1m - CCommon.GetPassiveSkillCodeValue("hero_skillprice") / 100m;
 		}
 	}
 
-	// Token: 0x06001A8B RID: 6795
 	public void LevelUp()
 	{
 		// Leftover exp carries over; Setting must run before saving so maxExp matches the new

@@ -4,17 +4,16 @@ using UnityEngine;
 // Token: 0x0200020E RID: 526
 public class CPlayerUnit
 {
-	// Token: 0x06001A87 RID: 6791
 	public void Setting()
 	{
 		// Price grows by an increment that itself rises 3% per level, e.g. start 100, inc 10,
 		// level 2 gives 100 + 10 + 10.3 = 120.3, floored to 120.
 		this.price = CDataBase.unit[this.index].priceStart;
-		decimal num = CDataBase.unit[this.index].priceInc;
-		for (int i = 0; (decimal)i < this.level; i++)
+		decimal priceInc = CDataBase.unit[this.index].priceInc;
+		for (int i = 0; i < this.level; i++)
 		{
-			this.price += num;
-			num *= 1.03m;
+			this.price += priceInc;
+			priceInc *= 1.03m;
 		}
 		this.price = Math.Floor(this.price);
 		// Level 0 means locked, so the unlock price replaces the level price.
@@ -27,8 +26,7 @@ public class CPlayerUnit
 		{
 			// A passive of 20 makes the price 80% of the base; the discount is applied after
 			// flooring, so the result can be fractional.
-			decimal d = 1m - passiveSkillCodeValue / 100.0m;
-			this.price *= d;
+			this.price *= 1m - passiveSkillCodeValue / 100.0m;
 		}
 		// Stats scale linearly with level, so level 0 gives zero HP, armor and power.
 		this.maxHP = CDataBase.unit[this.index].hp * this.level;
