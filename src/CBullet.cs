@@ -1,15 +1,12 @@
 using System;
 using UnityEngine;
 
-// Token: 0x0200021D RID: 541
 public class CBullet : MonoBehaviour
 {
-	// Token: 0x06001AFE RID: 6910
 	private void Start()
 	{
 	}
 
-	// Token: 0x06001AFF RID: 6911
 	protected virtual void Update()
 	{
 		// Bullets leaving the playfield horizontally are pooled back by deactivation.
@@ -19,7 +16,6 @@ public class CBullet : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06001B00 RID: 6912
 	public virtual void Init(GameObject _shooter, decimal _level, decimal _damage, float _direction, bool _isPlayer, float cr = 0f, decimal cd = 0m, bool autoMove = true)
 	{
 		this.shooter = _shooter;
@@ -73,25 +69,22 @@ public class CBullet : MonoBehaviour
 		this.isOneShotKill = false;
 	}
 
-	// Token: 0x06001B01 RID: 6913
 	private void SetDamage(CDamageData damageData)
 	{
 	}
 
-	// Token: 0x06001B02 RID: 6914
 	private void SetDamageToPlayer(GameObject go)
 	{
 	}
 
-	// Token: 0x06001B03 RID: 6915
 	public virtual void OnTriggerEnter2D(Collider2D coll)
 	{
-		decimal num = this.damage;
+		decimal hitDamage = this.damage;
 		// Crit is rolled here and the target's SetDamage rolls again with the same rate and
 		// multiplier, so damage can be multiplied twice.
 		if (this.criticalRate > 0f && UnityEngine.Random.value < this.criticalRate)
 		{
-			num *= this.criticalDamage;
+			hitDamage *= this.criticalDamage;
 		}
 		this.damageData.from = this.shooter;
 		this.damageData.level = this.level;
@@ -103,7 +96,7 @@ public class CBullet : MonoBehaviour
 		}
 		else
 		{
-			this.damageData.damage = num;
+			this.damageData.damage = hitDamage;
 		}
 		this.damageData.criticalRate = this.criticalRate;
 		this.damageData.criticalDamage = this.criticalDamage;
@@ -116,29 +109,29 @@ public class CBullet : MonoBehaviour
 		}
 		if (this.isSplash)
 		{
-			string text = "Player";
+			string targetTag = "Player";
 			if (this.isPlayer)
 			{
-				text = "Monster";
+				targetTag = "Monster";
 			}
-			GameObject[] array = CContainerUtil.FindGameObjectsWithTag(text);
+			GameObject[] targets = CContainerUtil.FindGameObjectsWithTag(targetTag);
 			// Every unit near the hit but the one it struck takes the same splash share, e.g. rate
 			// 0.5 gives each half of the damage.
 			this.damageData.damage *= this.splashRate;
 			int i = 0;
-			int num2 = array.Length;
-			while (i < num2)
+			int count = targets.Length;
+			while (i < count)
 			{
-				if (array[i].activeSelf && array[i] != coll.gameObject)
+				if (targets[i].activeSelf && targets[i] != coll.gameObject)
 				{
-					CUnitBase component = array[i].GetComponent<CUnitBase>();
-					if (!(component == null))
+					CUnitBase unitBase = targets[i].GetComponent<CUnitBase>();
+					if (!(unitBase == null))
 					{
-						if (!component.IsDead())
+						if (!unitBase.IsDead())
 						{
-							if (Vector3.Distance(base.transform.position, array[i].transform.position) < 2f)
+							if (Vector3.Distance(base.transform.position, targets[i].transform.position) < 2f)
 							{
-								array[i].SendMessage("SetDamage", this.damageData);
+								targets[i].SendMessage("SetDamage", this.damageData);
 							}
 						}
 					}
@@ -148,70 +141,52 @@ public class CBullet : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06001B04 RID: 6916
 	public void SetPierce()
 	{
 		this.isPierce = true;
 	}
 
-	// Token: 0x06001B05 RID: 6917
 	public void SetPush()
 	{
 		this.isPush = true;
 	}
 
-	// Token: 0x06001B06 RID: 6918
 	public void SetOnShotKill()
 	{
 		this.isOneShotKill = true;
 	}
 
-	// Token: 0x06001B07 RID: 6919
 	public void SetSplash(decimal _splashRate)
 	{
 		this.isSplash = true;
 		this.splashRate = _splashRate;
 	}
 
-	// Token: 0x04002120 RID: 8480
 	public float speed = 15f;
 
-	// Token: 0x04002123 RID: 8483
 	private decimal damage;
 
-	// Token: 0x04002124 RID: 8484
 	private decimal level;
 
-	// Token: 0x04002125 RID: 8485
 	private float criticalRate;
 
-	// Token: 0x04002126 RID: 8486
 	private decimal criticalDamage;
 
-	// Token: 0x04002127 RID: 8487
 	protected float direction;
 
-	// Token: 0x04002128 RID: 8488
 	private GameObject shooter;
 
-	// Token: 0x04002129 RID: 8489
 	private bool isOneShotKill;
 
-	// Token: 0x0400212A RID: 8490
 	private bool isPierce;
 
-	// Token: 0x0400212B RID: 8491
 	private bool isPush;
 
-	// Token: 0x0400212C RID: 8492
 	private bool isSplash;
 
-	// Token: 0x0400212D RID: 8493
 	private decimal splashRate;
 
-	// Token: 0x0400212E RID: 8494
 	private bool isPlayer;
 
-	// Token: 0x0400212F RID: 8495
 	private CDamageData damageData = new CDamageData();
 }
