@@ -2,15 +2,12 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-// Token: 0x02000252 RID: 594
 public class CTrap : MonoBehaviour
 {
-	// Token: 0x06001C0F RID: 7183
 	private void Start()
 	{
 	}
 
-	// Token: 0x06001C10 RID: 7184
 	private void Awake()
 	{
 		// Multiplies once per trap, so a trap enabled again keeps the difficulty's rate.
@@ -24,7 +21,6 @@ public class CTrap : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06001C11 RID: 7185
 	private void Update()
 	{
 		// With a delay set, the trap alternates delay and active periods; during the delay Update
@@ -49,10 +45,10 @@ public class CTrap : MonoBehaviour
 			this.delay -= Time.smoothDeltaTime;
 			if (this.delay <= 0f)
 			{
-				bool flag = false;
+				bool ignoreTrap = false;
 				if (CCommon.GetActiveSkillCodeValue("unit_ignore_trap") > 0m)
 				{
-					flag = true;
+					ignoreTrap = true;
 				}
 				this.damageData.from = null;
 				this.damageData.level = this.level;
@@ -69,7 +65,7 @@ public class CTrap : MonoBehaviour
 					{
 						// With the ignore-trap skill active, only the current hero is still
 						// affected.
-						if (!flag || !(this.damageTarget[i] != CCommon.curHeroGameObject))
+						if (!ignoreTrap || !(this.damageTarget[i] != CCommon.curHeroGameObject))
 						{
 							if (this.dotDamageRate > 0f)
 							{
@@ -77,14 +73,14 @@ public class CTrap : MonoBehaviour
 								// shows a burn effect for that long; otherwise it hits now.
 								if (this.dotDamageTime > 0f)
 								{
-									CUnitBase component = this.damageTarget[i].GetComponent<CUnitBase>();
-									if (component)
+									CUnitBase unitBase = this.damageTarget[i].GetComponent<CUnitBase>();
+									if (unitBase)
 									{
-										GameObject gameObject = CEffectManager.instance.Create("Prefabs/Eft/eftPrefab_trap_burn", Vector3.zero, Vector3.one, this.damageTarget[i]);
-										gameObject.transform.localPosition = Vector3.zero;
-										gameObject.transform.localRotation = Quaternion.identity;
-										UnityEngine.Object.Destroy(gameObject, this.dotDamageTime);
-										component.DotDamageTime(this.damageData, this.dotDamageTime);
+										GameObject burnEffect = CEffectManager.instance.Create("Prefabs/Eft/eftPrefab_trap_burn", Vector3.zero, Vector3.one, this.damageTarget[i]);
+										burnEffect.transform.localPosition = Vector3.zero;
+										burnEffect.transform.localRotation = Quaternion.identity;
+										UnityEngine.Object.Destroy(burnEffect, this.dotDamageTime);
+										unitBase.DotDamageTime(this.damageData, this.dotDamageTime);
 									}
 								}
 								else
@@ -102,14 +98,14 @@ public class CTrap : MonoBehaviour
 							}
 							if (this.curseTime > 0f)
 							{
-								CUnitBase component2 = this.damageTarget[i].GetComponent<CUnitBase>();
-								if (component2)
+								CUnitBase unitBase = this.damageTarget[i].GetComponent<CUnitBase>();
+								if (unitBase)
 								{
-									GameObject gameObject2 = CEffectManager.instance.Create("Eft/eftPrefab_curse", Vector3.zero, Vector3.one, this.damageTarget[i]);
-									gameObject2.transform.localPosition = new Vector3(0f, 0.2f, 0f);
-									gameObject2.transform.localRotation = Quaternion.identity;
-									UnityEngine.Object.Destroy(gameObject2, this.curseTime);
-									component2.Curse(this.curseTime);
+									GameObject curseEffect = CEffectManager.instance.Create("Eft/eftPrefab_curse", Vector3.zero, Vector3.one, this.damageTarget[i]);
+									curseEffect.transform.localPosition = new Vector3(0f, 0.2f, 0f);
+									curseEffect.transform.localRotation = Quaternion.identity;
+									UnityEngine.Object.Destroy(curseEffect, this.curseTime);
+									unitBase.Curse(this.curseTime);
 								}
 							}
 						}
@@ -134,7 +130,6 @@ public class CTrap : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06001C12 RID: 7186
 	private void SetLevel(decimal _level)
 	{
 		this.level = _level;
@@ -142,22 +137,18 @@ public class CTrap : MonoBehaviour
 		this.power = 10m * _level;
 	}
 
-	// Token: 0x06001C13 RID: 7187
 	private void SetDamageByBullet(CDamageData _damageData)
 	{
 	}
 
-	// Token: 0x06001C14 RID: 7188
 	private void SetDamage(CDamageData _damageData)
 	{
 	}
 
-	// Token: 0x06001C15 RID: 7189
 	private void SetDamageToPlayer(GameObject go)
 	{
 	}
 
-	// Token: 0x06001C16 RID: 7190
 	private void OnTriggerEnter2D(Collider2D coll)
 	{
 		// Only objects tagged Player are tracked, and each only once.
@@ -167,54 +158,38 @@ public class CTrap : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06001C17 RID: 7191
 	private void OnTriggerExit2D(Collider2D coll)
 	{
 		this.damageTarget.Remove(coll.gameObject);
 	}
 
-	// Token: 0x040022AA RID: 8874
 	public float speedRate = 1f;
 
-	// Token: 0x040022AB RID: 8875
 	public float pushRate = 1f;
 
-	// Token: 0x040022AC RID: 8876
 	public float dotDamageRate;
 
-	// Token: 0x040022AD RID: 8877
 	public int floorDown;
 
-	// Token: 0x040022AE RID: 8878
 	public float curseTime;
 
-	// Token: 0x040022AF RID: 8879
 	public float effectTime = 3f;
 
-	// Token: 0x040022B0 RID: 8880
 	public float effectDelay;
 
-	// Token: 0x040022B1 RID: 8881
 	public float dotDamageTime;
 
-	// Token: 0x040022B2 RID: 8882
 	private decimal level;
 
-	// Token: 0x040022B3 RID: 8883
 	private decimal power;
 
-	// Token: 0x040022B4 RID: 8884
 	private float delay;
 
-	// Token: 0x040022B5 RID: 8885
 	private float curEffectDelay;
 
-	// Token: 0x040022B6 RID: 8886
 	private float curEffectTime;
 
-	// Token: 0x040022B7 RID: 8887
 	private CDamageData damageData = new CDamageData();
 
-	// Token: 0x040022B8 RID: 8888
 	private List<GameObject> damageTarget = new List<GameObject>();
 }
