@@ -1,19 +1,15 @@
 using UnityEngine;
 
-// Token: 0x02000256 RID: 598
 public class CMoveAtoB : MonoBehaviour
 {
-	// Token: 0x06001C2C RID: 7724
 	private void Start()
 	{
 	}
 
-	// Token: 0x06001C2D RID: 7725
 	public void OnEnable()
 	{
 	}
 
-	// Token: 0x06001C2E RID: 7726
 	public void SetTarget(GameObject _targetObj)
 	{
 		// Calling this re-arms movement; the object then glides toward the target and hides two
@@ -23,7 +19,6 @@ public class CMoveAtoB : MonoBehaviour
 		base.CancelInvoke("DoDisable");
 	}
 
-	// Token: 0x06001C2F RID: 7727
 	private void Update()
 	{
 		if (!this.active)
@@ -50,15 +45,12 @@ public class CMoveAtoB : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06001C30 RID: 7728
 	private void DoDisable()
 	{
 		base.gameObject.SetActive(false);
 	}
 
-	// Token: 0x04002328 RID: 9000
 	private GameObject targetObj;
 
-	// Token: 0x04002329 RID: 9001
 	private bool active = true;
 }

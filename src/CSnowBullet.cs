@@ -1,9 +1,7 @@
 using UnityEngine;
 
-// Token: 0x02000257 RID: 599
 public class CSnowBullet : CBullet
 {
-	// Token: 0x06001C32 RID: 7730
 	protected override void Update()
 	{
 		base.Update();
@@ -14,7 +12,6 @@ public class CSnowBullet : CBullet
 		base.transform.localScale = localScale;
 	}
 
-	// Token: 0x06001C33 RID: 7731
 	public override void OnTriggerEnter2D(Collider2D coll)
 	{
 		base.OnTriggerEnter2D(coll);
@@ -27,7 +24,6 @@ public class CSnowBullet : CBullet
 		}
 	}
 
-	// Token: 0x06001C34 RID: 7732
 	public override void Init(GameObject _shooter, decimal _level, decimal _damage, float _direction, bool _isPlayer, float cr = 0f, decimal cd = 0m, bool autoMove = true)
 	{
 		base.Init(_shooter, _level, _damage, _direction, _isPlayer, cr, cd, autoMove);
