@@ -57,21 +57,21 @@ public class CGameHeroInfo : MonoBehaviour
 			unlockCondition.SetActive(true);
 
 			int i = 0;
-			int k = 0;
+			int towerOrder = 0;
 			for (i = 0; i<CDataBase.tower.Count; i++)
 			{
 				if ( CDataBase.tower[i].timeLimit > 0 )
 				{
 
-					// k counts only the towers that have a time limit, so the label shows this
+					// towerOrder counts only the towers that have a time limit, so the label shows this
 					// hero's position among timed towers, not its raw index in the tower list.
-					k = k + 1;
+					towerOrder = towerOrder + 1;
 					// rewardHeroID is stored one-based while heroIndex is zero-based, so subtract
 					// one before comparing.
 					if ( CDataBase.tower[i].rewardHeroID-1  == heroIndex)
 					{
 						unlockCondition.transform.FindChild("Label").GetComponent<UILabel>().text = 
-							CDataBase.GetText("uibosstowerclearreward") + k;
+							CDataBase.GetText("uibosstowerclearreward") + towerOrder;
 					}
 
 				}
@@ -243,21 +243,21 @@ public class CGameHeroInfo : MonoBehaviour
 		Unlockhero();
 	}
 
-	private void AddSkill( int num)
+	private void AddSkill( int skillIndex)
 	{
 		GameObject newItem = (GameObject)Instantiate(skillPrefab);
 
 		newItem.transform.parent = tweenObect.transform;
 		// Rows sit 85 units apart, starting 45 below the parent. For example, row 2 is placed at y
 		// = -215.
-		newItem.transform.localPosition = new Vector3(0, num * -85 - 45, 0);
+		newItem.transform.localPosition = new Vector3(0, skillIndex * -85 - 45, 0);
 		newItem.transform.localScale = new Vector3(1,1,1);	
 	
 
 		// heroIndex must already be set through SetHeroIndex before Start runs, because Start
 		// calls AddSkill and the skill ids are read from this hero's data.
 		CHeroData hd = CDataBase.hero[heroIndex];
-		CSkillData sd = CDataBase.GetSkillDataByID( hd.skillId[num] );
+		CSkillData sd = CDataBase.GetSkillDataByID( hd.skillId[skillIndex] );
 
 		// gameui setting
 		CGameHeroSkill script = newItem.GetComponent<CGameHeroSkill>();
@@ -275,7 +275,7 @@ public class CGameHeroInfo : MonoBehaviour
 			}
 
 			// iconIndex must be a valid index into the sprites loaded from UI/skill_icon.
-			script.SetSkillData(heroIndex, num, skillIconSpr[sd.iconIndex]);
+			script.SetSkillData(heroIndex, skillIndex, skillIconSpr[sd.iconIndex]);
 		}
 
 
