@@ -128,7 +128,7 @@ public class CBossTowerListItem : MonoBehaviour {
 				
 				TimeTxt.text = hr.PadLeft(2,'0')+":"+mi.PadLeft(2,'0')+":"+se.PadLeft(2,'0');
 				// Gauge runs from 1 at the start of the cooldown down to 0.
-				timeGauge.value = (float)leftTime/maxTime;
+				timeGauge.value = leftTime/maxTime;
 			}
 			else//reset
 			{
@@ -274,19 +274,19 @@ public class CBossTowerListItem : MonoBehaviour {
 		SetTowerStat(BossTowerStat.BTS_TIME);
 		
 		CCommon.Save();
-		GameObject obj = GameObject.Find("ModeControl");
-		if(obj != null)
+		GameObject modeObj = GameObject.Find("ModeControl");
+		if(modeObj != null)
 		{
-			CModeControl cmode = (CModeControl) obj.GetComponent<CModeControl>();
+			CModeControl cmode = modeObj.GetComponent<CModeControl>();
 			Debug.Log(cmode.GetCurrentMode());
 			
 			// Already in GameMode, Set would return early, so Reload restarts the mode instead.
 			if(cmode.GetCurrentMode() == "GameMode")
 			{
-				obj.SendMessage("Reload", string.Empty);
+				modeObj.SendMessage("Reload", string.Empty);
 			}
 			else
-				obj.SendMessage("Set", "GameMode");
+				modeObj.SendMessage("Set", "GameMode");
 		}
 	}
 	
