@@ -146,13 +146,13 @@ public class CInfinityTowerLobbyUI : MonoBehaviour
                 allRankObj[i].SetActive(true);
                 allRankItem[i] = gridAll.transform.FindChild("rankingItem_" + (i + 1)).GetComponent<CRankingItem>();
                 // The rank shown is the list position (i + 1), not a rank field from the score.
-                allRankItem[i].UpdateRankItem(i + 1, pName, (decimal)gcScore.score);
+                allRankItem[i].UpdateRankItem(i + 1, pName, gcScore.score);
             }
             else
             {
                 weekRankObj[i].SetActive(true);
                 weekRankItem[i] = gridWeek.transform.FindChild("rankingItem_" + (i + 1)).GetComponent<CRankingItem>();
-                weekRankItem[i].UpdateRankItem(i + 1, pName, (decimal)gcScore.score);
+                weekRankItem[i].UpdateRankItem(i + 1, pName, gcScore.score);
             }
         }
 
@@ -160,7 +160,7 @@ public class CInfinityTowerLobbyUI : MonoBehaviour
         // The same score value fills both wave and score; the wave label gets it cast to int,
         // which drops any fraction.
         if (myScore != null)
-            SetMyRank(myScore.rank, (int)myScore.score, (decimal)myScore.score);
+            SetMyRank(myScore.rank, (int)myScore.score, myScore.score);
 
         if (requestTimeSpan != lbTimeSpan) GetScores();
     }
@@ -191,7 +191,7 @@ public class CInfinityTowerLobbyUI : MonoBehaviour
     //Refresh Gold & Gem Current Value
     void UpdateUI()
     {
-        goldText.text = CCommon.NumberToString((decimal)CCommon.curGold);
+        goldText.text = CCommon.NumberToString(CCommon.curGold);
         // Gems are shown with thousands separators, e.g. 12345 becomes "12,345"; gold goes through
         // CCommon.NumberToString instead.
         gemText.text = CCommon.curGem.ToString("#,##0");
