@@ -152,12 +152,12 @@ public class CGameCenter
                 {
                     break;
                 }
-                CGameCenterScore gamecenter = new CGameCenterScore();
-                gamecenter.rank = highscore.Rank;
-                gamecenter.score = highscore.LongScore;
-                gamecenter.playerId = highscore.Player.PlayerId;
-                gamecenter.leaderboardId = highscore.LeaderboardId;
-                leaderboardScores.Add(gamecenter);
+                CGameCenterScore score = new CGameCenterScore();
+                score.rank = highscore.Rank;
+                score.score = highscore.LongScore;
+                score.playerId = highscore.Player.PlayerId;
+                score.leaderboardId = highscore.LeaderboardId;
+                leaderboardScores.Add(score);
             }
 
             UM_Score myHighscore = res.Leaderboard.GetCurrentPlayerScore(timeSpan, collectionType);
