@@ -4,7 +4,7 @@ using TapjoyUnity;
 public class TapJoyManager : MonoBehaviour
 {
 
-    TJPlacement p;
+    TJPlacement offerwallPlacement;
     int savedBalance;
 
     public static TapJoyManager instance = null;
@@ -86,7 +86,7 @@ public class TapJoyManager : MonoBehaviour
     {
         // The placement exists only after a connect succeeds; ShowContent before that does
         // nothing.
-        p = TJPlacement.CreatePlacement("도트히어로2");
+        offerwallPlacement = TJPlacement.CreatePlacement("도트히어로2");
         // Handlers are attached only here, after a connect succeeds; a second connect success
         // would attach them again and double every callback.
         TJPlacement.OnPurchaseRequest += HandleOnPurchaseRequest;
@@ -112,8 +112,8 @@ public class TapJoyManager : MonoBehaviour
 
     public void ShowContent()
     {
-        if (p == null) return;
-        p.RequestContent();
+        if (offerwallPlacement == null) return;
+        offerwallPlacement.RequestContent();
     }
 
     public void HandlePlacementRequestSuccess(TJPlacement placement)
