@@ -178,12 +178,12 @@ public static class CCommon
 	/// </summary>
 	public static void Save()
 	{
-		PlayerPrefs.SetString("gold", ToStr((decimal)curGold));
-		PlayerPrefs.SetInt("gem", (int)curGem);
+		PlayerPrefs.SetString("gold", ToStr(curGold));
+		PlayerPrefs.SetInt("gem", curGem);
 
-		PlayerPrefs.SetString("boostExpTime", ToStr((float)boostExpTime));
-		PlayerPrefs.SetString("boostSpeedTime", ToStr((float)boostSpeedTime));
-		PlayerPrefs.SetString("boostFairyTime", ToStr((float)boostFairyTime));
+		PlayerPrefs.SetString("boostExpTime", ToStr(boostExpTime));
+		PlayerPrefs.SetString("boostSpeedTime", ToStr(boostSpeedTime));
+		PlayerPrefs.SetString("boostFairyTime", ToStr(boostFairyTime));
 		PlayerPrefs.SetString("showAdTime", ToStr(showAdTime));
 
 		PlayerPrefs.SetInt("isFirstRun", isFirstRun ? 1 : 0);
