@@ -471,10 +471,10 @@ public static class CCommon
 	/// </summary>
 	public static bool CheckClosetPlayerDist(int floor, float x, float range)
 	{
-		CUnitBase[] arr = CContainerUtil.GetUnitBaseWithTag(floor);
+		CUnitBase[] units = CContainerUtil.GetUnitBaseWithTag(floor);
 
-		for(int i = 0; i < arr.Length; i++){
-			if(Mathf.Abs(arr[i].transform.position.x - x) <= range)
+		for(int i = 0; i < units.Length; i++){
+			if(Mathf.Abs(units[i].transform.position.x - x) <= range)
 				return true;
 		}
 
