@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Token: 0x0200020F RID: 527
 public class CPlayerHero
 {
 	public void Setting()
@@ -53,39 +52,27 @@ public class CPlayerHero
 		CCommon.Save();
 	}
 
-	// Token: 0x04002077 RID: 8311
 	public decimal curExp;
 
-	// Token: 0x04002078 RID: 8312
 	public decimal maxExp;
 
-	// Token: 0x04002079 RID: 8313
 	public CPlayerUnit unitData = new CPlayerUnit();
 
-	// Token: 0x0400207B RID: 8315
 	public int[] skillLevel = new int[6];
 
-	// Token: 0x0400207C RID: 8316
 	public decimal[] skillPrice = new decimal[6];
 
-	// Token: 0x0400207D RID: 8317
 	public decimal[] skillCoolTime = new decimal[6];
 
-	// Token: 0x0400207E RID: 8318
 	public float[] skillActiveTime = new float[6];
 
-	// Token: 0x0400207F RID: 8319
 	public float[] skillCoolTimeMax = new float[6];
 
-	// Token: 0x04002080 RID: 8320
 	public float[] skillActiveTimeMax = new float[6];
 
-	// Token: 0x04002081 RID: 8321
 	public decimal curHp;
 
-	// Token: 0x04002082 RID: 8322
 	public decimal coolTime;
 
-	// Token: 0x04002083 RID: 8323
 	public decimal coolTimeMax;
 }

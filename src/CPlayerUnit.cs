@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 
-// Token: 0x0200020E RID: 526
 public class CPlayerUnit
 {
 	public void Setting()
@@ -44,42 +43,29 @@ public class CPlayerUnit
 		this.spawnTimeMax = 10f - 10f * (float)(CCommon.GetPassiveSkillCodeValue("unit_cooltime") / 100m);
 	}
 
-	// Token: 0x04002067 RID: 8295
 	public decimal level;
 
-	// Token: 0x04002068 RID: 8296
 	public float spawnTimeMax = 10f;
 
-	// Token: 0x04002069 RID: 8297
 	public float spawnTime;
 
-	// Token: 0x0400206A RID: 8298
 	public decimal maxHP = 10m;
 
-	// Token: 0x0400206B RID: 8299
 	public decimal armor = 1m;
 
-	// Token: 0x0400206C RID: 8300
 	public decimal power = 3m;
 
-	// Token: 0x0400206D RID: 8301
 	public float moveSpeed;
 
-	// Token: 0x0400206E RID: 8302
 	public float criticalRate = 0.05f;
 
-	// Token: 0x0400206F RID: 8303
 	public decimal criticalDamage = 1.5m;
 
-	// Token: 0x04002070 RID: 8304
 	public decimal price;
 
-	// Token: 0x04002071 RID: 8305
 	public int index;
 
-	// Token: 0x04002072 RID: 8306
 	public enumUnitType unitType;
 
-	// Token: 0x0400207A RID: 8314
 	public UnityEngine.Object res;
 }

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 
-// Token: 0x0200024C RID: 588
 public class CUnitBase : MonoBehaviour
 {
 	public virtual void Start()
@@ -373,102 +372,69 @@ public class CUnitBase : MonoBehaviour
 		this.position = pos;
 	}
 
-	// Token: 0x04002206 RID: 8710
 	public GameObject bulletObj;
 
-	// Token: 0x04002207 RID: 8711
 	protected bool isHero;
 
-	// Token: 0x04002208 RID: 8712
 	protected float hitReaction;
 
-	// Token: 0x04002209 RID: 8713
 	protected decimal lastDamage;
 
-	// Token: 0x0400220F RID: 8719
 	protected decimal maxHP = 10m;
 
-	// Token: 0x04002210 RID: 8720
 	protected decimal curHP = 10m;
 
-	// Token: 0x04002211 RID: 8721
 	protected float hpRate = 1f;
 
-	// Token: 0x04002212 RID: 8722
 	protected decimal armor = 1m;
 
-	// Token: 0x04002213 RID: 8723
 	protected decimal power = 3m;
 
-	// Token: 0x04002214 RID: 8724
 	protected decimal level = 1m;
 
-	// Token: 0x04002215 RID: 8725
 	public float moveSpeed = 1f;
 
-	// Token: 0x04002216 RID: 8726
 	protected float criticalRate = 0.05f;
 
-	// Token: 0x04002217 RID: 8727
 	protected decimal criticalDamage = 1.5m;
 
-	// Token: 0x04002218 RID: 8728
 	public enumUnitType type;
 
-	// Token: 0x04002219 RID: 8729
 	protected float direction = 1f;
 
-	// Token: 0x0400221A RID: 8730
 	protected int curFloor = 1;
 
-	// Token: 0x0400221B RID: 8731
 	protected UnityEngine.Vector3 position;
 
-	// Token: 0x0400221C RID: 8732
 	protected float coolTime;
 
-	// Token: 0x0400221D RID: 8733
 	protected float dontMoveTIme;
 
-	// Token: 0x0400221E RID: 8734
 	protected float deadTime;
 
-	// Token: 0x0400221F RID: 8735
 	private float deadJumpValue;
 
-	// Token: 0x04002220 RID: 8736
 	private float deadOrgPosY;
 
-	// Token: 0x04002221 RID: 8737
 	private float colliderOffTime;
 
-	// Token: 0x04002222 RID: 8738
 	private float dotDamageTime;
 
-	// Token: 0x04002223 RID: 8739
 	protected float pushBack;
 
-	// Token: 0x04002224 RID: 8740
 	protected CDamageData damageData = new CDamageData();
 
-	// Token: 0x04002225 RID: 8741
 	private CDamageData dotDamageData = new CDamageData();
 
-	// Token: 0x04002226 RID: 8742
 	protected float scale = 2f;
 
-	// Token: 0x04002227 RID: 8743
 	private float speedRateTime;
 
-	// Token: 0x04002228 RID: 8744
 	protected float speedRate = 1f;
 
-	// Token: 0x04002229 RID: 8745
 	private float pushRateTime;
 
-	// Token: 0x0400222A RID: 8746
 	protected float pushRate = 1f;
 
-	// Token: 0x0400222B RID: 8747
 	protected float curseTime;
 }
