@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.IO;
-using CodeStage.AntiCheat.ObscuredTypes;
 using System.Collections.Generic;
 
 /// <summary>
@@ -688,23 +687,23 @@ public class CItemManager : MonoBehaviour
 		pos.z = -6;
 		
 		GameObject go = CObjectPool.instance.GetObject(goldObj[4], pos, Quaternion.identity);
-		go.SendMessage("SetGold", new decimal(1));
+		go.SendMessage("SetGold", 1m);
 	}
 
 	public void CreateGold(Vector3 pos, decimal value){
 
 		if(CCommon.difficulty == enumDifficulty.hard){
-			// new decimal(60,0,0,false,1) is 6.0 and the normal one below is 3.0; easy keeps 1.0.
-			value *= new decimal(60, 0,0,false,1);
+			// Hard gives 6.0 times the gold and normal, below, 3.0; easy keeps 1.0.
+			value *= 6.0m;
 		}
 
 		if(CCommon.difficulty == enumDifficulty.normal){
-			value *= new decimal(30, 0,0,false,1);
+			value *= 3.0m;
 		}
 		
 		// The multiplier is 1.0 plus the passive "gold" value in percent, as every passive is read.
 		// Example: value 50 gives 1.5.
-		value *= new decimal(10,0,0,false,1) + (CCommon.GetPassiveSkillCodeValue("gold") / new decimal(1000, 0, 0, false, 1));
+		value *= 1.0m + (CCommon.GetPassiveSkillCodeValue("gold") / 100.0m);
 
 		// Gold dropped more than 6 units above or below the camera is credited directly, without
 		// coins.
@@ -1081,7 +1080,7 @@ public class CFloor
 
 		decimal el = CGameMode.instance.GetMonsterLevelByFloor(curFloor);
 		// Boss stats come from the floor level: el 5 gives power 500, armor 50, HP 1500.
-		unitBase.SetLevel(el, el * 100, el * 10, el * 300, 0.7f, 0.1f, new decimal(2));
+		unitBase.SetLevel(el, el * 100, el * 10, el * 300, 0.7f, 0.1f, 2m);
     	monsterList.Add(go);
 
     	go.SendMessage("SetFloor", curFloor);
