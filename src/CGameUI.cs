@@ -452,9 +452,9 @@ public class CGameUI : MonoBehaviour {
 			decimal powerSkillValue = 0;
 			decimal speedSkillValue = 0;
 
-			hpSkillValue = ( decimal )1.0f + ( ( CCommon.GetActiveSkillCodeValue( "unit_boost" ) + CCommon.GetActiveSkillCodeValue( "all_boost" ) ) / 100  );
-			powerSkillValue = ( decimal )1.0f + ( ( CCommon.GetActiveSkillCodeValue( "unit_power" ) + CCommon.GetActiveSkillCodeValue( "all_power" ) + CCommon.GetActiveSkillCodeValue( "unit_boost" ) + CCommon.GetActiveSkillCodeValue( "all_boost" ) ) / 100 );
-			speedSkillValue = ( decimal )1.0f + ( ( CCommon.GetActiveSkillCodeValue( "unit_speed" ) ) / 100 );
+			hpSkillValue = 1m + ( ( CCommon.GetActiveSkillCodeValue( "unit_boost" ) + CCommon.GetActiveSkillCodeValue( "all_boost" ) ) / 100  );
+			powerSkillValue = 1m + ( ( CCommon.GetActiveSkillCodeValue( "unit_power" ) + CCommon.GetActiveSkillCodeValue( "all_power" ) + CCommon.GetActiveSkillCodeValue( "unit_boost" ) + CCommon.GetActiveSkillCodeValue( "all_boost" ) ) / 100 );
+			speedSkillValue = 1m + ( ( CCommon.GetActiveSkillCodeValue( "unit_speed" ) ) / 100 );
 
 			soldierListItem[ i ].UpdateSoldierListItem(
 			CCommon.unit[ i ].level,

@@ -73,8 +73,8 @@ public class CUnitHero : CUnitPlayer
 			decimal cooltime = (CCommon.hero[CCommon.curHeroIdx].unitData.level - 10);
 			if (cooltime > 120) cooltime = 120;
 
-			cooltime *= (decimal)1.0f - (CCommon.GetPassiveSkillCodeValue("hero_cooltime") / (decimal)100.0f);
-			decimal reviveChance = CCommon.GetPassiveSkillCodeValue("hero_revival") / (decimal)100.0f;
+			cooltime *= 1m - (CCommon.GetPassiveSkillCodeValue("hero_cooltime") / 100m);
+			decimal reviveChance = CCommon.GetPassiveSkillCodeValue("hero_revival") / 100m;
 			if (Random.value <= (float)reviveChance)
 			{
 				CGameUI.instance.SetHeroArtifactReviveEft();
@@ -85,7 +85,7 @@ public class CUnitHero : CUnitPlayer
 				CCommon.hero[CCommon.curHeroIdx].coolTime = CCommon.GetNextTickTime((float)cooltime * 60.0f);
 			}
 			// coolTimeMax is also set on a revive, even though coolTime is left unchanged.
-			CCommon.hero[CCommon.curHeroIdx].coolTimeMax = cooltime * (decimal)60.0f;
+			CCommon.hero[CCommon.curHeroIdx].coolTimeMax = cooltime * 60m;
 		}
 
 		if (bRevive == false)
@@ -95,7 +95,7 @@ public class CUnitHero : CUnitPlayer
 	public override decimal GetHPValue()
 	{
 		return  1.0m + ((CCommon.GetActiveSkillCodeValue("hero_boost") +
-						 CCommon.GetActiveSkillCodeValue("all_boost")) / (decimal)100.0f);
+						 CCommon.GetActiveSkillCodeValue("all_boost")) / 100m);
 	}
 
 	public override decimal GetArmorValue()
@@ -103,7 +103,7 @@ public class CUnitHero : CUnitPlayer
 		return	1.0m + ((CCommon.GetActiveSkillCodeValue("hero_armor") +
 						 CCommon.GetActiveSkillCodeValue("all_armor") +
 						 CCommon.GetActiveSkillCodeValue("hero_boost") +
-						 CCommon.GetActiveSkillCodeValue("all_boost")) / (decimal)100.0f);
+						 CCommon.GetActiveSkillCodeValue("all_boost")) / 100m);
 	}
 
 	public override decimal GetPowerValue()
@@ -111,17 +111,17 @@ public class CUnitHero : CUnitPlayer
 		return	1.0m + ((CCommon.GetActiveSkillCodeValue("hero_power") +
 						 CCommon.GetActiveSkillCodeValue("all_power") +
 						 CCommon.GetActiveSkillCodeValue("hero_boost") +
-						 CCommon.GetActiveSkillCodeValue("all_boost")) / (decimal)100.0f);
+						 CCommon.GetActiveSkillCodeValue("all_boost")) / 100m);
 	}
 
 	public override float GetSpeedValue()
 	{
-		return	1.0f + (float)(CCommon.GetActiveSkillCodeValue("hero_speed") / (decimal)100.0f);
+		return	1.0f + (float)(CCommon.GetActiveSkillCodeValue("hero_speed") / 100m);
 	}
 
 	public override decimal GetAtkSpeedValue()
 	{
-		return	1.0m + ( CCommon.GetActiveSkillCodeValue("hero_atk_speed") / (decimal)100.0f );
+		return	1.0m + ( CCommon.GetActiveSkillCodeValue("hero_atk_speed") / 100m );
 	}
 
 	protected override void SetDamage(CDamageData _damageData)
@@ -134,7 +134,7 @@ public class CUnitHero : CUnitPlayer
 		// 1.5x max HP at value 50.
 		if(CCommon.GetActiveSkillCodeValue("hero_evasion_50") > 0 && Random.value > 0.5f)
 		{
-			decimal healRate = (CCommon.GetActiveSkillCodeValue("hero_evasion_50") / (decimal)100.0f) + 1.0m;
+			decimal healRate = (CCommon.GetActiveSkillCodeValue("hero_evasion_50") / 100m) + 1.0m;
 			Heal(maxHP * healRate);
 			return;
 		}

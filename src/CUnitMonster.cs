@@ -200,10 +200,10 @@ public class CUnitMonster : CUnitBase
         // and powerMulti 5 for loot and experience.
         if (isBoss == false && Random.value < 0.05f && curFloor > 10)
         {
-            power *= (decimal)3.0f;
-            armor *= (decimal)3.0f;
-            maxHP *= (decimal)3.0f;
-            curHP *= (decimal)3.0f;
+            power *= 3m;
+            armor *= 3m;
+            maxHP *= 3m;
+            curHP *= 3m;
 
             scale = 3.0f;
             powerMulti = 5.0f;
@@ -217,19 +217,19 @@ public class CUnitMonster : CUnitBase
         // power, armor and HP. level is scaled too, which raises gold and experience.
         if(CCommon.difficulty == enumDifficulty.normal)
         {
-            level *= (decimal)3.0f;
-            power *= (decimal)3.0f;
-            armor *= (decimal)3.0f;
-            maxHP *= (decimal)3.0f;
-            curHP *= (decimal)3.0f;
+            level *= 3m;
+            power *= 3m;
+            armor *= 3m;
+            maxHP *= 3m;
+            curHP *= 3m;
         }
         if (CCommon.difficulty == enumDifficulty.hard)
         {
-            level *= (decimal)6.0f;
-            power *= (decimal)6.0f;
-            armor *= (decimal)6.0f;
-            maxHP *= (decimal)6.0f;
-            curHP *= (decimal)6.0f;
+            level *= 6m;
+            power *= 6m;
+            armor *= 6m;
+            maxHP *= 6m;
+            curHP *= 6m;
         }
 	}
 
