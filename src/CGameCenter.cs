@@ -152,12 +152,12 @@ public class CGameCenter
                 {
                     break;
                 }
-                CGameCenterScore score = new CGameCenterScore();
-                score.rank = highscore.Rank;
-                score.score = highscore.LongScore;
-                score.playerId = highscore.Player.PlayerId;
-                score.leaderboardId = highscore.LeaderboardId;
-                leaderboardScores.Add(score);
+                CGameCenterScore entry = new CGameCenterScore();
+                entry.rank = highscore.Rank;
+                entry.score = highscore.LongScore;
+                entry.playerId = highscore.Player.PlayerId;
+                entry.leaderboardId = highscore.LeaderboardId;
+                leaderboardScores.Add(entry);
             }
 
             UM_Score myHighscore = res.Leaderboard.GetCurrentPlayerScore(timeSpan, collectionType);
