@@ -141,17 +141,17 @@ public class UM_Leaderboard
 	// Rank 1 is the highest; null past the loaded count or the last ranked player.
 	public UM_Score GetScore(int rank, UM_TimeSpan timeSpan, UM_CollectionType collection)
 	{
-		List<UM_Score> ranked = Ranked(timeSpan, collection);
+		List<UM_Score> ranked = Ranked(timeSpan);
 		return rank >= 1 && rank <= count && rank <= ranked.Count ? ranked[rank - 1] : null;
 	}
 
 	public UM_Score GetCurrentPlayerScore(UM_TimeSpan timeSpan, UM_CollectionType collection)
 	{
-		return Ranked(timeSpan, collection).Find(s => s.Player.PlayerId == UM_GameServiceManager.LocalPlayerId);
+		return Ranked(timeSpan).Find(s => s.Player.PlayerId == UM_GameServiceManager.LocalPlayerId);
 	}
 
 	// Each player's best score in the time span (the lobby asks for the week and all time); ties keep submission order.
-	private List<UM_Score> Ranked(UM_TimeSpan timeSpan, UM_CollectionType collection)
+	private List<UM_Score> Ranked(UM_TimeSpan timeSpan)
 	{
 		DateTime now = DateTime.Now;
 		List<string> order = new List<string>();
